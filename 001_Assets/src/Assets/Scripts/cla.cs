@@ -1,0 +1,9 @@
+[System.Serializable]
+public class cla
+{
+    public string className;
+    public int[] primaryWeapons;
+    public int[] secondaryWeapons;
+    public int[] primaryGren;
+    public int[] secondaryGren;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class gre
+{
+    public string grenName;
+    public UnityEngine.Texture grenHudTexture;
+}

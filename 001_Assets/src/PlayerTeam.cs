@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PlayerTeam : MonoBehaviour {
+	
+	public int myTeam;
+}

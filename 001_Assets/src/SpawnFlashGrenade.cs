@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class SpawnFlashGrenade : MonoBehaviour
+{
+	public float explodeAfter = 3.0f;
+	public GameObject explosion;
+	public AudioClip soundHit;
+	public bool localGrenade = true;
+	public GameObject rend;
+	
+	public IEnumerator Start (){
+		
+		StartCoroutine(DestroyNow());
+		
+		yield return new WaitForSeconds(0.1f);
+		
+		rend.SetActive(true);
+  	}
+	
+	public IEnumerator DestroyNow (){
+		
+		yield return new WaitForSeconds(explodeAfter);
+		
+		GameObject go = (GameObject) Instantiate(explosion, transform.position, Quaternion.identity);
+		
+		Destroy(gameObject);
+  	}
+	
+	public virtual void OnCollisionEnter (){
+		
+		audio.PlayOneShot(soundHit, 0.3f);
+		
+	}
+}
