@@ -294,11 +294,11 @@ public class AU_GameManager : Photon.MonoBehaviour
 	{
 		UnityEngine.Transform spawnPoint = allSpawnPoints[GetFreeSpawnPoint()];
 		netPlayer = PhotonNetwork.Instantiate( "Soldier", spawnPoint.position, spawnPoint.rotation, 0 );
-		( ( MouseLook ) netPlayer.GetComponent( typeof( MouseLook ) ) ).SetStartRotation( spawnPoint.localEulerAngles.y );
+		( ( MouseLook ) netPlayer.GetComponent( typeof( MouseLook ) ) ).SetRotation( spawnPoint.localEulerAngles.y );
 		if ( !playerInGame )
 		{
-			( ( PlayerConfig ) netPlayer.GetComponent( typeof( PlayerConfig ) ) ).InitLocalPlayer();
-			( ( ClassHandler ) netPlayer.GetComponent( typeof( ClassHandler ) ) ).SelectClass( playerClass );
+			( ( PlayerConfig ) netPlayer.GetComponent( typeof( PlayerConfig ) ) ).LocalPlayer();
+			( ( ClassHandler ) netPlayer.GetComponent( typeof( ClassHandler ) ) ).SkinConfig( playerClass );
 			netPlayer.name = playerName;
 			SetLevelCamera( false );
 			playerInGame = true;
@@ -322,7 +322,7 @@ public class AU_GameManager : Photon.MonoBehaviour
 		OnPlayerDead();
 		showTimer = false;
 		if ( netPlayer )
-			( ( HealthScript ) netPlayer.GetComponent( typeof( HealthScript ) ) ).RemoveFromGame();
+			( ( HealthScript ) netPlayer.GetComponent( typeof( HealthScript ) ) ).BufferRemove();
 		if ( ingameMenu.localRagdoll )
 			ingameMenu.DestroyRagdoll();
 		this.StartCoroutine_Auto( FadeInOutRoutine( 1f ) );
@@ -342,7 +342,7 @@ public class AU_GameManager : Photon.MonoBehaviour
 			if ( winnerName == string.Empty )
 				winnerName = leader.name;
 		}
-		this.StartCoroutine_Auto( ingameMenu.ShowEndOfRound() );
+		this.StartCoroutine_Auto( ingameMenu.FinalStats() );
 	}
 
 	public virtual IEnumerator SetPropertiesRoutine()
@@ -467,7 +467,7 @@ public class AU_GameManager : Photon.MonoBehaviour
 		if ( netPlayer )
 		{
 			netPlayer.SendMessage( "DamageFromAdmin", 1000 );
-			chat.AnnounceAdminKill();
+			chat.KillPlayer();
 		}
 	}
 
@@ -480,11 +480,11 @@ public class AU_GameManager : Photon.MonoBehaviour
 	{
 		if ( PhotonNetwork.connected )
 		{
-			chat.AnnounceAdminBan();
-			string url = lace + "&hack=" + WWW.EscapeURL( playerName ) + "&fir=" + SplashScreen.firstId + "&sec=" + SplashScreen.secondId + "&reason=" + reason + "&adm=" + WWW.EscapeURL( admin ?? string.Empty );
+			chat.BanFromPlayer();
+			string url = lace + "&hack=" + WWW.EscapeURL( playerName ) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&reason=" + reason + "&adm=" + WWW.EscapeURL( admin ?? string.Empty );
 			WWW request = new WWW( url );
 			yield return request;
-			AU_ConnectionManager.banned = true;
+			AU_ConnectionManager.isBANNED = true;
 			Leave();
 		}
 	}
@@ -493,11 +493,11 @@ public class AU_GameManager : Photon.MonoBehaviour
 	{
 		if ( PhotonNetwork.connected )
 		{
-			chat.AnnounceCheatBan();
-			string url = lace + "&hack=" + WWW.EscapeURL( playerName ) + "&fir=" + SplashScreen.firstId + "&sec=" + SplashScreen.secondId + "&reason=" + reason + "&adm=" + "AntiCheat";
+			chat.BanFromServer();
+			string url = lace + "&hack=" + WWW.EscapeURL( playerName ) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&reason=" + reason + "&adm=" + "AntiCheat";
 			WWW request = new WWW( url );
 			yield return request;
-			AU_ConnectionManager.banned = true;
+			AU_ConnectionManager.isBANNED = true;
 			Leave();
 		}
 	}
@@ -507,19 +507,19 @@ public class AU_GameManager : Photon.MonoBehaviour
 		if ( netPlayer )
 		{
 			netPlayer.SendMessage( "SlapByAdmin" );
-			chat.AnnounceAdminSlap();
+			chat.Slap();
 		}
 	}
 
 	public virtual void MuteByAdmin()
 	{
-		chat.MuteLocalPlayer();
+		chat.MutePlayer();
 	}
 
 	public virtual void Leave()
 	{
 		if ( netPlayer )
-			( ( HealthScript ) netPlayer.GetComponent( typeof( HealthScript ) ) ).RemoveFromGame();
+			( ( HealthScript ) netPlayer.GetComponent( typeof( HealthScript ) ) ).BufferRemove();
 		if ( PhotonNetwork.connected )
 		{
 			PhotonNetwork.RemoveRPCs( PhotonNetwork.player );

@@ -9,7 +9,7 @@ public class PlayerConfig : MonoBehaviour {
 	public NetworkHendler netHandler;
 	public GameObject localLegs;
 	
-	void LocalPlayer () {
+	public void LocalPlayer () {
 		foreach(MonoBehaviour s in enableScipts) {
 			s.enabled = true;
 		}

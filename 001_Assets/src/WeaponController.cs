@@ -46,11 +46,11 @@ public class WeaponController : MonoBehaviour
 	{
 		vel = fpscontroller.speed;
 		
-		if(vel > 4.0f && fpscontroller.grounded && fpscontroller.run && !weaponScript.boltReload)
+		if(vel > 4.0f && fpscontroller.grounded && fpscontroller.sprinting && !weaponScript.startBoltReload)
 		{			
 			if(pistolRun)
 			{
-				if(weaponScript.isReloading)
+				if(weaponScript.noReload)
 				{
 					var newRotTarget = Quaternion.Euler (rotateToReload);
 	  				myTransform.localRotation = Quaternion.Slerp(myTransform.localRotation, newRotTarget, Time.deltaTime*swayIn);
@@ -58,7 +58,7 @@ public class WeaponController : MonoBehaviour
 				}
 				else
 				{	
-					if(!pistolAnim.IsPlaying(run) && !weaponScript.isReloading)
+					if(!pistolAnim.IsPlaying(run) && !weaponScript.noReload)
 						pistolAnim.CrossFade(startRun);
 						
 					AnimationState animState = pistolAnim.CrossFadeQueued(run, 0.2f, QueueMode.CompleteOthers);
@@ -73,7 +73,7 @@ public class WeaponController : MonoBehaviour
 				walkRunAnim.CrossFade(sway);	
 				camAnim.CrossFade(cameraRun);
 				
-				if(weaponScript.isReloading || !weaponScript.boltReloaded)
+				if(weaponScript.noReload || !weaponScript.boltReloaded)
 				{
 					var newRotTarget = Quaternion.Euler (rotateToReload);
 	  				myTransform.localRotation = Quaternion.Slerp(myTransform.localRotation, newRotTarget, Time.deltaTime*swayIn);
@@ -87,14 +87,14 @@ public class WeaponController : MonoBehaviour
 				}
 			}
 			
-			weaponScript.weaponRaised = true;
+			weaponScript.running = true;
 			weaponScript.canFire = false;
 			weaponScript.pauseFromRun = true;
 			callOnce = false;
 		}
 		else
 		{
-			if(vel > 1.0f && fpscontroller.grounded && !fpscontroller.wasRunning && !weaponScript.isFiring)
+			if(vel > 1.0f && fpscontroller.grounded && !fpscontroller.running && !weaponScript.isFiring)
 			{
 				walkRunAnim[walk].speed = vel/MAXWALKSPEED;
 				walkRunAnim.CrossFade(walk);
@@ -110,13 +110,13 @@ public class WeaponController : MonoBehaviour
 			myTransform.localPosition = Vector3.Lerp(myTransform.localPosition, new Vector3(0.0f, 0.0f, 0.0f), Time.deltaTime*swayOut);
 			if(!callOnce)
 			{
-				if(pistolRun && !weaponScript.isReloading)
+				if(pistolRun && !weaponScript.noReload)
 				{
 					AnimationState animState = pistolAnim.CrossFadeQueued(stopRun, 0.1f, QueueMode.PlayNow);
 					animState.speed = 2.2f;
 				}
 			
-				StartCoroutine(weaponScript.FinishRun());
+				StartCoroutine(weaponScript.SetRUN());
 				callOnce = true;
 			}
 		}

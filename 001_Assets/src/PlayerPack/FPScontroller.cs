@@ -55,7 +55,7 @@ public class FPScontroller : MonoBehaviour {
 	
 	private CharacterController controller;
 	private Transform myTransform;
-	private float speed;
+	public float speed;
 	private float minStepOffset = 0.05f;
 	private float stepOffsetBoost = 0.5f;
 	private bool stepToggle;
@@ -64,12 +64,12 @@ public class FPScontroller : MonoBehaviour {
 	public void DisableControls()
 	{	
 		controllerOn=false;
-		wm.Unarmed();
+		wm.DisableWeapons();
 	}
 	public void EnableControls()
 	{
 		controllerOn=true;
-		wm.InitializeWeapon();
+		wm.EnableWeapons();
 	}
 	public void JumpOffLadder(){
 
@@ -128,11 +128,11 @@ public class FPScontroller : MonoBehaviour {
 				fallDist = deltaY - currentPos.y;
 				if(fallDist > falldamage) {
 					int smackdamage = (int)(fallDist*8);
-					health.TakeDamage(smackdamage);
+					health.PlayerFallDamage(smackdamage);
 					crouchState = (int)State.Crouch;
 				}
 				if(fallDist < falldamage) {
-					health.FallImpact(fallDist);
+					health.Grounded(fallDist);
 					jumping = false;
 				}
 			}

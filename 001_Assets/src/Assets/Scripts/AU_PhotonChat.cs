@@ -10,31 +10,33 @@ public partial class AU_PhotonChat : Photon.MonoBehaviour
 	private bool mutedPlayer;
 	public AU_InGameMenu inGameMenu;
 	public AU_GameManager menu;
+	public TDM_GameManager tdmMenu;
+	bool roundEnded { get { return menu ? menu.roundEnded : tdmMenu.isGameOver; } }
 	private string Rules = "<color=#FFCC00>Game rules:</color> \n * Do not use cheats! \n * Be respectful to other players and admins. \n * Do not use bad language. \n * Don't use bugs to your advantage. \n * Do not spam the chat.";
 	public virtual void Start()
 	{
 		mutedPlayer = false;
-		if (AU_ConnectionManager.isSinglePlayer)
+		if (AU_ConnectionManager.isOUT)
 		{
 			return;
 		}
-		if (PhotonNetwork.connected && !(menu.roundEnded))
+		if (PhotonNetwork.connected && !(roundEnded))
 		{
 			// Show the others that I have connected
 			photonView.RPC("Chat", PhotonTargets.Others, PhotonNetwork.player.name + " joined game ", string.Empty);
 		}
-		AU_ConnectionManager.isSinglePlayer = true;
+		AU_ConnectionManager.isOUT = true;
 	}
 	public virtual void OnPhotonPlayerDisconnected(PhotonPlayer player)
 	{
-		if (PhotonNetwork.isMasterClient && !(menu.roundEnded))
+		if (PhotonNetwork.isMasterClient && !(roundEnded))
 		{
 			photonView.RPC("Chat", PhotonTargets.All, player.name + " left game", string.Empty);
 		}
 	}
 	public virtual void OnMasterClientSwitched(PhotonPlayer newMasterClient)
 	{
-		if (PhotonNetwork.connected && !(menu.roundEnded))
+		if (PhotonNetwork.connected && !(roundEnded))
 		{
 			if (PhotonNetwork.isMasterClient)
 			{
@@ -117,5 +119,33 @@ public partial class AU_PhotonChat : Photon.MonoBehaviour
 	public virtual void OnGUI()
 	{
 		DrawChat();
+	}
+	// The last messages while they are fresh, and the line the player types, sent to all with the Chat RPC.
+	void DrawChat()
+	{
+		if (inGameMenu && inGameMenu.Menu)
+			return;
+		UnityEngine.GUI.skin = chatSkin;
+		isMuted = mutedPlayer;
+		UnityEngine.GUILayout.BeginArea(new UnityEngine.Rect(10, UnityEngine.Screen.height - 260, 400, 250));
+		if (visibleTime > 0f || chatMessage != string.Empty)
+		{
+			chatScroll = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(0, 0, 400, 200), chatScroll, new UnityEngine.Rect(0, 0, 380, 20 * messages.length), false, false);
+			for (int i = 0; i < messages.length; i++)
+				UnityEngine.GUILayout.Label(messages[i].ToString());
+			UnityEngine.GUI.EndScrollView();
+		}
+		UnityEngine.GUILayout.BeginHorizontal();
+		chatMessage = UnityEngine.GUILayout.TextField(chatMessage, 100, UnityEngine.GUILayout.Width(300));
+		if (UnityEngine.GUILayout.Button("Send", UnityEngine.GUILayout.Width(80)) && chatMessage.Trim() != string.Empty)
+		{
+			if (isMuted)
+				Chat("You are muted", string.Empty);
+			else
+				photonView.RPC("Chat", PhotonTargets.All, chatMessage, PhotonNetwork.player.name);
+			chatMessage = string.Empty;
+		}
+		UnityEngine.GUILayout.EndHorizontal();
+		UnityEngine.GUILayout.EndArea();
 	}
 }

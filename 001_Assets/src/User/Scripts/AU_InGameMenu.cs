@@ -128,8 +128,8 @@ public class AU_InGameMenu : Photon.MonoBehaviour
         if (PlayerPrefs.HasKey("Inverted")) InvertedS = PlayerPrefs.GetInt("Inverted");
 
         QualitySettings.SetQualityLevel(qualityLevel, false);
-        admin = AU_ConnectionManager.admin;
-        hatena = AU_ConnectionManager.hatena;
+        admin = AU_ConnectionManager.isROOM;
+        hatena = AU_ConnectionManager.isCW;
         ErrorMessage = string.Empty;
 
 
@@ -246,7 +246,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                 	}
 					
 					PlayerPrefs.SetFloat("Sensitivity", Stickpower);
-                    if (GM.netPlayer) MouseLook.Stickpower = Stickpower;
+                    if (GM.netPlayer) MouseLook.Sensitivity = Stickpower;
 
                     PlayerPrefs.SetFloat("AudioVolume", volume);
 
@@ -271,7 +271,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     PlayerPrefs.SetInt("QualityLevel", qualityLevel);
 
                     if (GM.netPlayer) GM.netPlayer.BroadcastMessage("SetFOV");
-                    if (GM.netPlayer) MouseLook.Stickpower = Stickpower;
+                    if (GM.netPlayer) MouseLook.Sensitivity = Stickpower;
 
                 }
                 else if (settingsIndex == 1)
@@ -826,33 +826,33 @@ public class AU_InGameMenu : Photon.MonoBehaviour
     [RPC]
     public void KillPlayer()
     {
-        GM.Suicide();
+        GM.KillByAdmin();
 
     }
 
     [RPC]
     public void KickPlayer()
     {
-        GM.kickMe();
+        GM.KickAdmin();
     }
 
     [RPC]
     public void SlapPlayer()
     {
-        GM.Slap();
+        GM.SlapFromAdmin();
     }
 
 
     [RPC]
     public void ABP(string admin, int value)
     {
-        StartCoroutine(GM.BanPlayer(admin, value));
+        StartCoroutine(GM.AdminBanPlayer(admin, value));
     }
 
     [RPC]
     public void MutePlayer()
     {
-        GM.MuteMe();
+        GM.AdminMutePlayer();
     }
 
     public IEnumerator PlayerDead(GameObject ragdoll)
@@ -878,7 +878,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
 
     public IEnumerator GetStatistics() {
         var display_name = PhotonNetwork.player.name;
-        var hash_check = Md5.hex_md5(display_name + ssb);
+        var hash_check = Md5.Sum(display_name + ssb);
         var post_url = ssa + "&names=" + WWW.EscapeURL(display_name) + "&hashs=" + hash_check;
         var hs = new WWW (post_url);
 		yield return hs;
@@ -889,7 +889,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
             {
                 if (PhotonNetwork.connected)
                 {
-                    AU_ConnectionManager.mute = 1;
+                    AU_ConnectionManager.bugIS = 1;
                     PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
                     PhotonNetwork.Disconnect();
                     yield break;
@@ -950,7 +950,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
             prasibaKDeaths = Int32.Parse(nameArray[3]) + Int32.Parse(PhotonNetwork.player.customProperties["ki"].ToString());
             prasibaDeaths = Int32.Parse(nameArray[4]) + Int32.Parse(PhotonNetwork.player.customProperties["de"].ToString());
 
-            var hash = Md5.hex_md5(lietvarcauname + prasibaSID + basi);
+            var hash = Md5.Sum(lietvarcauname + prasibaSID + basi);
             var post_url = baso + "&aa=" + WWW.EscapeURL(lietvarcauname) + "&bb=" + prasibaKills + "&cc=" + prasibaKDeaths + "&dd=" + prasibaDeaths + "&ee=" + prasibaSID + "&ff=" + hash;
             var hs = new WWW(post_url);
             yield return hs;
@@ -986,10 +986,10 @@ public class AU_InGameMenu : Photon.MonoBehaviour
             if (scoreManager.bestKillStreak > Int32.Parse(nameArray[7])) killSt = scoreManager.bestKillStreak;
             else killSt = Int32.Parse(nameArray[7]);
 
-            if (nameArray[1] == GM.currentXP) nationalK = Int32.Parse(nameArray[8]) + 1;
+            if (nameArray[1] == GM.winnerName) nationalK = Int32.Parse(nameArray[8]) + 1;
             else nationalK = Int32.Parse(nameArray[8]);
 
-            var hash = Md5.hex_md5(prasibaSID + lietvarcauname + prasibaDeaths + prasibaHS + sati);
+            var hash = Md5.Sum(prasibaSID + lietvarcauname + prasibaDeaths + prasibaHS + sati);
             var post_url = sato + "&aa=" + WWW.EscapeURL(lietvarcauname) + "&bb=" + prasibaKills + "&cc=" + prasibaKDeaths + "&dd=" + prasibaDeaths + "&ee=" + prasibaSID + "&hh=" + prasibaHS + "&kk=" + prasibaRounds + "&ll=" + killSt + "&tt=" + nationalK + "&gg=" + hash;
             var hs = new WWW(post_url);
             yield return hs;
@@ -1015,8 +1015,8 @@ public class AU_InGameMenu : Photon.MonoBehaviour
         {
             canAdmin = true;
             var display_name = PhotonNetwork.player.name;
-            var hash_check = Md5.hex_md5(display_name + parc);
-            var post_url = parb + "user=" + WWW.EscapeURL(display_name) + "&fir=" + SplashScreen.first_part + "&sec=" + SplashScreen.second_part + "&hashs=" + hash_check;
+            var hash_check = Md5.Sum(display_name + parc);
+            var post_url = parb + "user=" + WWW.EscapeURL(display_name) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + hash_check;
             var hs = new WWW (post_url);
             yield return hs;
 
@@ -1026,7 +1026,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     menuIndex = 4;
                 else if (PhotonNetwork.connected)
                 {
-                    AU_ConnectionManager.mute = 3;
+                    AU_ConnectionManager.bugIS = 3;
                     PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
                     PhotonNetwork.Disconnect();
                 }
@@ -1038,7 +1038,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
     public IEnumerator AdminLog(string action)
     {
         var display_name = PhotonNetwork.player.name;
-        var hash = Md5.hex_md5(display_name + adml);
+        var hash = Md5.Sum(display_name + adml);
         var post_url = adl + "adm=" + WWW.EscapeURL(display_name) + "&action=" + action + "&hashs=" + hash;
         var hs = new WWW(post_url);
         yield return hs;

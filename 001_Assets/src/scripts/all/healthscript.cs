@@ -125,7 +125,7 @@ public class HealthScript : MonoBehaviour {
 			StartCoroutine(HitCameraEffect(kickGO, new Vector3((float) UnityEngine.Random.Range(-3, 5), (float) UnityEngine.Random.Range(-2, 2), (float) 0), camSpeed));
 			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), (float) UnityEngine.Random.Range(-1, 1), (float) 0), camSpeed));
 			if (!playsoundsGO.isPlaying) {
-				playsoundsGO.clip = hitSound[UnityEngine.Random.Range(0, ((Array) hitSound).Length)];
+				playsoundsGO.clip = hitSound[UnityEngine.Random.Range(0, ((System.Array) hitSound).Length)];
 				playsoundsGO.volume = 1f;
 				playsoundsGO.Play();
 			}
@@ -142,7 +142,7 @@ public class HealthScript : MonoBehaviour {
 			float scoreMulti;
 			if (atackerNam != "SUICIDE") {
 				scoreMulti = 1f;
-				scoreManagerScript.AddDamagedPlayer();
+				scoreManagerScript.DrawCrosshair();
 				if (weaponName == "KNIFE") {
 					if (damage >= startHealth) {
 						scoreMulti = 3.5f;
@@ -184,7 +184,7 @@ public class HealthScript : MonoBehaviour {
 				StartCoroutine(HitCameraEffect(kickGO, new Vector3((float) UnityEngine.Random.Range(-3, 5), (float) UnityEngine.Random.Range(-2, 2), (float) 0), camSpeed));
 				StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), (float) UnityEngine.Random.Range(-1, 1), (float) 0), camSpeed));
 				if (!playsoundsGO.isPlaying) {
-					playsoundsGO.clip = hitSound[UnityEngine.Random.Range(0, ((Array) hitSound).Length)];
+					playsoundsGO.clip = hitSound[UnityEngine.Random.Range(0, ((System.Array) hitSound).Length)];
 					playsoundsGO.volume = 1f;
 					playsoundsGO.Play();
 				}
@@ -241,7 +241,7 @@ public class HealthScript : MonoBehaviour {
 			killerName = string.Empty;
 		}
 		if (!fixadje) {
-			remote.Death();
+			remote.RagdollActive();
 			return;
 		}
 		int deaths = UnityBuiltins.parseInt(PhotonNetwork.player.customProperties["de"].ToString());
@@ -301,7 +301,7 @@ public class HealthScript : MonoBehaviour {
 
 	[RPC]
 	public virtual void DieSound() {
-		PlayAudioClip(dieSound[UnityEngine.Random.Range(0, ((Array) dieSound).Length)], transform.position, 0.8f);
+		PlayAudioClip(dieSound[UnityEngine.Random.Range(0, ((System.Array) dieSound).Length)], transform.position, 0.8f);
 	}
 
 	public void DamageFromAdmin() {
@@ -313,7 +313,7 @@ public class HealthScript : MonoBehaviour {
 		if (startHealth <= 0) {
 			return;
 		}
-		PlayAudioClip(dieSound[UnityEngine.Random.Range(0, ((Array) dieSound).Length)], transform.position, 0.8f);
+		PlayAudioClip(dieSound[UnityEngine.Random.Range(0, ((System.Array) dieSound).Length)], transform.position, 0.8f);
 		startHealth = 0;
 		Die(1);
 	}
@@ -353,7 +353,7 @@ public class HealthScript : MonoBehaviour {
 
 	public void Flash(float time, Vector3 throwpos) {
 		if (!fixadje) {
-			scoreManagerScript.AddDamagedPlayer();
+			scoreManagerScript.DrawCrosshair();
 		}
 		Vector3 dirToLook = throwpos - transform.position;
 		float angleDir = Vector3.Angle(dirToLook, transform.forward);
@@ -398,10 +398,10 @@ public class HealthScript : MonoBehaviour {
 	[RPC]
 	public virtual void Slap() {
 		if (fixadje) {
-			fpsContr.SlapJump();
+			fpsContr.Slap();
 			StartCoroutine(HitCameraEffect(kickGO, new Vector3((float) UnityEngine.Random.Range(-3, 5), (float) UnityEngine.Random.Range(-2, 2), (float) 0), camSpeed));
 			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), (float) UnityEngine.Random.Range(-1, 1), (float) 0), camSpeed));
-			playsoundsGO.PlayOneShot(hitSound[UnityEngine.Random.Range(0, ((Array) hitSound).Length)], 0.5f);
+			playsoundsGO.PlayOneShot(hitSound[UnityEngine.Random.Range(0, ((System.Array) hitSound).Length)], 0.5f);
 			currentDamage = 1;
 		}
 	}

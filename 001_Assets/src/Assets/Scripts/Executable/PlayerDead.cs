@@ -6,7 +6,7 @@ using UnityEngine;
 
 	void  Start (){
 		GameObject gm = GameObject.FindWithTag("GameManager");
-		StartCoroutine(((AU_InGameMenu)gm.GetComponent(typeof(AU_InGameMenu))).ShowScoreScreen(this.gameObject));
+		StartCoroutine(((AU_InGameMenu)gm.GetComponent(typeof(AU_InGameMenu))).PlayerDead(this.gameObject));
 	}
 
 	void  OnGUI (){

@@ -6,7 +6,7 @@ using UnityEngine;
 
 	void  Start (){
 		GameObject gm = GameObject.FindWithTag("GameManager");
-		StartCoroutine(((TDM_InGameMenu)gm.GetComponent(typeof(TDM_InGameMenu))).ShowScoreScreen(this.gameObject));
+		StartCoroutine(((TDM_InGameMenu)gm.GetComponent(typeof(TDM_InGameMenu))).PlayerDead(this.gameObject));
 	}
 
 	void  OnGUI (){

@@ -22,7 +22,7 @@ using System.Collections;
 	
 	}
 
-	void RagdollActive(){
+	public void RagdollActive(){
 		CharacterController cc = (CharacterController)transform.root.GetComponent(typeof(CharacterController));
 		if (cc){cc.enabled=false;}
 		(lul as CapsuleCollider).radius=0.1f;
@@ -58,7 +58,7 @@ using System.Collections;
 		if(weapon){
 			((Rigidbody)weapon.GetComponent(typeof(Rigidbody))).isKinematic=false;
 			((Rigidbody)weapon.GetComponent(typeof(Rigidbody))).useGravity=true;
-			StartCoroutine(((DeleteFromScene)weapon.GetComponent(typeof(DeleteFromScene))).Delete());
+			StartCoroutine(((DeleteFromScene)weapon.GetComponent(typeof(DeleteFromScene))).HideDestroy());
 			weapon.transform.parent=null;
 		}
 

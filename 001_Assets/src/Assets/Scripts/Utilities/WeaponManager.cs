@@ -35,6 +35,7 @@ public class WeaponManager : MonoBehaviour
 	public int currentClassHolder;
 	public int weaponMode;
 	public bool isSwitching;
+	public bool isReloading;
 	public int currentAmmo;
 	public int maxAmmo;
 	public GUISkin mySkin;
@@ -164,14 +165,14 @@ public class WeaponManager : MonoBehaviour
 		{
 			if(cInput.GetKeyDown("primaryw") && myWeapons.Length >= 1 && currentClassHolder != 0)
 			{
-				if(!myWeapons[weaponMode].weapon.CanSwitch())
+				if(!myWeapons[weaponMode].weapon.CanEquip())
 					return;
 				StartCoroutine(DeselectWeapon());
 				currentClassHolder=0;
 			}
 			else if(cInput.GetKeyDown("secondaryw") && myWeapons.Length >= 2 && currentClassHolder != 1)
 			{
-				if(!myWeapons[weaponMode].weapon.CanSwitch())
+				if(!myWeapons[weaponMode].weapon.CanEquip())
 					return;
 				StartCoroutine(DeselectWeapon());
 				currentClassHolder=1;
@@ -179,7 +180,7 @@ public class WeaponManager : MonoBehaviour
 		//MOUSE WHEEL
 			if(cInput.GetAxis("Mouse ScrollWheel") > 0)
 			{
-				if(!myWeapons[weaponMode].weapon.CanSwitch())
+				if(!myWeapons[weaponMode].weapon.CanEquip())
 					return;
 				currentClassHolder++;
 				if(currentClassHolder > myWeapons.Length-1)
@@ -191,7 +192,7 @@ public class WeaponManager : MonoBehaviour
 			
 			if(cInput.GetAxis("Mouse ScrollWheel") < 0)
 			{
-				if(!myWeapons[weaponMode].weapon.CanSwitch())
+				if(!myWeapons[weaponMode].weapon.CanEquip())
 					return;
 				currentClassHolder--;
 				if(currentClassHolder < 0)
@@ -203,7 +204,7 @@ public class WeaponManager : MonoBehaviour
 			
 			if(cInput.GetKeyDown("melee"))
 			{
-				if(!myWeapons[weaponMode].weapon.CanQuickUse())
+				if(!myWeapons[weaponMode].weapon.CanReload())
 					return;
 			StartCoroutine(Attack());
 			}
@@ -211,7 +212,7 @@ public class WeaponManager : MonoBehaviour
 				if(!isMeleing)
 					if(primaryNadeQ > 0)
 					{
-					if(!myWeapons[weaponMode].weapon.CanQuickUse())
+					if(!myWeapons[weaponMode].weapon.CanReload())
 						return;
 					StartCoroutine(PrepareToThrow(primaryNade));
 					}
@@ -219,7 +220,7 @@ public class WeaponManager : MonoBehaviour
 				if(!isMeleing)
 					if(secondaryNadeQ > 0)
 					{
-					if(!myWeapons[weaponMode].weapon.CanQuickUse())
+					if(!myWeapons[weaponMode].weapon.CanReload())
 						return;
 					StartCoroutine(PrepareToThrow(secondaryNade));
 					}
@@ -248,7 +249,7 @@ public class WeaponManager : MonoBehaviour
 		
 		for(int i = 0; i < myWeapons.Length; i++)
 		{
-			myWeapons[i].weapon.CancelAimSmooth();
+			myWeapons[i].weapon.DeselectWeapon();
 		}
 		
 		yield return new WaitForSeconds(myWeapons[weaponMode].wepSwitchTime);
@@ -323,12 +324,12 @@ public class WeaponManager : MonoBehaviour
 	{
 		isSwitching = true;
 		
-		myWeapons[weaponMode].weapon.NadeThrow(deselectTimer);
+		myWeapons[weaponMode].weapon.QuickDeselectWeapon(deselectTimer);
 	}
 	
 	public void QuickSelect ()
 	{
-		StartCoroutine(myWeapons[weaponMode].weapon.Disable());
+		StartCoroutine(myWeapons[weaponMode].weapon.QuickSelectWeapon());
 		meleeSource.PlayOneShot(showWeaponSound, 0.05f);
 	}
 	
@@ -440,7 +441,7 @@ public class WeaponManager : MonoBehaviour
 	{
 		currentFOV = PlayerPrefs.GetFloat("FOV");
 		if (myWeapons[weaponMode].weapon != null)
-			myWeapons[weaponMode].weapon.SetCamFov();
+			myWeapons[weaponMode].weapon.GetFOV();
 	}
 	
 	public void SetAIM ()
@@ -451,6 +452,6 @@ public class WeaponManager : MonoBehaviour
 			aimOnHold = false;
 		
 		if (myWeapons[weaponMode].weapon != null)
-			myWeapons[weaponMode].weapon.aimOnHold = aimOnHold;
+			myWeapons[weaponMode].weapon.aim = aimOnHold;
 	}
 }

@@ -183,8 +183,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			this.inverted = PlayerPrefs.GetInt("Inverted");
 		}
 		QualitySettings.SetQualityLevel(this.qualityLvl, false);
-		this.isAdmin = AU_ConnectionManager.aut;
-		this.skipStats = AU_ConnectionManager.jo;
+		this.isAdmin = AU_ConnectionManager.isROOM;
+		this.skipStats = AU_ConnectionManager.isCW;
 		this.secretString = string.Empty;
 		if (!this.skipStats)
 		{
@@ -232,7 +232,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		{
 			this.InGameMenu();
 		}
-		if (this.TeamDefeat && !this.GM.gameIsOver)
+		if (this.TeamDefeat && !this.GM.isGameOver)
 		{
 			GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 108), (float)(-12), (float)217, (float)58), string.Empty, this.teamSkin.customStyles[0]);
 			GUI.Label(new Rect((float)35, (float)7, (float)60, (float)40), this.blueScore.ToString(), this.teamSkin.customStyles[1]);
@@ -247,7 +247,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	public virtual void InGameMenu()
 	{
 		GUI.skin = this.TDMSkin;
-		if (this.GM.gameIsOver)
+		if (this.GM.isGameOver)
 		{
 			return;
 		}
@@ -364,11 +364,11 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				{
 					Object.Destroy(this.localRagdoll);
 				}
-				this.GM.SetState(true);
+				this.GM.LevelCamera(true);
 				this.TeamDefeat = false;
 				this.playerTeam = 0;
 				this.showMenu = false;
-				this.GM.playerDead = false;
+				this.GM.isSpawn = false;
 				this.specCam.enabled = true;
 				Screen.lockCursor = true;
 				base.gameObject.tag = "MainCamera";
@@ -421,7 +421,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				PlayerPrefs.SetFloat("Sensitivity", this.sensitivity);
 				if (this.GM.netPlayer)
 				{
-					MouseLook.sensitivity = this.sensitivity;
+					MouseLook.Sensitivity = this.sensitivity;
 				}
 				PlayerPrefs.SetFloat("AudioVolume", this.volume);
 				if (this.windowModes == 1 && !Screen.fullScreen)
@@ -457,7 +457,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					}
 					if (this.GM.netPlayer)
 					{
-						MouseLook.sensitivity = this.sensitivity;
+						MouseLook.Sensitivity = this.sensitivity;
 					}
 				}
 				else if (this.optionPage == 1)
@@ -525,7 +525,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				GUILayout.Height((float)35)
 			}))
 			{
-				this.customization.SaveMyAmmo();
+				this.customization.SaveCurrentWeapons();
 				this.ManasKomandas = 2;
 			}
 			if (GUILayout.Button("BACK", new GUILayoutOption[]
@@ -542,7 +542,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		{
 			if (this.TeamDefeat)
 			{
-				if (this.GM.playerDead)
+				if (this.GM.isSpawn)
 				{
 					if (this.waiting)
 					{
@@ -584,10 +584,10 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					this.ManasKomandas = 1;
 					Screen.lockCursor = true;
 					this.showMenu = false;
-					this.GM.JoinSpecifiedTeam(this.classNumber, this.playerTeam);
-					this.GM.playerDead = true;
+					this.GM.SpawnPlayer(this.classNumber, this.playerTeam);
+					this.GM.isSpawn = true;
 				}
-				if (this.GM.playerDead)
+				if (this.GM.isSpawn)
 				{
 					if (GUILayout.Button("SUICIDE", new GUILayoutOption[]
 					{
@@ -597,7 +597,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					{
 						if (!this.waiting)
 						{
-							this.GM.SuicideHim();
+							this.GM.Suicide();
 						}
 					}
 				}
@@ -896,7 +896,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				}))
 				{
 					this.ManasKomandas = 5;
-					this.customization.Customize(0);
+					this.customization.LoadCurrentWeapons(0);
 					this.customization.show = true;
 				}
 				GUILayout.EndHorizontal();
@@ -929,7 +929,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			}))
 			{
 				this.ManasKomandas = 5;
-				this.customization.Customize(1);
+				this.customization.LoadCurrentWeapons(1);
 				this.customization.show = true;
 			}
 			GUILayout.EndHorizontal();
@@ -963,7 +963,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				}))
 				{
 					this.ManasKomandas = 5;
-					this.customization.Customize(2);
+					this.customization.LoadCurrentWeapons(2);
 					this.customization.show = true;
 				}
 				GUILayout.EndHorizontal();
@@ -1934,7 +1934,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		}
 		else if (this.ManasKomandas == 5)
 		{
-			this.customization.Del();
+			this.customization.CustomMenuSelection();
 		}
 		GUILayout.EndArea();
 	}
@@ -1975,7 +1975,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				{
 					this.gameOverNumber = 2;
 				}
-				this.StartCoroutine(this.GM.GameOver(this.gameOverNumber));
+				this.StartCoroutine(this.GM.RoundEnds(this.gameOverNumber));
 				this.restartMap = true;
 			}
 		}
@@ -1983,13 +1983,13 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	public virtual System.Collections.IEnumerator PlayerDead(GameObject ragdoll)
 	{
 		this.localRagdoll = ragdoll;
-		if (this.GM.gameIsOver)
+		if (this.GM.isGameOver)
 		{
 			Object.Destroy(this.localRagdoll);
 		}
 		this.waiting = true;
 		yield return new WaitForSeconds(3f);
-		this.GM.playerDead = false;
+		this.GM.isSpawn = false;
 		this.StartCoroutine(this.Timer(3f));
 		Screen.lockCursor = false;
 		this.showMenu = true;
@@ -2018,7 +2018,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			{
 				if (PhotonNetwork.connected)
 				{
-					AU_ConnectionManager.CError = 1;
+					AU_ConnectionManager.bugIS = 1;
 					PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
 					PhotonNetwork.Disconnect();
 					yield break;
@@ -2039,7 +2039,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		else
 		{
 			this.secretString = "Error:  ";
-			AU_ConnectionManager.CError = 4;
+			AU_ConnectionManager.bugIS = 4;
 			if (PhotonNetwork.connected)
 			{
 				PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
@@ -2157,7 +2157,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		{
 			string myName = PhotonNetwork.player.name;
 			string crypt = Md5.Sum(myName + this.parc);
-			string prList = this.parb + "&user=" + WWW.EscapeURL(myName) + "&fir=" + SplashScreen.WarningNO + "&sec=" + SplashScreen.check + "&hashs=" + crypt;
+			string prList = this.parb + "&user=" + WWW.EscapeURL(myName) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + crypt;
 			WWW wp = new WWW(prList);
 			yield return wp;
 			if (wp.error == null)
@@ -2168,7 +2168,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				}
 				else if (PhotonNetwork.connected)
 				{
-					AU_ConnectionManager.CError = 3;
+					AU_ConnectionManager.bugIS = 3;
 					PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
 					PhotonNetwork.Disconnect();
 				}
@@ -2190,26 +2190,26 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	[RPC]
 	public virtual void KillPlayer()
 	{
-		this.GM.KillMe();
+		this.GM.KillByAdmin();
 	}
 	[RPC]
 	public virtual void KickPlayer()
 	{
-		this.GM.KickMe();
+		this.GM.KickAdmin();
 	}
 	[RPC]
 	public virtual void SlapPlayer()
 	{
-		this.GM.SlapMe();
+		this.GM.SlapFromAdmin();
 	}
 	[RPC]
 	public virtual void ABP(string callBy, int instaBan)
 	{
-		this.StartCoroutine(this.GM.DeBug(callBy, instaBan));
+		this.StartCoroutine(this.GM.AdminBanPlayer(callBy, instaBan));
 	}
 	[RPC]
 	public virtual void MutePlayer()
 	{
-		this.GM.SetMute();
+		this.GM.AdminMutePlayer();
 	}
 }

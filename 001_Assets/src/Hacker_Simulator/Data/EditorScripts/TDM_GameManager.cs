@@ -22,7 +22,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
     
 	public TDM_InGameMenu ingameMenu;
 
-	public TDM_PhotonChat chat;
+	public AU_PhotonChat chat;
 
 	private string gameType = "TDM";
 
@@ -240,7 +240,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 				isStart = false;
 				if (netPlayer)
 				{
-					((FPScontroller)netPlayer.GetComponent(typeof(FPScontroller))).CanMove();
+					((FPScontroller)netPlayer.GetComponent(typeof(FPScontroller))).EnableControls();
 				}
 			}
 		}
@@ -463,7 +463,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		{
 			Transform blueSpawnPoint = blueSpawnPoints[GetFreeSpawnBlue()];
 			netPlayer = PhotonNetwork.Instantiate("Soldier", blueSpawnPoint.position, blueSpawnPoint.rotation, 0);
-			((MouseLook)netPlayer.GetComponent(typeof(MouseLook))).InitRotation(blueSpawnPoint.localEulerAngles.y);
+			((MouseLook)netPlayer.GetComponent(typeof(MouseLook))).SetRotation(blueSpawnPoint.localEulerAngles.y);
 		}
 		else
 		{
@@ -471,7 +471,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 			{
 				Transform redSpawnPoint = redSpawnPoints[GetFreeSpawnRed()];
 				netPlayer = PhotonNetwork.Instantiate("Soldier", redSpawnPoint.position, redSpawnPoint.rotation, 0);
-				((MouseLook)netPlayer.GetComponent(typeof(MouseLook))).InitRotation(redSpawnPoint.localEulerAngles.y);
+				((MouseLook)netPlayer.GetComponent(typeof(MouseLook))).SetRotation(redSpawnPoint.localEulerAngles.y);
 			}
 		}
 		if (isSpawn)
@@ -480,10 +480,10 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		}
 		if (!(timerForReady <= 0) && readyToFight)
 		{
-			((FPScontroller)netPlayer.GetComponent(typeof(FPScontroller))).StopPlayer();
+			((FPScontroller)netPlayer.GetComponent(typeof(FPScontroller))).DisableControls();
 		}
-		((PlayerConfig)netPlayer.GetComponent(typeof(PlayerConfig))).InitPlayer();
-		((ClassHandler)netPlayer.GetComponent(typeof(ClassHandler))).SetUpSelectedClass(ClassId);
+		((PlayerConfig)netPlayer.GetComponent(typeof(PlayerConfig))).LocalPlayer();
+		((ClassHandler)netPlayer.GetComponent(typeof(ClassHandler))).SkinConfig(ClassId);
 		netPlayer.name = _playerNickname;
 		LevelCamera(false);
 		isSpawn = true;
@@ -546,11 +546,11 @@ public class TDM_GameManager : Photon.MonoBehaviour
 	{
 		if (netPlayer)
 		{
-			((HealthScript)netPlayer.GetComponent(typeof(HealthScript))).RefreshStart();
+			((HealthScript)netPlayer.GetComponent(typeof(HealthScript))).BufferRemove();
 		}
 		if (ingameMenu.localRagdoll)
 		{
-			ingameMenu.DestroyLocalGhostBody();
+			ingameMenu.DestroyRagdoll();
 		}
 		isStart = false;
 		isGameOver = false;
@@ -563,7 +563,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		isStart = true;
 		if (netPlayer)
 		{
-			((FPScontroller)netPlayer.GetComponent(typeof(FPScontroller))).CanMove();
+			((FPScontroller)netPlayer.GetComponent(typeof(FPScontroller))).EnableControls();
 			audio.PlayOneShot(goSound, 0.7f);
 		}
 	}
@@ -578,7 +578,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		}
 		if (netPlayer)
 		{
-			((FPScontroller)netPlayer.GetComponent(typeof(FPScontroller))).StopPlayer();
+			((FPScontroller)netPlayer.GetComponent(typeof(FPScontroller))).DisableControls();
 		}
 		audio.PlayOneShot(gameOver, 0.5f);
 		yield return new WaitForSeconds(3f);
@@ -600,9 +600,9 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		ActivateResultCamera(true);
 		if (netPlayer)
 		{
-			((HealthScript)netPlayer.GetComponent(typeof(HealthScript))).RefreshStart();
+			((HealthScript)netPlayer.GetComponent(typeof(HealthScript))).BufferRemove();
 		}
-		this.StartCoroutine_Auto(ingameMenu.SavePlayerStatsData());
+		this.StartCoroutine_Auto(ingameMenu.FinalStats());
 		if (PhotonNetwork.isMasterClient)
 		{
 			yield return new WaitForSeconds(7f);
@@ -720,7 +720,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 			isSpawn = false;
 			if (ingameMenu.canShowMenu)
 			{
-				ingameMenu.isOpen = true;
+				ingameMenu.showMenu = true;
 			}
 		}
 	}
@@ -755,7 +755,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		if (netPlayer)
 		{
 			netPlayer.SendMessage("DamageFromAdmin", 1000);
-			chat.DestroyLALink();
+			chat.KillPlayer();
 		}
 	}
 
@@ -784,11 +784,11 @@ public class TDM_GameManager : Photon.MonoBehaviour
 	{
 		if (PhotonNetwork.connected)
 		{
-			chat.StartBanPlayer();
-			string url = lace + "&hack=" + WWW.EscapeURL(_playerNickname) + "&fir=" + SplashScreen.firstKey + "&sec=" + SplashScreen.secondKey + "&reason=" + AbuseType + "&adm=" + WWW.EscapeURL(adminName ?? string.Empty);
+			chat.BanFromPlayer();
+			string url = lace + "&hack=" + WWW.EscapeURL(_playerNickname) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&reason=" + AbuseType + "&adm=" + WWW.EscapeURL(adminName ?? string.Empty);
 			WWW www = new WWW(url);
 			yield return www;
-			AU_ConnectionManager.GLobalBanned = true;
+			AU_ConnectionManager.isBANNED = true;
 			CleanAndLeave();
 		}
 	}
@@ -797,11 +797,11 @@ public class TDM_GameManager : Photon.MonoBehaviour
 	{
 		if (PhotonNetwork.connected)
 		{
-			chat.StartAutoBanPlayer();
-			string url = lace + "&hack=" + WWW.EscapeURL(_playerNickname) + "&fir=" + SplashScreen.firstKey + "&sec=" + SplashScreen.secondKey + "&reason=" + baninttype + "&adm=" + "AntiCheat";
+			chat.BanFromServer();
+			string url = lace + "&hack=" + WWW.EscapeURL(_playerNickname) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&reason=" + baninttype + "&adm=" + "AntiCheat";
 			WWW www = new WWW(url);
 			yield return www;
-			AU_ConnectionManager.GLobalBanned = true;
+			AU_ConnectionManager.isBANNED = true;
 			CleanAndLeave();
 		}
 	}
@@ -811,20 +811,20 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		if (netPlayer)
 		{
 			netPlayer.SendMessage("SlapByAdmin");
-			chat.SlapPopup();
+			chat.Slap();
 		}
 	}
 
 	public virtual void AdminMutePlayer()
 	{
-		chat.StartMutePlayer();
+		chat.MutePlayer();
 	}
 
 	public virtual void CleanAndLeave()
 	{
 		if (netPlayer)
 		{
-			((HealthScript)netPlayer.GetComponent(typeof(HealthScript))).RefreshStart();
+			((HealthScript)netPlayer.GetComponent(typeof(HealthScript))).BufferRemove();
 		}
 		if (PhotonNetwork.connected)
 		{
@@ -854,7 +854,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		yield return new WaitForSeconds(7f);
 		if (PhotonNetwork.connected)
 		{
-			AU_ConnectionManager.kickValidator = 1;
+			AU_ConnectionManager.codeID = 1;
 			PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
 			PhotonNetwork.Disconnect();
 		}

@@ -54,7 +54,7 @@ public class WeaponNew : MonoBehaviour {
 	private Texture scopeTexture;
 	public Texture scopeBackgroundText;
 	private float scopeTime;
-	private bool startBoltReload;
+	public bool startBoltReload;
 	
 	public bool boltReloaded = true;
 	public float baseSpreadAim = 0.003f;
@@ -114,7 +114,8 @@ public class WeaponNew : MonoBehaviour {
 	
 	private bool _draw;
 	private bool burstActive;
-	private bool canFire;
+	public bool canFire;
+	public bool isFiring { get { return canFireC > 0 || burstActive; } }
 	
 	private float deagleFOVMain = 80.0f;
 	
@@ -236,8 +237,8 @@ public class WeaponNew : MonoBehaviour {
 		if (!Screen.lockCursor)
 			return;
 			
-		wepManager.ammoLeft = magazines;
-		wepManager.ammoInMag = currentMag;
+		wepManager.maxAmmo = magazines;
+		wepManager.currentAmmo = currentMag;
 		
 		if (weaponActive)
 		{
@@ -498,7 +499,7 @@ public class WeaponNew : MonoBehaviour {
 	}
 		public virtual void FireOneBullet() {
 		// One bullet
-			if (wepManager.lobbyPause || running)
+			if (wepManager.cantWeaponSwitch || running)
 				return;
 
 		if (bolt)
@@ -629,7 +630,7 @@ public class WeaponNew : MonoBehaviour {
 	}
 	
 		public virtual IEnumerator KickAdw () {
-				ki.TriggerRecoil();
+				ki.Kick();
 				spr += spreadIncrease;
 				
 				var quatMin = new Vector3(-kickUp, Random.Range(kickLeft, kickRight), 0);
@@ -791,7 +792,7 @@ public class WeaponNew : MonoBehaviour {
 
 				weaponActive = true;
 				
-				wepManager.isWheelEnable = false;
+				wepManager.isSwitching = false;
 				
 				_draw = true;
 	}
@@ -856,7 +857,7 @@ public class WeaponNew : MonoBehaviour {
 
 				weaponActive = true;
 				
-				wepManager.isWheelEnable = false;
+				wepManager.isSwitching = false;
 				
 				_draw = true;
 	}
