@@ -34,6 +34,15 @@ public class RoomInfo
 
 public class Room : RoomInfo
 {
+	internal string[] lobbyProperties = new string[0];
+	// What the lobby's room list shows of the room: its name, size and the properties listed for the lobby.
+	internal RoomInfo Listing()
+	{
+		RoomInfo info = new RoomInfo { name = name, maxPlayers = maxPlayers, open = open, visible = visible };
+		info.players.AddRange(players);
+		foreach (string key in lobbyProperties) if (customProperties.ContainsKey(key)) info.customProperties[key] = customProperties[key];
+		return info;
+	}
 	public void SetCustomProperties(Hashtable changes) { PhotonPlayer.Merge(customProperties, changes); }
 }
 
@@ -127,6 +136,13 @@ public static class PhotonNetwork
 
 	static PhotonNetwork() { Engine.beforeUpdate += Dispatch; }
 
+	internal static void Reset()
+	{
+		player = new PhotonPlayer(string.Empty);
+		connected = false; Friends = null; friendsTime = -1; queueRunning = true;
+		queue.Clear();
+	}
+
 	public static bool isMessageQueueRunning { get { return queueRunning; } set { queueRunning = value; } }
 	public static string playerName { get { return player.name; } set { player.name = value; } }
 	public static Room room { get { return player.room; } }
@@ -183,7 +199,7 @@ public static class PhotonNetwork
 
 	public static RoomInfo[] GetRoomList()
 	{
-		return connected && room == null ? PhotonCloud.rooms.Where(r => r.visible).ToArray() : new RoomInfo[0];
+		return connected && room == null ? PhotonCloud.rooms.Where(r => r.visible).Select(r => r.Listing()).ToArray() : new RoomInfo[0];
 	}
 
 	public static bool CreateRoom(string roomName, RoomOptions options, TypedLobby lobby)
@@ -194,6 +210,7 @@ public static class PhotonNetwork
 			if (PhotonCloud.rooms.Any(r => r.name == roomName)) { Callback("OnPhotonCreateRoomFailed"); return; }
 			Room r = new Room { name = roomName, maxPlayers = options.maxPlayers, open = options.isOpen, visible = options.isVisible };
 			if (options.customRoomProperties != null) r.SetCustomProperties(options.customRoomProperties);
+			if (options.customRoomPropertiesForLobby != null) r.lobbyProperties = options.customRoomPropertiesForLobby;
 			PhotonCloud.rooms.Add(r);
 			PhotonCloud.Enter(player, r);
 			Callback("OnCreatedRoom");
@@ -264,6 +281,24 @@ public static class PhotonCloud
 		string line = method + "(" + string.Join(", ", args.Select(a => a == null ? "null" : a.ToString())) + ") to " + target;
 		sent.Add(line);
 		if (target.EndsWith("Buffered")) buffered.Add(new KeyValuePair<PhotonView, string>(view, line));
+	}
+
+	// A room that another player made, listing all its properties in the lobby.
+	public static Room AddRoom(string name, int maxPlayers, Hashtable properties)
+	{
+		Room r = new Room { name = name, maxPlayers = maxPlayers };
+		r.SetCustomProperties(properties);
+		r.lobbyProperties = properties.Keys.Select(k => k.ToString()).ToArray();
+		rooms.Add(r);
+		return r;
+	}
+
+	// Back to an empty cloud and a new local player that is not connected, as at the start of the program.
+	public static void Reset()
+	{
+		players.Clear(); rooms.Clear(); sent.Clear(); buffered.Clear();
+		online = true; maxCcu = 100; ping = 40; region = null;
+		PhotonNetwork.Reset();
 	}
 
 	// Another player online, in the named room (made if there is none) when roomName is given.

@@ -94,8 +94,20 @@ namespace UnityEngine
 			foreach (Transform c in g.transform.children) RemoveTree(c.gameObject);
 		}
 
+		// Back to the start of the program: no objects, time zero, no keys held, empty PlayerPrefs and logs.
+		public static void Reset()
+		{
+			foreach (GameObject g in objects.ToArray()) Kill(g);
+			objects.Clear(); coroutines.Clear(); timers.Clear(); toDestroy.Clear();
+			Time.time = 0; Time.frameCount = 0; Time.timeScale = 1;
+			Application.pendingLevel = null;
+			PlayerPrefs.values.Clear(); Debug.logged.Clear(); AudioSource.heard.Clear();
+			Input.Reset();
+		}
+
 		public static void LoadScene(string name)
 		{
+			if (!Application.scenes.ContainsKey(name)) { Debug.Log("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return; }
 			foreach (GameObject g in objects.ToArray()) Kill(g);
 			objects.Clear(); coroutines.Clear(); timers.Clear(); toDestroy.Clear();
 			Application.loadedLevelName = name;

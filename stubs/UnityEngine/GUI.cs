@@ -1,7 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUILayoutUtility, GUIStyle, GUISkin, GUIContent, GUIUtility, Graphics) and
 // the art types it draws (Texture, Texture2D, Material, Renderer, SkinnedMeshRenderer). Nothing is drawn: each text
 // is recorded for the frame (GUI.drawn, then GUI.lastFrame), Button answers true to the text that the host or a test
-// clicked (GUI.Click), TextField returns what was typed (GUI.Type) and sliders what was set (GUI.Slide).
+// clicked (GUI.Click, the n-th button of that text), TextField returns what was typed (GUI.Type) and sliders what was set (GUI.Slide).
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -62,15 +62,16 @@ namespace UnityEngine
 		public static GUISkin skin = new GUISkin();
 		public static List<string> drawn = new List<string>(), lastFrame = new List<string>();
 		static string click, typed;
-		static int sliderIndex, sliderTarget = -1, sliders;
+		static int clickSkip;
+		static int sliderTarget = -1, sliders;
 		static float sliderValue;
 		public static bool clickTaken, typeTaken;
 
-		static string Plain(string text) { return Regex.Replace(text ?? string.Empty, "<[^>]*>", string.Empty).Trim(); }
+		static string Plain(string text) { return Regex.Replace(text ?? string.Empty, "</?(b|i|size|color)(=[^>]*)?>", string.Empty).Trim(); }
 
 		// Input for the next frame's GUI: a click on the first enabled button showing this text (tags aside),
 		// text typed into the first text field drawn, or a value for the n-th slider drawn.
-		public static void Click(string text) { click = Plain(text); clickTaken = false; }
+		public static void Click(string text, int occurrence = 1) { click = Plain(text); clickSkip = occurrence - 1; clickTaken = false; }
 		public static void Type(string text) { typed = text; typeTaken = false; }
 		public static void Slide(int index, float value) { sliderTarget = index; sliderValue = value; }
 
@@ -82,7 +83,7 @@ namespace UnityEngine
 		{
 			string p = Plain(text);
 			drawn.Add("[" + p + "]");
-			if (!enabled || click == null || p != click) return false;
+			if (!enabled || click == null || p != click || clickSkip-- > 0) return false;
 			click = null; clickTaken = true;
 			return true;
 		}

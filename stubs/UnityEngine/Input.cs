@@ -22,6 +22,7 @@ namespace UnityEngine
 			if (!down && held.Remove(key)) releasedThisFrame.Add(key);
 		}
 		public static void SetAxis(string name, float value) { axes[name] = value; }
+		internal static void Reset() { held.Clear(); axes.Clear(); EndFrame(); }
 		internal static void EndFrame() { pressedThisFrame.Clear(); releasedThisFrame.Clear(); }
 
 		public static bool GetKey(string key) { return held.Contains(key); }

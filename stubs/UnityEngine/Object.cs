@@ -371,7 +371,8 @@ namespace UnityEngine
 			}
 			if (value.GetType().IsSerializable && value.GetType().Assembly != typeof(object).Assembly)
 			{
-				object copy = Activator.CreateInstance(value.GetType());
+				object copy = value.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(value.GetType())
+					: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(value.GetType());
 				CopyFields(value, copy, map);
 				return copy;
 			}

@@ -261,7 +261,7 @@ public class WeaponManager : MonoBehaviour
 	public void SelectWeapon (int selected) 
 	{
 		myWeapons[selected].wepController.SetActive(true);
-		StartCoroutine(myWeapons[selected].weapon.Reload());
+		StartCoroutine(myWeapons[selected].weapon.SelectWeapon());
 		weaponMode = selected;
 	}
 	

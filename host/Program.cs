@@ -1,0 +1,102 @@
+// The host example: starts the backend stand-in, registers the scenes, loads the first one and runs the frame loop,
+// reading one command a line from standard input. What it prints is what the game drew and logged.
+using System;
+using System.Linq;
+using ExitGames.Client.Photon;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		using (Backend web = new Backend(Scenes.Version, Scenes.Secrets))
+		{
+			web.AddUser("ellalin", 1);
+			web.AddUser("mara", 2);
+			web.signedIn = "ellalin";
+			Scenes.Register(web);
+			Debug.onLog = text => Console.WriteLine("log: " + text);
+			Engine.LoadScene("SplashScreen");
+			Engine.Run(90);
+			Console.WriteLine("ready: " + Application.loadedLevelName + " (type 'help')");
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0) continue;
+				string rest = words.Length > 1 ? words[1] : string.Empty;
+				if (words[0] == "quit") break;
+				Console.WriteLine(Command(web, words[0], rest));
+			}
+		}
+	}
+
+	static string Command(Backend web, string verb, string rest)
+	{
+		string[] parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		switch (verb)
+		{
+			case "click":
+			{
+				int n = 1;
+				string text = rest;
+				int hash = rest.LastIndexOf(" #");
+				if (hash > 0 && int.TryParse(rest.Substring(hash + 2), out n)) text = rest.Substring(0, hash);
+				GUI.Click(text, n);
+				Engine.Step(1f / 30);
+				return GUI.clickTaken ? Settle() : "no button '" + text + "'";
+			}
+			case "type":
+				GUI.Type(rest);
+				Engine.Step(1f / 30);
+				return GUI.typeTaken ? Settle() : "no text field";
+			case "slide":
+				GUI.Slide(int.Parse(parts[0]) - 1, float.Parse(parts[1]));
+				Engine.Step(1f / 30);
+				return Show();
+			case "press":
+			case "release":
+				Input.SetKey(Key(rest), verb == "press");
+				return Settle();
+			case "axis":
+				Input.SetAxis(parts[0], float.Parse(parts[1]));
+				return "ok";
+			case "frames":
+				Engine.Run(int.Parse(rest));
+				return Show();
+			case "show":
+				return Show();
+			case "player":
+			{
+				Hashtable props = new Hashtable();
+				foreach (string p in parts.Skip(1).Where(p => p.Contains('=')))
+				{
+					string[] kv = p.Split('=', 2);
+					int number;
+					props[kv[0]] = int.TryParse(kv[1], out number) ? (object)number : kv[1];
+				}
+				string room = parts.Skip(1).Where(p => p.StartsWith("room:")).Select(p => p.Substring(5)).FirstOrDefault();
+				PhotonCloud.AddPlayer(parts[0], props, room);
+				return "ok";
+			}
+			case "help":
+				return "click <text> [#n] | type <text> | slide <n> <value> | press/release <key or action> | axis <name> <value> | frames <n> | show | player <name> [key=value ...] [room:<room>] | quit";
+		}
+		return "unknown command '" + verb + "'";
+	}
+
+	// A cInput action stands for its first key.
+	static string Key(string name)
+	{
+		try { return cInput.GetText(name, 1); } catch (Exception) { return name; }
+	}
+
+	// One second of the game after an input, then what the last frame drew.
+	static string Settle()
+	{
+		Engine.Run(30);
+		return Show();
+	}
+
+	static string Show() { return "[" + Application.loadedLevelName + "] " + string.Join(" | ", GUI.lastFrame); }
+}

@@ -1,0 +1,63 @@
+// Runs the game as the host does: the backend stand-in, the host's scenes, the frame loop, and input by button text.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Game : IDisposable
+{
+	public readonly Backend Web = new Backend(Scenes.Version, Scenes.Secrets);
+
+	// A new program: nothing left of an earlier test in the engine, the cloud or the game's statics.
+	public Game(string signedIn = "ellalin", int group = 2)
+	{
+		Engine.Reset();
+		PhotonCloud.Reset();
+		AU_ConnectionManager.isCW = AU_ConnectionManager.isROOM = AU_ConnectionManager.isBANNED = AU_ConnectionManager.isOUT = false;
+		AU_ConnectionManager.bugIS = AU_ConnectionManager.codeID = 0;
+		MouseLook.Sensitivity = 2;
+		cInput.ResetInputs();
+		if (signedIn != null) { Web.AddUser(signedIn, group); Web.signedIn = signedIn; }
+		Scenes.Register(Web);
+		Engine.LoadScene("SplashScreen");
+		Frames(90);
+	}
+
+	public void Frames(int n) { Engine.Run(n); }
+	public bool Shows(string text) { return GUI.lastFrame.Any(t => t.Contains(text)); }
+
+	// Clicks the n-th button showing the text, then lets a second of game time pass.
+	public void Click(string text, int occurrence = 1)
+	{
+		GUI.Click(text, occurrence);
+		Engine.Step(1f / 30);
+		Assert.True(GUI.clickTaken, "no button '" + text + "' in: " + string.Join(" | ", GUI.lastFrame));
+		Frames(30);
+	}
+
+	public void Type(string text)
+	{
+		GUI.Type(text);
+		Engine.Step(1f / 30);
+		Assert.True(GUI.typeTaken, "no text field");
+	}
+
+	public void Press(string action) { Input.SetKey(cInput.GetText(action, 1), true); Engine.Step(1f / 30); }
+	public void Release(string action) { Input.SetKey(cInput.GetText(action, 1), false); Engine.Step(1f / 30); }
+
+	// From the main menu: Create Game with this name, mode and map index, then the map loads.
+	public void Create(string name, string mode = "DM")
+	{
+		Click("Create Game");
+		Type(name);
+		if (mode == "TDM") Click(">>");
+		Click("Create Game");
+		Frames(60);
+	}
+
+	public T Find<T>(string objectName) where T : Component { return (T)GameObject.Find(objectName).GetComponent(typeof(T)); }
+
+	public void Dispose() { Web.Dispose(); }
+}
