@@ -49,7 +49,9 @@ public static class Program
 			case "type":
 				GUI.Type(rest);
 				Engine.Step(1f / 30);
-				return GUI.typeTaken ? Settle() : "no text field";
+				if (!GUI.typeTaken) { GUI.Type(string.Empty); return "no text field"; }
+				while (!GUI.typingDone) Engine.Step(1f / 30);
+				return Settle();
 			case "slide":
 				GUI.Slide(int.Parse(parts[0]) - 1, float.Parse(parts[1]));
 				Engine.Step(1f / 30);

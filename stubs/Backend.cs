@@ -81,7 +81,7 @@ public class Backend : IDisposable
 
 	string Answer(string endpoint, NameValueCollection q)
 	{
-		log.Add(endpoint + " " + string.Join(" ", q.AllKeys.Where(k => k != "v").Select(k => k + "=" + q[k])));
+		log.Add(endpoint + " " + string.Join(" ", q.AllKeys.Where(k => k != null && k != "v").Select(k => k + "=" + q[k])));
 		BackendUser u;
 		switch (endpoint)
 		{

@@ -8,11 +8,13 @@ using Xunit;
 
 public sealed class Game : IDisposable
 {
-	public readonly Backend Web = new Backend(Scenes.Version, Scenes.Secrets);
+	public readonly Backend Web;
 
-	// A new program: nothing left of an earlier test in the engine, the cloud or the game's statics.
-	public Game(string signedIn = "ellalin", int group = 2)
+	// A new program: nothing left of an earlier test in the engine, the cloud or the game's statics. The backend
+	// answers with its current version, or is down.
+	public Game(string signedIn = "ellalin", int group = 2, string version = Scenes.Version, bool backendUp = true)
 	{
+		Web = new Backend(version, Scenes.Secrets);
 		Engine.Reset();
 		PhotonCloud.Reset();
 		AU_ConnectionManager.isCW = AU_ConnectionManager.isROOM = AU_ConnectionManager.isBANNED = AU_ConnectionManager.isOUT = false;
@@ -21,11 +23,13 @@ public sealed class Game : IDisposable
 		cInput.ResetInputs();
 		if (signedIn != null) { Web.AddUser(signedIn, group); Web.signedIn = signedIn; }
 		Scenes.Register(Web);
+		if (!backendUp) Web.Dispose();
 		Engine.LoadScene("SplashScreen");
 		Frames(90);
 	}
 
 	public void Frames(int n) { Engine.Run(n); }
+	public string Screen { get { return string.Join(" | ", GUI.lastFrame); } }
 	public bool Shows(string text) { return GUI.lastFrame.Any(t => t.Contains(text)); }
 
 	// Clicks the n-th button showing the text, then lets a second of game time pass.
@@ -42,6 +46,7 @@ public sealed class Game : IDisposable
 		GUI.Type(text);
 		Engine.Step(1f / 30);
 		Assert.True(GUI.typeTaken, "no text field");
+		while (!GUI.typingDone) Engine.Step(1f / 30);
 	}
 
 	public void Press(string action) { Input.SetKey(cInput.GetText(action, 1), true); Engine.Step(1f / 30); }

@@ -103,6 +103,7 @@ namespace UnityEngine
 			Application.pendingLevel = null;
 			PlayerPrefs.values.Clear(); Debug.logged.Clear(); AudioSource.heard.Clear();
 			Input.Reset();
+			GUI.Type(string.Empty);
 		}
 
 		public static void LoadScene(string name)

@@ -61,7 +61,8 @@ namespace UnityEngine
 		public static int depth;
 		public static GUISkin skin = new GUISkin();
 		public static List<string> drawn = new List<string>(), lastFrame = new List<string>();
-		static string click, typed;
+		static string click, typed = string.Empty;
+		static bool typing;
 		static int clickSkip;
 		static int sliderTarget = -1, sliders;
 		static float sliderValue;
@@ -72,11 +73,18 @@ namespace UnityEngine
 		// Input for the next frame's GUI: a click on the first enabled button showing this text (tags aside),
 		// text typed into the first text field drawn, or a value for the n-th slider drawn.
 		public static void Click(string text, int occurrence = 1) { click = Plain(text); clickSkip = occurrence - 1; clickTaken = false; }
-		public static void Type(string text) { typed = text; typeTaken = false; }
+		// Typing replaces the text of the first text field drawn, one key a frame, each key reaching the scripts as
+		// Event.current.character before the field takes it.
+		public static void Type(string text) { typed = text; typing = true; typeTaken = false; }
+		public static bool typingDone { get { return typed.Length == 0; } }
 		public static void Slide(int index, float value) { sliderTarget = index; sliderValue = value; }
 
-		internal static void BeginFrame() { drawn = new List<string>(); sliders = 0; skin = new GUISkin(); color = Color.white; enabled = true; }
-		internal static void EndFrame() { lastFrame = drawn; click = null; typed = null; sliderTarget = -1; }
+		internal static void BeginFrame()
+		{
+			drawn = new List<string>(); sliders = 0; skin = new GUISkin(); color = Color.white; enabled = true;
+			Event.current.character = typed.Length > 0 ? typed[0] : '\0';
+		}
+		internal static void EndFrame() { lastFrame = drawn; click = null; sliderTarget = -1; Event.current.character = '\0'; }
 
 		internal static void Text(string text) { string p = Plain(text); if (p.Length > 0) drawn.Add(p); }
 		internal static bool Press(string text)
@@ -89,10 +97,12 @@ namespace UnityEngine
 		}
 		internal static string Field(string text, int maxLength)
 		{
-			if (enabled && typed != null)
+			if (enabled && typed.Length > 0)
 			{
-				text = typed.Length > maxLength ? typed.Substring(0, maxLength) : typed;
-				typed = null; typeTaken = true;
+				if (typing) { text = string.Empty; typing = false; }
+				if (Event.current.character != '\0' && text.Length < maxLength) text += Event.current.character;
+				typed = typed.Substring(1);
+				typeTaken = true;
 			}
 			drawn.Add("{" + text + "}");
 			return text;
