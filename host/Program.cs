@@ -40,8 +40,8 @@ public static class Program
 			{
 				int n = 1;
 				string text = rest;
-				int hash = rest.LastIndexOf(" #");
-				if (hash > 0 && int.TryParse(rest.Substring(hash + 2), out n)) text = rest.Substring(0, hash);
+				int hash = rest.LastIndexOf('#');
+				if (hash >= 0 && int.TryParse(rest.Substring(hash + 1), out n)) text = rest.Substring(0, hash).Trim();
 				GUI.Click(text, n);
 				Engine.Step(1f / 30);
 				return GUI.clickTaken ? Settle() : "no button '" + text + "'";
@@ -81,8 +81,14 @@ public static class Program
 				PhotonCloud.AddPlayer(parts[0], props, room);
 				return "ok";
 			}
+			case "soldier":
+			{
+				PhotonPlayer owner = PhotonCloud.players.First(p => p.name == parts[0]);
+				PhotonCloud.InstantiateFor(owner, "Soldier", new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), float.Parse(parts[3])), Quaternion.identity).name = owner.name;
+				return "ok";
+			}
 			case "help":
-				return "click <text> [#n] | type <text> | slide <n> <value> | press/release <key or action> | axis <name> <value> | frames <n> | show | player <name> [key=value ...] [room:<room>] | quit";
+				return "click <text> [#n] | type <text> | slide <n> <value> | press/release <key or action> | axis <name> <value> | frames <n> | show | player <name> [key=value ...] [room:<room>] | soldier <name> <x> <y> <z> | quit";
 		}
 		return "unknown command '" + verb + "'";
 	}

@@ -62,6 +62,29 @@ public sealed class Game : IDisposable
 		Frames(60);
 	}
 
+	// Into a deathmatch room of this name from the main menu, with the in-game menu open.
+	public AU_GameManager EnterDM(string name = "Arena")
+	{
+		Create(name);
+		Frames(120);
+		return Find<AU_GameManager>("GameManager");
+	}
+
+	// Another player in the current room, with the properties that the map's scripts set on joining.
+	public PhotonPlayer Other(string name, int score = 0)
+	{
+		ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable { { "sc", score }, { "ki", 0 }, { "de", 0 }, { "pi", 50 }, { "Team", 0 } };
+		return PhotonCloud.AddPlayer(name, props, PhotonNetwork.room.name);
+	}
+
+	// That player's Soldier, standing at a place.
+	public GameObject SoldierOf(PhotonPlayer owner, Vector3 at)
+	{
+		GameObject s = PhotonCloud.InstantiateFor(owner, "Soldier", at, Quaternion.identity);
+		s.name = owner.name;
+		return s;
+	}
+
 	public T Find<T>(string objectName) where T : Component { return (T)GameObject.Find(objectName).GetComponent(typeof(T)); }
 
 	public void Dispose() { Web.Dispose(); }

@@ -186,8 +186,9 @@ namespace UnityEngine
 		internal static void ScheduleDestroy(Object obj, float at) { toDestroy.Add(new KeyValuePair<Object, float>(obj, at)); }
 		static void Kill(Object obj)
 		{
+			if (obj.destroyed) return;
 			GameObject g = obj as GameObject;
-			if (g == null)
+			if ((object)g == null)
 			{
 				Component c = (Component)obj;
 				c.destroyed = true;

@@ -354,7 +354,7 @@ namespace UnityEngine
 		{
 			if (value == null || value is string || value.GetType().IsValueType) return value;
 			Object o = value as Object;
-			if (o != null) return map.ContainsKey(o) ? map[o] : o;
+			if ((object)o != null) return map.ContainsKey(o) ? map[o] : o;
 			Array a = value as Array;
 			if (a != null)
 			{

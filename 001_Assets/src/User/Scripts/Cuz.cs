@@ -25,10 +25,15 @@ public class Cuz : MonoBehaviour
 			secondary = classes[i].secondaryWeapons[0];
 			nade = classes[i].primaryGren[0];
 			nade2 = classes[i].secondaryGren[0];
-			foreach (wee w in new wee[] { weapons[primary], weapons[secondary] })
-				SetAttachments(w, First(w.wepSilencer), First(w.wepScope), First(w.wepSkin));
+			ResetAttachments();
 			SaveCurrentWeapons();
 		}
+	}
+
+	void ResetAttachments()
+	{
+		foreach (wee w in weapons)
+			SetAttachments(w, First(w.wepSilencer), First(w.wepScope), First(w.wepSkin));
 	}
 
 	static int First(int[] options) { return options.Length > 0 ? options[0] : 0; }
@@ -48,6 +53,7 @@ public class Cuz : MonoBehaviour
 		currentClass = classIndex;
 		selected = 0;
 		string[] code = PlayerPrefs.GetString(classIndex + "CustomIndex").Split(',');
+		ResetAttachments();
 		primary = int.Parse(code[0]);
 		SetAttachments(weapons[primary], int.Parse(code[1]), int.Parse(code[2]), int.Parse(code[3]));
 		secondary = int.Parse(code[4]);
