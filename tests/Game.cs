@@ -41,6 +41,13 @@ public sealed class Game : IDisposable
 		Frames(30);
 	}
 
+	public void Slide(int n, float value)
+	{
+		GUI.Slide(n - 1, value);
+		Engine.Step(1f / 30);
+		Frames(5);
+	}
+
 	public void Type(string text)
 	{
 		GUI.Type(text);
