@@ -77,10 +77,18 @@ public sealed class Game : IDisposable
 		return Find<AU_GameManager>("GameManager");
 	}
 
-	// Another player in the current room, with the properties that the map's scripts set on joining.
-	public PhotonPlayer Other(string name, int score = 0)
+	// Into a team deathmatch room of this name from the main menu, with the team selection open.
+	public TDM_GameManager EnterTDM(string name = "Teams")
 	{
-		ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable { { "sc", score }, { "ki", 0 }, { "de", 0 }, { "pi", 50 }, { "Team", 0 } };
+		Create(name, "TDM");
+		Frames(120);
+		return Find<TDM_GameManager>("GameManager");
+	}
+
+	// Another player in the current room, with the properties that the map's scripts set on joining.
+	public PhotonPlayer Other(string name, int score = 0, int team = 0)
+	{
+		ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable { { "sc", score }, { "ki", 0 }, { "de", 0 }, { "pi", 50 }, { "Team", team } };
 		return PhotonCloud.AddPlayer(name, props, PhotonNetwork.room.name);
 	}
 

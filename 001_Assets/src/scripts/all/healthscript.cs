@@ -107,6 +107,7 @@ public class HealthScript : MonoBehaviour {
 		totalDamage = 0;
 		dyingEnum = false;
 		currentMode = PhotonNetwork.room.customProperties["g"].ToString();
+		myTeam = UnityBuiltins.parseInt(pw.owner.customProperties["Team"].ToString());
 		tempInv = true;
 		StartCoroutine(DisableSP());
 		if (pw.isMine) {

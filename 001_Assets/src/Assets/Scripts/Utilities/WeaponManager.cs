@@ -114,6 +114,7 @@ public class WeaponManager : MonoBehaviour
 	public void Start()
 	{
 		t = transform;
+		myTeam = UnityScript.Lang.UnityBuiltins.parseInt(PhotonNetwork.player.customProperties["Team"].ToString());
 		
 		meleeAnimation[attackAnimation].speed = 1.2f;
 		
