@@ -9,6 +9,7 @@ public class SpawnFlashGrenade : MonoBehaviour
 	public AudioClip soundHit;
 	public bool localGrenade = true;
 	public GameObject rend;
+	public float flashRadius = 20f;
 	
 	public IEnumerator Start (){
 		
@@ -24,6 +25,9 @@ public class SpawnFlashGrenade : MonoBehaviour
 		yield return new WaitForSeconds(explodeAfter);
 		
 		GameObject go = (GameObject) Instantiate(explosion, transform.position, Quaternion.identity);
+		foreach (Collider player in Physics.OverlapSphere(transform.position, flashRadius, ~0))
+			if (player.GetComponent(typeof(HealthScript)))
+				((HealthScript)player.GetComponent(typeof(HealthScript))).Flash(1f, transform.position);
 		
 		Destroy(gameObject);
   	}

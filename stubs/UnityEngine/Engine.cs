@@ -152,6 +152,7 @@ namespace UnityEngine
 			List<MonoBehaviour> all = Behaviours();
 			foreach (MonoBehaviour b in all) if (Runs(b) && !b.started) { b.started = true; b.Message("Start"); }
 			Each(all, "Update");
+			Animation.FireEvents();
 			Each(all, "FixedUpdate");
 			Physics.Simulate(Time.deltaTime);
 			foreach (Coroutine c in coroutines.ToArray()) if (c.steppedFrame != Time.frameCount) Advance(c);

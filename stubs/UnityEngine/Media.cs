@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Animation, AnimationState, AudioSource, AudioClip, AudioListener, Camera and
 // ParticleEmitter. Nothing is heard or seen: each records what it plays (clip names, speeds, one-shots) and keeps
-// game-time so that IsPlaying/isPlaying answer as the clip's length says.
+// game-time so that IsPlaying/isPlaying answer as the clip's length says, and sends a clip's animation events.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -28,6 +28,20 @@ namespace UnityEngine
 		public readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public readonly List<string> played = new List<string>();
 		AnimationState current;
+		// The clips' animation events, as the clip assets hold them: at a time into the clip, a message to the object.
+		readonly List<KeyValuePair<string, KeyValuePair<float, string>>> events = new List<KeyValuePair<string, KeyValuePair<float, string>>>();
+		static readonly List<KeyValuePair<float, KeyValuePair<Animation, string>>> due = new List<KeyValuePair<float, KeyValuePair<Animation, string>>>();
+
+		public void AddEvent(string clip, float time, string function) { events.Add(new KeyValuePair<string, KeyValuePair<float, string>>(clip, new KeyValuePair<float, string>(time, function))); }
+		internal static void FireEvents()
+		{
+			foreach (var e in due.ToArray())
+			{
+				if (e.Key > Time.time) continue;
+				due.Remove(e);
+				if (e.Value.Key && e.Value.Key.enabled) e.Value.Key.gameObject.SendMessage(e.Value.Value, null, SendMessageOptions.DontRequireReceiver);
+			}
+		}
 
 		// Clips are known by name; one that the scene did not list is made with a length of one second.
 		public AnimationState this[string name]
@@ -45,6 +59,8 @@ namespace UnityEngine
 			current = this[name];
 			current.startedAt = Time.time;
 			played.Add(name);
+			foreach (var e in events)
+				if (e.Key == name) due.Add(new KeyValuePair<float, KeyValuePair<Animation, string>>(Time.time + e.Value.Key / (current.speed == 0 ? 1 : current.speed), new KeyValuePair<Animation, string>(this, e.Value.Value)));
 			return true;
 		}
 		public void CrossFade(string name) { CrossFade(name, 0.3f); }
