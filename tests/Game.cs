@@ -20,6 +20,7 @@ public sealed class Game : IDisposable
 		AU_ConnectionManager.isCW = AU_ConnectionManager.isROOM = AU_ConnectionManager.isBANNED = AU_ConnectionManager.isOUT = false;
 		AU_ConnectionManager.bugIS = AU_ConnectionManager.codeID = 0;
 		MouseLook.Sensitivity = 2;
+		UnityEngine.Random.source = new System.Random(7);
 		cInput.ResetInputs();
 		if (signedIn != null) { Web.AddUser(signedIn, group); Web.signedIn = signedIn; }
 		Scenes.Register(Web);
@@ -83,6 +84,26 @@ public sealed class Game : IDisposable
 		Create(name, "TDM");
 		Frames(120);
 		return Find<TDM_GameManager>("GameManager");
+	}
+
+	// A deathmatch with the local Soldier spawned, its first weapon drawn; returns the Soldier.
+	public GameObject Play()
+	{
+		AU_GameManager gm = EnterDM();
+		Click("JOIN GAME");
+		Frames(60);
+		return gm.netPlayer;
+	}
+
+	public static T On<T>(GameObject g) where T : Component { return (T)g.GetComponent(typeof(T)); }
+	public static T Below<T>(GameObject g) where T : Component { return (T)g.GetComponentsInChildren(typeof(T)).First(); }
+
+	// Keeps a key or action down for some frames.
+	public void Hold(string action, int frames)
+	{
+		Press(action);
+		Frames(frames);
+		Release(action);
 	}
 
 	// Another player in the current room, with the properties that the map's scripts set on joining.
