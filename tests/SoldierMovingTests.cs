@@ -95,6 +95,15 @@ public class SoldierMovingTests
 			Assert.Equal(20f, me.transform.eulerAngles.y, 1);
 			Assert.Equal(at.z, me.transform.position.z, 2);
 		}
+		using (Game game = new Game())
+		{
+			PlayerPrefs.SetInt("Inverted", 1);
+			GameObject me = game.Play();
+			Input.SetAxis("MouseY", 1);
+			game.Frames(10);
+			Input.SetAxis("MouseY", 0);
+			Assert.Equal(20f, Game.Below<Camera>(me).transform.localEulerAngles.x, 1);
+		}
 	}
 
 	[Fact]

@@ -107,6 +107,13 @@ public class SoldierWeaponTests
 			game.Release("aim");
 			Assert.Contains(PhotonCloud.sent, l => l.StartsWith("Health(47,") && l.Contains("ellalin, M4"));
 			Assert.Contains(PhotonCloud.sent, l => l.StartsWith("Health(70,"));
+			GameObject barrel = new GameObject("Barrel");
+			barrel.tag = "Damage";
+			barrel.transform.position = me.transform.position + new Vector3(0, 0.7f, 3);
+			barrel.AddComponent(typeof(SphereCollider));
+			game.Frames(20);
+			game.Hold("fire", 1);
+			Assert.Contains("SendMessage ApplyDamage has no receiver!", Debug.logged);
 			GameObject box = new GameObject("Crate");
 			box.transform.position = me.transform.position + new Vector3(3, 0.7f, 0);
 			((BoxCollider)box.AddComponent(typeof(BoxCollider))).size = new Vector3(1, 1, 1);
