@@ -23,17 +23,14 @@ public class DeathmatchTests
 			Assert.False(gm.levelCamera.enabled);
 			Assert.True(Screen.lockCursor);
 			Assert.False(game.Shows("INGAME MENU"));
-			game.Press("menu");
-			game.Release("menu");
+			game.Menu();
 			Assert.True(game.Shows("RESUME"));
 			game.Click("RESUME");
 			Assert.False(game.Shows("INGAME MENU"));
-			game.Press("menu");
-			game.Release("menu");
+			game.Menu();
 			game.Click("X");
 			Assert.False(game.Shows("INGAME MENU"));
-			game.Press("menu");
-			game.Release("menu");
+			game.Menu();
 			game.Click("DISCONNECT");
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 		}
@@ -115,11 +112,9 @@ public class DeathmatchSettingsTests
 	{
 		using (Game game = new Game())
 		{
-			AU_GameManager gm = game.EnterDM();
-			game.Click("JOIN GAME");
-			game.Frames(60);
-			game.Press("menu");
-			game.Release("menu");
+			game.Play();
+			AU_GameManager gm = game.Find<AU_GameManager>("GameManager");
+			game.Menu();
 			game.Click("SETTINGS");
 			game.Slide(1, 95);
 			game.Slide(2, 4.5f);
@@ -148,11 +143,9 @@ public class DeathmatchSettingsTests
 	{
 		using (Game game = new Game())
 		{
-			AU_GameManager gm = game.EnterDM();
-			game.Click("JOIN GAME");
-			game.Frames(60);
-			game.Press("menu");
-			game.Release("menu");
+			game.Play();
+			AU_GameManager gm = game.Find<AU_GameManager>("GameManager");
+			game.Menu();
 			game.Click("SETTINGS");
 			game.Click("ADDITIONAL");
 			game.Click("OFF");
@@ -313,8 +306,7 @@ public class DeathmatchAdminTests
 		mara = game.Other("mara");
 		game.Click("JOIN GAME");
 		game.Frames(60);
-		game.Press("menu");
-		game.Release("menu");
+		game.Menu();
 		game.Click("ADMIN MENU");
 		return game;
 	}

@@ -98,6 +98,9 @@ public sealed class Game : IDisposable
 	public static T On<T>(GameObject g) where T : Component { return (T)g.GetComponent(typeof(T)); }
 	public static T Below<T>(GameObject g) where T : Component { return (T)g.GetComponentsInChildren(typeof(T)).First(); }
 
+	// Opens the in-game menu with its key.
+	public void Menu() { Hold("menu", 1); }
+
 	// Keeps a key or action down for some frames.
 	public void Hold(string action, int frames)
 	{

@@ -86,8 +86,7 @@ public class SoldierMovingTests
 			Input.SetAxis("MouseY", 0);
 			Assert.Equal(20f, me.transform.eulerAngles.y, 1);
 			Assert.Equal(340f, camera.localEulerAngles.x, 1);
-			game.Press("menu");
-			game.Release("menu");
+			game.Menu();
 			Vector3 at = me.transform.position;
 			Input.SetAxis("MouseX", 1);
 			game.Hold("up", 20);

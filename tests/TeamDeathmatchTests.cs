@@ -81,8 +81,7 @@ public class TeamDeathmatchTests
 			chest.ReceiveDamage(150, "ellalin", gm.netPlayer.transform.position, "M4", 1);
 			game.Frames(2);
 			Assert.True(mate);
-			game.Press("menu");
-			game.Release("menu");
+			game.Menu();
 			game.Click("SUICIDE");
 			game.Frames(5);
 			Assert.Equal(1, PhotonNetwork.room.customProperties["rs"]);
@@ -155,8 +154,7 @@ public class TeamDeathmatchAdminChatAndStatisticsTests
 			game.Click("BLUE TEAM");
 			game.Click("JOIN GAME");
 			game.Frames(60);
-			game.Press("menu");
-			game.Release("menu");
+			game.Menu();
 			game.Click("ADMIN MENU");
 			Assert.True(game.Shows("ADMINISTRATION"), game.Screen);
 			game.Click("Kill");
@@ -168,8 +166,7 @@ public class TeamDeathmatchAdminChatAndStatisticsTests
 			game.Type("!rules");
 			game.Click("Send");
 			Assert.True(game.Shows("Do not use cheats!"), game.Screen);
-			game.Press("menu");
-			game.Release("menu");
+			game.Menu();
 			game.Click("ADMIN MENU");
 			game.Click("Ban");
 			game.Frames(5);
