@@ -24,19 +24,18 @@ namespace UnityEngine
 			logged.Add(text);
 			if (onLog != null) onLog(text);
 		}
-		public static void LogError(object message) { Log(message); }
 	}
 
 	public static class Application
 	{
 		public static bool runInBackground;
 		public static int targetFrameRate;
-		public static string loadedLevelName = string.Empty, openedURL;
+		public static string loadedLevelName = string.Empty;
 		internal static string pendingLevel;
 		// Scene builders by name, registered by the host: each creates the scene's objects.
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		public static void LoadLevel(string name) { pendingLevel = name; }
-		public static void OpenURL(string url) { openedURL = url; }
+		public static void OpenURL(string url) { }
 	}
 
 	public class WaitForSeconds

@@ -77,7 +77,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
 		public Animation animation { get { return (Animation)GetComponent(typeof(Animation)); } }
 		public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
-		public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
 
 		public Component AddComponent(Type type)
 		{
@@ -170,10 +169,6 @@ namespace UnityEngine
 			foreach (GameObject g in Engine.objects) if (g.tag == tag && g.activeInHierarchy && !g.destroyed) return g;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.objects.FindAll(g => g.tag == tag && g.activeInHierarchy && !g.destroyed).ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -187,8 +182,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return gameObjectValue.audio; } }
 		public Collider collider { get { return gameObjectValue.collider; } }
 		public Rigidbody rigidbody { get { return gameObjectValue.rigidbody; } }
-		public Camera camera { get { return gameObjectValue.camera; } }
-		public Renderer renderer { get { return gameObjectValue.renderer; } }
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObjectValue.GetComponentsInChildren(type); }
 		public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
@@ -203,7 +196,6 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
 
 		public Transform parent
 		{
@@ -218,8 +210,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 
 		public Vector3 position
 		{
@@ -235,7 +225,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -243,11 +232,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-		public Transform Find(string name)
-		{
-			foreach (Transform c in children) if (c.name == name) return c;
-			return null;
 		}
 	}
 
@@ -328,7 +312,6 @@ namespace UnityEngine
 			if (parent != null) clone.transform.parent = parent;
 			clone.transform.localPosition = source.transform.localPosition;
 			clone.transform.localRotation = source.transform.localRotation;
-			clone.transform.localScale = source.transform.localScale;
 			foreach (Component c in source.components)
 			{
 				if (c is Transform || c.destroyed) continue;

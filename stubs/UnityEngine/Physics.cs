@@ -130,7 +130,6 @@ namespace UnityEngine
 		public float radius = 0.5f, height = 2;
 		internal override float Radius { get { return radius; } }
 		internal override float Height { get { return height; } }
-		public bool isGrounded;
 
 		public CollisionFlags Move(Vector3 motion)
 		{
@@ -151,7 +150,6 @@ namespace UnityEngine
 			}
 			transform.position = target;
 			velocity = Time.deltaTime > 0 ? (target - start) / Time.deltaTime : Vector3.zero;
-			isGrounded = (flags & CollisionFlags.Below) != 0;
 			List<Collider> touched = new List<Collider>(Physics.OverlapSphere(Center, radius + 0.05f, ~0));
 			if (under != null && !touched.Contains(under)) touched.Add(under);
 			foreach (Collider c in touched)
