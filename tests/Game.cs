@@ -124,6 +124,15 @@ public sealed class Game : IDisposable
 		return s;
 	}
 
+	// Another player's Soldier, at an offset from the local one, after its first seconds of protection.
+	public GameObject Target(GameObject me, string name, Vector3 offset)
+	{
+		PhotonPlayer owner = PhotonCloud.players.FirstOrDefault(p => p.name == name) ?? Other(name);
+		GameObject target = SoldierOf(owner, me.transform.position + offset);
+		Frames(100);
+		return target;
+	}
+
 	public T Find<T>(string objectName) where T : Component { return (T)GameObject.Find(objectName).GetComponent(typeof(T)); }
 
 	public void Dispose() { Web.Dispose(); }

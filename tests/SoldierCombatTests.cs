@@ -5,21 +5,13 @@ using Xunit;
 
 public class SoldierCombatTests
 {
-	static GameObject Target(Game game, GameObject me, string name, Vector3 offset)
-	{
-		PhotonPlayer owner = PhotonCloud.players.FirstOrDefault(p => p.name == name) ?? game.Other(name);
-		GameObject target = game.SoldierOf(owner, me.transform.position + offset);
-		game.Frames(100);
-		return target;
-	}
-
 	[Fact]
 	public void TheKnifeKillsWithTheMeleeBonus()
 	{
 		using (Game game = new Game())
 		{
 			GameObject me = game.Play();
-			Target(game, me, "mara", new Vector3(0, 0.2f, 1));
+			game.Target(me, "mara", new Vector3(0, 0.2f, 1));
 			game.Hold("melee", 1);
 			game.Frames(20);
 			Assert.Contains(PhotonCloud.sent, l => l.StartsWith("Health(-250,") && l.Contains("KNIFE"));
@@ -129,7 +121,7 @@ public class SoldierCombatTests
 		using (Game game = new Game())
 		{
 			GameObject me = game.Play();
-			GameObject mara = Target(game, me, "mara", new Vector3(0, 0.2f, 5));
+			GameObject mara = game.Target(me, "mara", new Vector3(0, 0.2f, 5));
 			HealthScript health = Game.On<HealthScript>(mara);
 			Game.On<ClassHandler>(mara).remoteWeapons[0].gameObject.SetActive(true);
 			BodyPartDamage head = (BodyPartDamage)mara.GetComponentsInChildren(typeof(BodyPartDamage)).First(p => ((BodyPartDamage)p).isHead);

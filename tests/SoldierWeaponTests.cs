@@ -8,15 +8,6 @@ public class SoldierWeaponTests
 	static WeaponNew Gun(WeaponManager wm) { return wm.myWeapons[wm.weaponMode].weapon; }
 	static int InMag(WeaponNew gun) { return (int)typeof(WeaponNew).GetField("currentMag", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gun); }
 
-	// Another player's Soldier standing in front of the local one, at that distance and height.
-	static GameObject Target(Game game, GameObject me, string name, float distance, float height)
-	{
-		PhotonPlayer owner = PhotonCloud.players.FirstOrDefault(p => p.name == name) ?? game.Other(name);
-		GameObject target = game.SoldierOf(owner, me.transform.position + new Vector3(0, height, distance));
-		game.Frames(100);
-		return target;
-	}
-
 	[Fact]
 	public void TheLoadoutIsDressedAndSwitchedByKeysAndWheel()
 	{
@@ -50,7 +41,7 @@ public class SoldierWeaponTests
 		using (Game game = new Game())
 		{
 			GameObject me = game.Play();
-			GameObject mara = Target(game, me, "mara", 5, 0);
+			GameObject mara = game.Target(me, "mara", new Vector3(0, 0, 5));
 			PhotonView view = Game.On<PhotonView>(mara);
 			view.Execute("WorldWeapons", new object[] { 0, 1, 2, 3, 0, 1 });
 			view.Execute("ChangeSkin", new object[] { 2 });
@@ -99,8 +90,8 @@ public class SoldierWeaponTests
 		using (Game game = new Game())
 		{
 			GameObject me = game.Play();
-			Target(game, me, "mara", 5, 0.2f);
-			Target(game, me, "ivo", 5.6f, 0.2f);
+			game.Target(me, "mara", new Vector3(0, 0.2f, 5));
+			game.Target(me, "ivo", new Vector3(0, 0.2f, 5.6f));
 			game.Press("aim");
 			game.Frames(20);
 			game.Hold("fire", 1);
