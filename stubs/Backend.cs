@@ -17,8 +17,9 @@ public class BackendUser
 	public int Id, Group, Score, Kills, Deaths, Headshots, Rounds, Killstreak, Wins;
 	public List<string> Friends = new List<string>();
 	public bool Banned;
-	// The stats line of the user and in-game statistics: id,user,score,kills,deaths,headshots,rounds,killstreak,wins.
-	public string Stats { get { return string.Join(",", Id, Name, Score, Kills, Deaths, Headshots, Rounds, Killstreak, Wins); } }
+	// The statistics line: user,score,kills,deaths,headshots,rounds,killstreak,wins, after the id for the in-game menus
+	// and after nothing for the main menu.
+	public string Stats(bool withId) { return (withId ? Id.ToString() : string.Empty) + "," + string.Join(",", Name, Score, Kills, Deaths, Headshots, Rounds, Killstreak, Wins); }
 }
 
 public class Backend : IDisposable
@@ -97,7 +98,7 @@ public class Backend : IDisposable
 				if (u == null || !Signed(endpoint, u.Name, q["hashs"])) return "Nope";
 				if (endpoint == "login") return "ok";
 				if (endpoint == "friends") return string.Join(",", u.Friends);
-				return u.Stats;
+				return u.Stats(endpoint == "gamestats");
 			case "savefriends":
 				u = User(q["names"]);
 				if (u == null || !Signed(endpoint, u.Name, q["hashs"])) return "Nope";
