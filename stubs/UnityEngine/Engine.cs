@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop: Engine.Step runs one frame (Start, Update, FixedUpdate and physics, coroutines,
-// Invoke timers, LateUpdate, OnGUI, pending Destroy and Application.LoadLevel). Also Time, Application, Debug,
+// InvokeRepeating, LateUpdate, OnGUI, pending Destroy and Application.LoadLevel). Also Time, Application, Debug,
 // Coroutine and WaitForSeconds. The host and the tests drive it; scenes are registered by name in Application.scenes.
 using System;
 using System.Collections;
@@ -96,8 +96,7 @@ namespace UnityEngine
 		// Back to the start of the program: no objects, time zero, no keys held, empty PlayerPrefs and logs.
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToArray()) Kill(g);
-			objects.Clear(); coroutines.Clear(); timers.Clear(); toDestroy.Clear();
+			ClearScene();
 			Time.time = 0; Time.frameCount = 0; Time.timeScale = 1;
 			Application.pendingLevel = null;
 			PlayerPrefs.values.Clear(); Debug.logged.Clear(); AudioSource.heard.Clear();
@@ -108,10 +107,15 @@ namespace UnityEngine
 		public static void LoadScene(string name)
 		{
 			if (!Application.scenes.ContainsKey(name)) { Debug.Log("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return; }
-			foreach (GameObject g in objects.ToArray()) Kill(g);
-			objects.Clear(); coroutines.Clear(); timers.Clear(); toDestroy.Clear();
+			ClearScene();
 			Application.loadedLevelName = name;
 			Build(Application.scenes[name]);
+		}
+
+		static void ClearScene()
+		{
+			foreach (GameObject g in objects.ToArray()) Kill(g);
+			objects.Clear(); coroutines.Clear(); timers.Clear(); toDestroy.Clear();
 		}
 
 		public static MethodInfo FindMethod(Type type, string name)
@@ -160,7 +164,7 @@ namespace UnityEngine
 			{
 				if (t.owner.destroyed) { timers.Remove(t); continue; }
 				if (Time.time < t.at) continue;
-				if (t.rate < 0) timers.Remove(t); else t.at += t.rate;
+				t.at += t.rate;
 				if (Runs(t.owner)) t.owner.Message(t.method);
 			}
 			Each(Behaviours(), "LateUpdate");

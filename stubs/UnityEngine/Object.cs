@@ -287,7 +287,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 	}
 
 	// Copies a GameObject with its children and components as Instantiate does: public and [SerializeField] fields are
