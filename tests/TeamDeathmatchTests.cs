@@ -93,17 +93,25 @@ public class TeamDeathmatchTests
 		}
 	}
 
+	// In a started match, with a blue player against the local one's choice (a team or SPECTATE), the team whose score
+	// key is given reaches the room's 25 kills to win.
+	static TDM_GameManager TeamReachesTheLimit(Game game, string choice, string scoreKey)
+	{
+		TDM_GameManager gm = game.EnterTDM();
+		game.Other("mara", team: 1);
+		game.Click(choice);
+		game.Frames(30 * 16);
+		PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { scoreKey, 25 } });
+		game.Frames(30 * 4);
+		return gm;
+	}
+
 	[Fact]
 	public void ReachingTheKillsToWinEndsTheMatch()
 	{
 		using (Game game = new Game())
 		{
-			TDM_GameManager gm = game.EnterTDM();
-			game.Click("RED TEAM");
-			game.Other("mara", team: 1);
-			game.Frames(30 * 16);
-			PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "rs", 25 } });
-			game.Frames(30 * 4);
+			TDM_GameManager gm = TeamReachesTheLimit(game, "RED TEAM", "rs");
 			Assert.True(gm.isGameOver);
 			Assert.True(game.Shows("Your team won this match"), game.Screen);
 			Assert.Equal(1, game.Web.users["ellalin"].Wins);
@@ -117,23 +125,13 @@ public class TeamDeathmatchTests
 	{
 		using (Game game = new Game())
 		{
-			TDM_GameManager gm = game.EnterTDM();
-			game.Other("mara", team: 1);
-			game.Click("SPECTATE");
-			game.Frames(30 * 16);
-			PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "bs", 25 } });
-			game.Frames(30 * 4);
+			TDM_GameManager gm = TeamReachesTheLimit(game, "SPECTATE", "bs");
 			Assert.True(gm.isGameOver);
 			Assert.False(game.Shows("this match"), game.Screen);
 		}
 		using (Game game = new Game())
 		{
-			TDM_GameManager gm = game.EnterTDM();
-			game.Click("RED TEAM");
-			game.Other("mara", team: 1);
-			game.Frames(30 * 16);
-			PhotonNetwork.room.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "bs", 25 } });
-			game.Frames(30 * 4);
+			TeamReachesTheLimit(game, "RED TEAM", "bs");
 			Assert.True(game.Shows("Your team lost this match"), game.Screen);
 			Assert.Equal(0, game.Web.users["ellalin"].Wins);
 		}
