@@ -13,7 +13,8 @@ public static class Program
 		{
 			web.AddUser("ellalin", 1);
 			web.AddUser("mara", 2);
-			web.signedIn = "ellalin";
+			// A visitor ('guest') is signed in to nobody and plays as a guest.
+			if (!args.Contains("guest")) web.signedIn = "ellalin";
 			Scenes.Register(web);
 			Debug.onLog = text => Console.WriteLine("log: " + text);
 			Engine.LoadScene("SplashScreen");
@@ -61,8 +62,11 @@ public static class Program
 				Input.SetKey(Key(rest), verb == "press");
 				return Settle();
 			case "axis":
-				Input.SetAxis(parts[0], float.Parse(parts[1]));
+			{
+				int cut = rest.LastIndexOf(' ');
+				Input.SetAxis(rest.Substring(0, cut), float.Parse(rest.Substring(cut + 1)));
 				return "ok";
+			}
 			case "frames":
 				Engine.Run(int.Parse(rest));
 				return Show();
@@ -70,17 +74,18 @@ public static class Program
 				return Show();
 			case "player":
 			{
-				Hashtable props = new Hashtable();
-				foreach (string p in parts.Skip(1).Where(p => p.Contains('=')))
-				{
-					string[] kv = p.Split('=', 2);
-					int number;
-					props[kv[0]] = int.TryParse(kv[1], out number) ? (object)number : kv[1];
-				}
+				Hashtable props = Properties(parts.Skip(1));
 				string room = parts.Skip(1).Where(p => p.StartsWith("room:")).Select(p => p.Substring(5)).FirstOrDefault();
+				if (room != null && !PhotonCloud.rooms.Any(r => r.name == room)) return "no room '" + room + "' (make it with 'room')";
 				PhotonCloud.AddPlayer(parts[0], props, room);
 				return "ok";
 			}
+			case "room":
+				PhotonCloud.AddRoom(parts[0], int.Parse(parts[1]), Properties(parts.Skip(2)));
+				return "ok";
+			case "leave":
+				PhotonCloud.RemovePlayer(PhotonCloud.players.First(p => p.name == rest));
+				return "ok";
 			case "soldier":
 			{
 				PhotonPlayer owner = PhotonCloud.players.First(p => p.name == parts[0]);
@@ -88,9 +93,22 @@ public static class Program
 				return "ok";
 			}
 			case "help":
-				return "click <text> [#n] | type <text> | slide <n> <value> | press/release <key or action> | axis <name> <value> | frames <n> | show | player <name> [key=value ...] [room:<room>] | soldier <name> <x> <y> <z> | quit";
+				return "click <text> [#n] | type <text> | slide <n> <value> | press/release <key or action> | axis <name> <value> | frames <n> | show | room <name> <max players> [key=value ...] | player <name> [key=value ...] [room:<room>] | leave <name> | soldier <name> <x> <y> <z> | quit";
 		}
 		return "unknown command '" + verb + "'";
+	}
+
+	// The key=value words as properties, numbers as numbers.
+	static Hashtable Properties(System.Collections.Generic.IEnumerable<string> words)
+	{
+		Hashtable props = new Hashtable();
+		foreach (string p in words.Where(p => p.Contains('=')))
+		{
+			string[] kv = p.Split('=', 2);
+			int number;
+			props[kv[0]] = int.TryParse(kv[1], out number) ? (object)number : kv[1];
+		}
+		return props;
 	}
 
 	// A cInput action stands for its first key.

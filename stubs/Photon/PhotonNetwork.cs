@@ -134,7 +134,7 @@ public static class PhotonNetwork
 	static bool queueRunning = true;
 	static readonly List<Action> queue = new List<Action>();
 
-	static PhotonNetwork() { Engine.beforeUpdate += Dispatch; }
+	static PhotonNetwork() { Engine.afterFixedUpdate += Dispatch; }
 
 	internal static void Reset()
 	{
@@ -188,13 +188,18 @@ public static class PhotonNetwork
 		return true;
 	}
 
+	// As in PUN, the room stays until the disconnect is processed, then goes.
 	public static void Disconnect()
 	{
 		if (!connected) return;
-		if (room != null) PhotonCloud.Leave(player);
-		connected = false;
-		PhotonCloud.players.Remove(player);
-		Callback("OnDisconnectedFromPhoton");
+		Later(() =>
+		{
+			if (!connected) return;
+			if (room != null) PhotonCloud.Leave(player);
+			connected = false;
+			PhotonCloud.players.Remove(player);
+			Callback("OnDisconnectedFromPhoton");
+		});
 	}
 
 	public static RoomInfo[] GetRoomList()
@@ -301,18 +306,13 @@ public static class PhotonCloud
 		PhotonNetwork.Reset();
 	}
 
-	// Another player online, in the named room (made if there is none) when roomName is given.
+	// Another player online, in the named room (one that exists) when roomName is given.
 	public static PhotonPlayer AddPlayer(string name, Hashtable properties, string roomName)
 	{
 		PhotonPlayer p = new PhotonPlayer(name);
 		if (properties != null) p.SetCustomProperties(properties);
 		players.Add(p);
-		if (roomName != null)
-		{
-			Room r = rooms.FirstOrDefault(x => x.name == roomName);
-			if (r == null) { r = new Room { name = roomName }; rooms.Add(r); }
-			Enter(p, r);
-		}
+		if (roomName != null) Enter(p, rooms.First(x => x.name == roomName));
 		return p;
 	}
 

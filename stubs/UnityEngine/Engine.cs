@@ -64,8 +64,9 @@ namespace UnityEngine
 		static readonly List<Timer> timers = new List<Timer>();
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		// Run once per frame before Update by the stand-ins that deliver outside events (Photon's message queue).
-		public static Action beforeUpdate;
+		// Run once per frame after FixedUpdate and physics by the stand-ins that deliver outside events (Photon's message
+		// queue), so that no FixedUpdate runs between a callback and the level load that it asks for, as in Unity.
+		public static Action afterFixedUpdate;
 
 		class Timer { public MonoBehaviour owner; public string method; public float at, rate; }
 
@@ -151,13 +152,13 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.fixedDeltaTime = Time.deltaTime;
 			Time.time += Time.deltaTime;
-			if (beforeUpdate != null) beforeUpdate();
 			List<MonoBehaviour> all = Behaviours();
 			foreach (MonoBehaviour b in all) if (Runs(b) && !b.started) { b.started = true; b.Message("Start"); }
 			Each(all, "Update");
 			Animation.FireEvents();
 			Each(all, "FixedUpdate");
 			Physics.Simulate(Time.deltaTime);
+			if (afterFixedUpdate != null) afterFixedUpdate();
 			foreach (Coroutine c in coroutines.ToArray()) if (c.steppedFrame != Time.frameCount) Advance(c);
 			coroutines.RemoveAll(c => c.done);
 			foreach (Timer t in timers.ToArray())
