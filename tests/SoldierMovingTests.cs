@@ -135,4 +135,68 @@ public class SoldierMovingTests
 			Assert.True(wm.transform.localPosition.x < 0);
 		}
 	}
+
+	// The local Soldier, placed on the floor 2 m before one of the map's objects, facing it.
+	static GameObject Before(Game game, string objectName)
+	{
+		GameObject me = game.Play();
+		me.transform.position = GameObject.Find(objectName).transform.position + new Vector3(0, 0, -2);
+		me.transform.position = new Vector3(me.transform.position.x, 1, me.transform.position.z);
+		return me;
+	}
+
+	[Fact]
+	public void TheLadderIsClimbedAndLeftAtItsTop()
+	{
+		using (Game game = new Game())
+		{
+			GameObject me = Before(game, "Ladder");
+			FPScontroller fps = Game.On<FPScontroller>(me);
+			game.Press("up");
+			game.Frames(30);
+			Assert.True(fps.myURGlife);
+			Assert.InRange(me.transform.position.z, 33, 34);
+			game.Frames(60);
+			game.Release("up");
+			game.Frames(30);
+			Assert.False(fps.myURGlife);
+			Assert.Equal(5f, me.transform.position.y, 1);
+			Assert.True(me.transform.position.z > 35, me.transform.position.ToString());
+		}
+	}
+
+	[Fact]
+	public void TheLiftCarriesTheSoldierUpAndComesBack()
+	{
+		using (Game game = new Game())
+		{
+			GameObject me = Before(game, "ElevatorTrigger");
+			game.Hold("up", 20);
+			game.Frames(30 * 4);
+			Assert.Equal(5.2f, me.transform.position.y, 1);
+			float lowest = me.transform.position.y;
+			for (int i = 0; i < 30 * 8; i++)
+			{
+				game.Frames(1);
+				lowest = System.Math.Min(lowest, me.transform.position.y);
+			}
+			Assert.Equal(1.2f, lowest, 1);
+		}
+	}
+
+	[Fact]
+	public void PickupsGiveHealthAndMagazinesAndAreGone()
+	{
+		using (Game game = new Game())
+		{
+			GameObject me = Before(game, "HealthPickup");
+			game.Hold("up", 30);
+			Assert.True(game.Shows("+ 150"), game.Screen);
+			Assert.Null(GameObject.Find("HealthPickup"));
+			me.transform.position = GameObject.Find("AmmoPickup").transform.position + new Vector3(0, 0.5f, -2);
+			game.Hold("up", 30);
+			Assert.True(game.Shows("/180"), game.Screen);
+			Assert.Null(GameObject.Find("AmmoPickup"));
+		}
+	}
 }

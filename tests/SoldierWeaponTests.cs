@@ -64,10 +64,14 @@ public class SoldierWeaponTests
 			WeaponManager wm = Game.Below<WeaponManager>(me);
 			game.Hold("fire", 10);
 			Assert.Equal(26, InMag(Gun(wm)));
-			Assert.Contains("Kick1", Game.On<Animation>(Gun(wm).kickGO.gameObject).played);
+			Transform kick = Gun(wm).kickGO;
+			Assert.Contains("Kick1", Game.On<Animation>(kick.gameObject).played);
+			Assert.True(Vector3.Angle(kick.localRotation * Vector3.forward, Vector3.forward) > 0.5f);
 			Assert.True(Gun(wm).spr > 5);
 			game.Frames(30);
 			Assert.Equal(3f, Gun(wm).spr, 3);
+			game.Frames(60);
+			Assert.Equal(0f, Vector3.Angle(kick.localRotation * Vector3.forward, Vector3.forward), 1);
 			game.Hold("secondaryw", 1);
 			game.Frames(90);
 			game.Hold("fire", 10);
@@ -102,9 +106,10 @@ public class SoldierWeaponTests
 			barrel.tag = "Damage";
 			barrel.transform.position = me.transform.position + new Vector3(0, 0.7f, 3);
 			barrel.AddComponent(typeof(SphereCollider));
+			Barrel damage = (Barrel)barrel.AddComponent(typeof(Barrel));
 			game.Frames(20);
 			game.Hold("fire", 1);
-			Assert.Contains("SendMessage ApplyDamage has no receiver!", Debug.logged);
+			Assert.Equal(30, damage.taken);
 			GameObject box = new GameObject("Crate");
 			box.transform.position = me.transform.position + new Vector3(3, 0.7f, 0);
 			((BoxCollider)box.AddComponent(typeof(BoxCollider))).size = new Vector3(1, 1, 1);
@@ -209,4 +214,11 @@ public class SoldierWeaponTests
 			Assert.Contains("bolt", AudioSource.heard);
 		}
 	}
+}
+
+// What a Damage-tagged object of a map does with a shot: it takes the damage.
+public class Barrel : MonoBehaviour
+{
+	public int taken;
+	void ApplyDamage(int damage) { taken += damage; }
 }

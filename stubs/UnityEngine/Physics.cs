@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine's physics: sphere, box and capsule colliders and the CharacterController as shapes for
 // Physics.Raycast, SphereCast and OverlapSphere (enabled, non-trigger colliders of active objects in the layer mask;
 // a ray that starts inside a shape passes out of it); CharacterController.Move, which lands on colliders or on the
-// ground plane y = 0; and Rigidbody, which falls with gravity, stops on the ground and sends OnCollisionEnter.
-// Boxes are axis-aligned and scale is ignored.
+// ground plane y = 0 and sends OnTriggerEnter/OnTriggerExit for the triggers it reaches or leaves; and Rigidbody,
+// which falls with gravity, stops on the ground and sends OnCollisionEnter. Boxes are axis-aligned and scale is ignored.
 using System;
 using System.Collections.Generic;
 
@@ -114,6 +114,12 @@ namespace UnityEngine
 			Vector3 q = new Vector3(lo.x, Mathf.Clamp(p.y, lo.y, hi.y), lo.z);
 			return Math.Max(0, Vector3.Distance(p, q) - Radius);
 		}
+		// Whether the shape reaches another collider, tried at its two ends and its middle.
+		internal bool Touches(Collider c)
+		{
+			foreach (float side in new[] { -1f, 0, 1 }) if (c.DistanceTo(End(side)) <= Radius) return true;
+			return false;
+		}
 	}
 
 	public class CapsuleCollider : Capsule
@@ -128,6 +134,7 @@ namespace UnityEngine
 		public float slopeLimit = 45, stepOffset = 0.3f;
 		public Vector3 velocity;
 		public float radius = 0.5f, height = 2;
+		readonly List<Collider> triggers = new List<Collider>();
 		internal override float Radius { get { return radius; } }
 		internal override float Height { get { return height; } }
 
@@ -155,6 +162,16 @@ namespace UnityEngine
 			foreach (Collider c in touched)
 				if (c != this && c.gameObject != gameObject)
 					gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = c, point = c.transform.position }, SendMessageOptions.DontRequireReceiver);
+			// Trigger contact as Unity sends it, to the trigger's object and to the controller's.
+			foreach (Collider c in Physics.Colliders(~0, true))
+			{
+				bool touching = c.transform.root != transform.root && Touches(c);
+				if (touching == triggers.Contains(c)) continue;
+				string message = touching ? "OnTriggerEnter" : "OnTriggerExit";
+				if (touching) triggers.Add(c); else triggers.Remove(c);
+				c.gameObject.SendMessage(message, this, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage(message, c, SendMessageOptions.DontRequireReceiver);
+			}
 			return flags;
 		}
 	}
@@ -187,7 +204,8 @@ namespace UnityEngine
 			return t;
 		}
 
-		static IEnumerable<Collider> Colliders(int mask)
+		// The enabled colliders of active objects in the mask: the solid ones, or the triggers.
+		internal static IEnumerable<Collider> Colliders(int mask, bool triggers = false)
 		{
 			foreach (GameObject g in Engine.objects.ToArray())
 			{
@@ -195,7 +213,7 @@ namespace UnityEngine
 				foreach (Component c in g.components)
 				{
 					Collider col = c as Collider;
-					if (col != null && col.enabled && !col.isTrigger && !col.destroyed) yield return col;
+					if (col != null && col.enabled && col.isTrigger == triggers && !col.destroyed) yield return col;
 				}
 			}
 		}

@@ -1,7 +1,8 @@
 using UnityEngine;
 
-// Climbing: while FPScontroller is on a ladder it calls windowTimer each frame; the player climbs with the movement
-// keys and can jump off once the short window after grabbing the ladder has passed.
+// Climbing: touching a ladder (a trigger tagged Ladder) puts FPScontroller on it, and leaving it (at its top, or
+// stepping off) takes it off. While on the ladder FPScontroller calls windowTimer each frame; the player climbs with
+// the movement keys and can jump off once the short window after grabbing the ladder has passed.
 [System.Serializable]
 public class UseLadder : MonoBehaviour
 {
@@ -9,6 +10,20 @@ public class UseLadder : MonoBehaviour
 	public float climbSpeed = 3f;
 	public float jumpWindow = 0.5f;
 	float onLadderTime;
+
+	void OnTriggerEnter(Collider other)
+	{
+		if (other.tag != "Ladder")
+			return;
+		onLadderTime = 0;
+		controller.OnLadder();
+	}
+
+	void OnTriggerExit(Collider other)
+	{
+		if (other.tag == "Ladder")
+			controller.OffLadder(null);
+	}
 
 	public void windowTimer()
 	{
