@@ -1,7 +1,9 @@
 // The host example: starts the backend stand-in, registers the scenes, loads the first one and runs the frame loop,
 // reading one command a line from standard input. What it prints is what the game drew and logged.
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
@@ -92,8 +94,33 @@ public static class Program
 				PhotonCloud.InstantiateFor(owner, "Soldier", new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), float.Parse(parts[3])), Quaternion.identity).name = owner.name;
 				return "ok";
 			}
+			case "move":
+			{
+				// That player's client walks its Soldier there at 3 m/s, sending a stream each frame.
+				GameObject soldier = GameObject.Find(parts[0]);
+				PhotonView view = (PhotonView)soldier.GetComponent(typeof(PhotonView));
+				Vector3 from = soldier.transform.position, to = new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), float.Parse(parts[3]));
+				int crouch = parts.Length > 4 && parts[4] == "crouch" ? 1 : 0;
+				int frames = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(from, to) / 0.1f));
+				for (int i = 1; i <= frames; i++)
+				{
+					PhotonCloud.Receive(view, Vector3.Lerp(from, to, (float)i / frames), soldier.transform.rotation, crouch);
+					Engine.Step(1f / 30);
+				}
+				return Settle();
+			}
+			case "rpc":
+			{
+				// That player's client calls an RPC of its Soldier: numbers, true/false, and x,y,z for a vector or,
+				// for a rotation, its Euler angles.
+				PhotonView view = (PhotonView)GameObject.Find(parts[0]).GetComponent(typeof(PhotonView));
+				MethodInfo method = view.gameObject.GetComponentsInChildren(typeof(MonoBehaviour)).Where(c => c.gameObject == view.gameObject)
+					.Select(c => c.GetType().GetMethod(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).First(m => m != null);
+				view.Execute(parts[1], parts.Skip(2).Zip(method.GetParameters(), (word, p) => Argument(word, p.ParameterType)).ToArray());
+				return Settle();
+			}
 			case "help":
-				return "click <text> [#n] | type <text> | slide <n> <value> | press/release <key or action> | axis <name> <value> | frames <n> | show | room <name> <max players> [key=value ...] | player <name> [key=value ...] [room:<room>] | leave <name> | soldier <name> <x> <y> <z> | quit";
+				return "click <text> [#n] | type <text> | slide <n> <value> | press/release <key or action> | axis <name> <value> | frames <n> | show | room <name> <max players> [key=value ...] | player <name> [key=value ...] [room:<room>] | leave <name> | soldier <name> <x> <y> <z> | move <name> <x> <y> <z> [crouch] | rpc <name> <method> [argument ...] | quit";
 		}
 		return "unknown command '" + verb + "'";
 	}
@@ -109,6 +136,14 @@ public static class Program
 			props[kv[0]] = int.TryParse(kv[1], out number) ? (object)number : kv[1];
 		}
 		return props;
+	}
+
+	static object Argument(string word, Type type)
+	{
+		if (type != typeof(Vector3) && type != typeof(Quaternion)) return Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
+		float[] v = word.Split(',').Select(float.Parse).ToArray();
+		Vector3 vector = new Vector3(v[0], v[1], v[2]);
+		return type == typeof(Vector3) ? (object)vector : Quaternion.Euler(vector);
 	}
 
 	// A cInput action stands for its first key.

@@ -22,6 +22,7 @@ public class SoldierMovingTests
 			game.Hold("crouch", 1);
 			game.Frames(10);
 			Assert.Equal(1.4f, cc.height);
+			Assert.Equal(new object[] { me.transform.position, me.transform.rotation, 1 }, PhotonCloud.streams[Game.On<PhotonView>(me)]);
 			game.Hold("crouch", 1);
 			game.Frames(10);
 			Assert.Equal(2f, cc.height);

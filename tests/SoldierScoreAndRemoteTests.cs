@@ -60,10 +60,14 @@ public class SoldierScoreTests
 
 public class RemotePlayerTests
 {
-	// Moves another player's Soldier a step each frame, as its positions arrive from the network.
-	static void Walk(Game game, GameObject soldier, Vector3 step, int frames)
+	// Moves another player's Soldier a step each frame, standing or crouched, as its stream arrives from the network.
+	static void Walk(Game game, GameObject soldier, Vector3 step, int frames, int crouch = 0)
 	{
-		for (int i = 0; i < frames; i++) { soldier.transform.position = soldier.transform.position + step; game.Frames(1); }
+		for (int i = 0; i < frames; i++)
+		{
+			PhotonCloud.Receive(Game.On<PhotonView>(soldier), soldier.transform.position + step, soldier.transform.rotation, crouch);
+			game.Frames(1);
+		}
 	}
 
 	[Fact]
@@ -80,7 +84,9 @@ public class RemotePlayerTests
 			Assert.Contains(anims.soundsGO.played, c => c.StartsWith("concrete"));
 			Walk(game, mara, new Vector3(0, 0, 0.3f), 10);
 			Assert.Contains("runForward", anims.anim.played);
-			anims.rifle = false;
+			Walk(game, mara, new Vector3(0, 0, 0.05f), 10, 1);
+			Assert.Contains("crouchWalkForward", anims.anim.played);
+			Game.On<PhotonView>(mara).Execute("WepCon", new object[] { 3, false });
 			Walk(game, mara, new Vector3(0.06f, 0, 0.1f), 30);
 			Assert.Contains("walkForwardPistol", anims.anim.played);
 			Assert.InRange(anims.rootBone.localEulerAngles.y, 20f, 50f);
@@ -90,14 +96,42 @@ public class RemotePlayerTests
 			((BoxCollider)plate.AddComponent(typeof(BoxCollider))).size = new Vector3(10, 0.1f, 10);
 			Walk(game, mara, new Vector3(0, 0, 0.1f), 30);
 			Assert.Contains(anims.soundsGO.played, c => c.StartsWith("metal"));
-			mara.transform.position = mara.transform.position + new Vector3(20, 3, 0);
+			Walk(game, mara, new Vector3(20, 3, 0), 1);
 			game.Frames(2);
 			anims.soundsGO.played.Clear();
 			Walk(game, mara, new Vector3(0, -0.5f, 0), 5);
 			Assert.Empty(anims.soundsGO.played);
 			Walk(game, mara, new Vector3(0, -0.5f, 0), 1);
 			game.Frames(5);
-			Assert.True(anims.soundsGO.played.Count(c => c.StartsWith("concrete")) >= 2);
+			Assert.Equal(3, anims.soundsGO.played.Count(c => c.StartsWith("concrete")));
+		}
+	}
+
+	[Fact]
+	public void ARemotePlayersWeaponIsShownAndHeardAndItsGrenadeCopiedWithoutASecondFlash()
+	{
+		using (Game game = new Game())
+		{
+			GameObject me = game.Play();
+			GameObject mara = game.Target(me, "mara", new Vector3(0, 0, 5));
+			PhotonView view = Game.On<PhotonView>(mara);
+			ClassHandler classes = Game.On<ClassHandler>(mara);
+			view.Execute("WepCon", new object[] { 2, true });
+			Assert.True(classes.remoteWeapons[2].gameObject.activeSelf && classes.remoteWeapons[2].firstOptions[1].activeSelf);
+			Assert.False(classes.remoteWeapons[0].gameObject.activeSelf);
+			AudioSource sounds = Game.Below<NetworkPlayerAnimations>(mara).soundsGO;
+			sounds.played.Clear();
+			foreach (string rpc in new[] { "OneShot", "ReloadWeapon", "Knife", "Pull", "Throws" }) view.Execute(rpc, new object[0]);
+			Assert.Equal(new[] { "AWPSilenced", "AWPReload", "knifeCloth", "pull", "throw" }, sounds.played);
+			view.Execute("ShotTracer", new object[] { mara.transform.position, Quaternion.identity, 0f, 0f });
+			Assert.NotNull(GameObject.Find("Tracer"));
+			HealthScript health = Game.On<HealthScript>(me);
+			view.Execute("NetGrenade", new object[] { me.transform.position + new Vector3(0, 0, 2), Quaternion.identity, Vector3.zero, 1 });
+			SpawnFlashGrenade copy = (SpawnFlashGrenade)Engine.objects.Select(o => o.GetComponent(typeof(SpawnFlashGrenade))).First(c => c != null);
+			Assert.False(copy.localGrenade);
+			game.Frames(30 * 4);
+			Assert.NotNull(GameObject.Find("FlashExplosion"));
+			Assert.DoesNotContain("flashbang", health.flashSource.played);
 		}
 	}
 }

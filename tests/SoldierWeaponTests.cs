@@ -102,6 +102,7 @@ public class SoldierWeaponTests
 			game.Release("aim");
 			Assert.Contains(PhotonCloud.sent, l => l.StartsWith("Health(47,") && l.Contains("ellalin, M4"));
 			Assert.Contains(PhotonCloud.sent, l => l.StartsWith("Health(70,"));
+			Assert.NotNull(GameObject.Find("PlayerImpact"));
 			GameObject barrel = new GameObject("Barrel");
 			barrel.tag = "Damage";
 			barrel.transform.position = me.transform.position + new Vector3(0, 0.7f, 3);
@@ -110,6 +111,8 @@ public class SoldierWeaponTests
 			game.Frames(20);
 			game.Hold("fire", 1);
 			Assert.Equal(30, damage.taken);
+			Assert.NotNull(GameObject.Find("SurfaceImpact"));
+			Assert.DoesNotContain(Debug.logged, l => l.Contains("has no method"));
 			GameObject box = new GameObject("Crate");
 			box.transform.position = me.transform.position + new Vector3(3, 0.7f, 0);
 			((BoxCollider)box.AddComponent(typeof(BoxCollider))).size = new Vector3(1, 1, 1);

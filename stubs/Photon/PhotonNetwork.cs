@@ -1,7 +1,9 @@
 // Stand-in for Photon PUN's client (PhotonNetwork, PhotonView, PhotonPlayer, Room, RoomInfo, RoomOptions, TypedLobby,
-// FriendInfo, PhotonTargets, DisconnectCause, Photon.MonoBehaviour), working against PhotonCloud, an in-process
-// stand-in of Photon's cloud. Callbacks reach the scene as messages on the next frame while the message queue runs;
-// an RPC runs here, at once, when its target includes this client, and is recorded in PhotonCloud.sent otherwise.
+// FriendInfo, PhotonTargets, DisconnectCause, PhotonStream, PhotonMessageInfo, Photon.MonoBehaviour), working against
+// PhotonCloud, an in-process stand-in of Photon's cloud. Callbacks reach the scene as messages on the next frame while
+// the message queue runs; an RPC runs here, at once, when its target includes this client, and is recorded in
+// PhotonCloud.sent otherwise. Ten times a second the observed component of each of the local player's views writes its
+// stream (OnPhotonSerializeView), recorded in PhotonCloud.streams; PhotonCloud.Receive hands another player's stream in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,6 +67,19 @@ public class PhotonPlayer
 	public override string ToString() { return name; }
 }
 
+// What an observed component writes for the other players, or reads from the owner's.
+public class PhotonStream
+{
+	readonly List<object> values;
+	int read;
+	internal PhotonStream(bool writing, List<object> values) { isWriting = writing; this.values = values; }
+	public bool isWriting { get; private set; }
+	public void SendNext(object value) { values.Add(value); }
+	public object ReceiveNext() { return values[read++]; }
+}
+
+public class PhotonMessageInfo { }
+
 public class FriendInfo
 {
 	public string Name, Room;
@@ -87,6 +102,8 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	internal static int NextId() { return ++lastViewId; }
 	// The player that instantiated it; null for an object of the scene, which belongs to the master client.
 	public PhotonPlayer owner;
+	// The component whose OnPhotonSerializeView writes or reads the view's stream.
+	public Component observed;
 	public bool isMine { get { return owner == null ? PhotonNetwork.isMasterClient || PhotonNetwork.room == null : owner == PhotonNetwork.player; } }
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
@@ -123,6 +140,12 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		}
 		if (!found) Debug.Log("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [RPC](C#) attribute!");
 	}
+
+	internal void Serialize(PhotonStream stream)
+	{
+		observed.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.Invoke(observed, new object[] { stream, new PhotonMessageInfo() });
+	}
 }
 
 public static class PhotonNetwork
@@ -130,7 +153,7 @@ public static class PhotonNetwork
 	public static PhotonPlayer player = new PhotonPlayer(string.Empty);
 	public static bool connected;
 	public static List<FriendInfo> Friends;
-	static float friendsTime = -1;
+	static float friendsTime = -1, nextSerialize;
 	static bool queueRunning = true;
 	static readonly List<Action> queue = new List<Action>();
 
@@ -139,7 +162,7 @@ public static class PhotonNetwork
 	internal static void Reset()
 	{
 		player = new PhotonPlayer(string.Empty);
-		connected = false; Friends = null; friendsTime = -1; queueRunning = true;
+		connected = false; Friends = null; friendsTime = -1; nextSerialize = 0; queueRunning = true;
 		queue.Clear();
 	}
 
@@ -170,6 +193,16 @@ public static class PhotonNetwork
 			Action a = queue[0];
 			queue.RemoveAt(0);
 			a();
+		}
+		if (!queueRunning || room == null || Time.time < nextSerialize) return;
+		nextSerialize = Time.time + 0.1f;
+		foreach (GameObject g in Engine.objects.ToArray())
+		{
+			PhotonView v = (PhotonView)g.GetComponent(typeof(PhotonView));
+			if (v == null || v.observed == null || !v.isMine || !g.activeInHierarchy) continue;
+			List<object> values = new List<object>();
+			v.Serialize(new PhotonStream(true, values));
+			PhotonCloud.streams[v] = values.ToArray();
 		}
 	}
 
@@ -277,6 +310,8 @@ public static class PhotonCloud
 	public static readonly List<Room> rooms = new List<Room>();
 	public static readonly List<string> sent = new List<string>();
 	internal static readonly List<KeyValuePair<PhotonView, string>> buffered = new List<KeyValuePair<PhotonView, string>>();
+	// The last stream that each of the local player's observed views sent.
+	public static readonly Dictionary<PhotonView, object[]> streams = new Dictionary<PhotonView, object[]>();
 	public static bool online = true;
 	public static int maxCcu = 100, ping = 40;
 	public static string region;
@@ -301,7 +336,7 @@ public static class PhotonCloud
 	// Back to an empty cloud and a new local player that is not connected, as at the start of the program.
 	public static void Reset()
 	{
-		players.Clear(); rooms.Clear(); sent.Clear(); buffered.Clear();
+		players.Clear(); rooms.Clear(); sent.Clear(); buffered.Clear(); streams.Clear();
 		online = true; maxCcu = 100; ping = 40; region = null;
 		PhotonNetwork.Reset();
 	}
@@ -342,6 +377,9 @@ public static class PhotonCloud
 		PhotonNetwork.Callback("OnPhotonPlayerDisconnected", p);
 		if (wasMaster) PhotonNetwork.Callback("OnMasterClientSwitched", r.players[0]);
 	}
+
+	// Another player's stream for its copy of a view, as that player's client sends it.
+	public static void Receive(PhotonView view, params object[] values) { view.Serialize(new PhotonStream(false, new List<object>(values))); }
 
 	// A networked object of the named prefab, owned by the given player (another one's has isMine false).
 	public static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
