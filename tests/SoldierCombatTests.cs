@@ -34,7 +34,7 @@ public class SoldierCombatTests
 			game.Frames(15);
 			SpawnSmokeGrenade smoke = (SpawnSmokeGrenade)Engine.objects.Select(o => o.GetComponent(typeof(SpawnSmokeGrenade))).First(c => c != null);
 			Assert.Equal("ellalin", smoke.name);
-			Assert.True(game.Shows("1") && game.Shows("2"));
+			Assert.EndsWith("| 30 | 1 | 2", game.Screen);
 			Assert.Contains("NetGrenade", string.Join(" ", PhotonCloud.sent));
 			game.Frames(60);
 			Assert.NotNull(GameObject.Find("Smoke"));
@@ -99,8 +99,7 @@ public class SoldierCombatTests
 			view.Execute("Health", new object[] { 60, me.transform.position + new Vector3(5, 0, 0), "mara", "AK47", 0, false, 0 });
 			game.Frames(1);
 			Assert.True(game.Shows("+ 60"), game.Screen);
-			Indicator indicator = Game.Below<Indicator>(me);
-			Assert.Equal(90f, indicator.AngleTo(me.transform.position + new Vector3(5, 0, 0)), 0);
+			Assert.Equal(90f, Assert.Single(GUI.lastTurned), 0);
 			view.Execute("Health", new object[] { -20, me.transform.position, "mara", "AK47", 0, true, 0 });
 			game.Frames(5);
 			Assert.Equal(1, PhotonNetwork.player.customProperties["de"]);

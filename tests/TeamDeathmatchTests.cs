@@ -80,7 +80,8 @@ public class TeamDeathmatchTests
 			BodyPartDamage chest = (BodyPartDamage)mate.GetComponentsInChildren(typeof(BodyPartDamage)).First();
 			chest.ReceiveDamage(150, "ellalin", gm.netPlayer.transform.position, "M4", 1);
 			game.Frames(2);
-			Assert.True(mate);
+			Assert.Contains("TeamBulletHit() to All", PhotonCloud.sent);
+			Assert.DoesNotContain(PhotonCloud.sent, l => l.StartsWith("Health("));
 			game.Menu();
 			game.Click("SUICIDE");
 			game.Frames(5);
@@ -88,7 +89,7 @@ public class TeamDeathmatchTests
 			Assert.Equal(0, PhotonNetwork.room.customProperties["bs"]);
 			Assert.Equal(1, PhotonNetwork.player.customProperties["de"]);
 			game.Frames(30 * 5);
-			Assert.True(game.Shows("0") && game.Shows("1"));
+			Assert.Contains("| 0 | 1 |", game.Screen);
 			Assert.True(game.Shows("JOIN GAME"), game.Screen);
 		}
 	}

@@ -1,7 +1,8 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUILayoutUtility, GUIStyle, GUISkin, GUIContent, GUIUtility, Graphics) and
 // the art types it draws (Texture, Texture2D, Material, Renderer, SkinnedMeshRenderer). Nothing is drawn: each text
-// is recorded for the frame (GUI.drawn, then GUI.lastFrame), Button answers true to the text that the host or a test
-// clicked (GUI.Click, the n-th button of that text), TextField returns what was typed (GUI.Type) and sliders what was set (GUI.Slide).
+// is recorded for the frame (GUI.drawn, then GUI.lastFrame), and so is the angle of each texture drawn turned (GUI.turned,
+// then GUI.lastTurned); Button answers true to the text that the host or a test clicked (GUI.Click, the n-th button of
+// that text), TextField returns what was typed (GUI.Type) and sliders what was set (GUI.Slide).
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -61,6 +62,9 @@ namespace UnityEngine
 		public static int depth;
 		public static GUISkin skin = new GUISkin();
 		public static List<string> drawn = new List<string>(), lastFrame = new List<string>();
+		// The angles of the textures drawn turned about a pivot, this frame and in the last one.
+		public static List<float> turned = new List<float>(), lastTurned = new List<float>();
+		internal static float turn;
 		static string click, typed = string.Empty;
 		static bool typing;
 		static int clickSkip;
@@ -81,10 +85,10 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			drawn = new List<string>(); sliders = 0; skin = new GUISkin(); color = Color.white; enabled = true;
+			drawn = new List<string>(); turned = new List<float>(); turn = 0; sliders = 0; skin = new GUISkin(); color = Color.white; enabled = true;
 			Event.current.character = typed.Length > 0 ? typed[0] : '\0';
 		}
-		internal static void EndFrame() { lastFrame = drawn; click = null; sliderTarget = -1; Event.current.character = '\0'; }
+		internal static void EndFrame() { lastFrame = drawn; lastTurned = turned; click = null; sliderTarget = -1; Event.current.character = '\0'; }
 
 		internal static void Text(string text) { string p = Plain(text); if (p.Length > 0) drawn.Add(p); }
 		internal static bool Press(string text)
@@ -113,7 +117,7 @@ namespace UnityEngine
 		public static void Box(Rect r, string text, GUIStyle style) { Text(text); }
 		public static bool Button(Rect r, string text) { return Press(text); }
 		public static bool Button(Rect r, string text, GUIStyle style) { return Press(text); }
-		public static void DrawTexture(Rect r, Texture t) { }
+		public static void DrawTexture(Rect r, Texture t) { if (turn != 0) turned.Add(turn); }
 		public static float HorizontalSlider(Rect r, float value, float left, float right)
 		{
 			if (sliders++ == sliderTarget && enabled) value = Mathf.Clamp(sliderValue, Math.Min(left, right), Math.Max(left, right));
@@ -156,7 +160,7 @@ namespace UnityEngine
 
 	public static class GUIUtility
 	{
-		public static void RotateAroundPivot(float angle, Vector2 pivot) { }
+		public static void RotateAroundPivot(float angle, Vector2 pivot) { GUI.turn += angle; }
 	}
 
 	public static class Graphics

@@ -18,7 +18,7 @@ public class Indicator : MonoBehaviour
 	}
 
 	// The angle, clockwise from straight ahead, of a point as seen by the player.
-	public float AngleTo(Vector3 from)
+	float AngleTo(Vector3 from)
 	{
 		Vector3 local = transform.InverseTransformDirection(from - transform.position);
 		return Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
