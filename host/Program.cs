@@ -1,5 +1,5 @@
 // The host example: starts the backend stand-in, registers the scenes, loads the first one and runs the frame loop,
-// reading one command a line from standard input. What it prints is what the game drew and logged.
+// reading one command a line from standard input. What it prints is what the game drew, logged and played.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -96,7 +96,7 @@ public static class Program
 			}
 			case "move":
 			{
-				// That player's client walks its Soldier there at 3 m/s, sending a stream each frame.
+				// That player's client walks its Soldier there at 3 m/s, sending its stream ten times a second.
 				GameObject soldier = GameObject.Find(parts[0]);
 				PhotonView view = (PhotonView)soldier.GetComponent(typeof(PhotonView));
 				Vector3 from = soldier.transform.position, to = new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), float.Parse(parts[3]));
@@ -104,7 +104,8 @@ public static class Program
 				int frames = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(from, to) / 0.1f));
 				for (int i = 1; i <= frames; i++)
 				{
-					PhotonCloud.Receive(view, Vector3.Lerp(from, to, (float)i / frames), soldier.transform.rotation, crouch);
+					if (i % 3 == 0 || i == frames)
+						PhotonCloud.Receive(view, Vector3.Lerp(from, to, (float)i / frames), soldier.transform.rotation, crouch);
 					Engine.Step(1f / 30);
 				}
 				return Settle();
@@ -159,5 +160,12 @@ public static class Program
 		return Show();
 	}
 
-	static string Show() { return "[" + Application.loadedLevelName + "] " + string.Join(" | ", GUI.lastFrame); }
+	// What the last frame drew, and what was heard since the last command.
+	static string Show()
+	{
+		string shown = "[" + Application.loadedLevelName + "] " + string.Join(" | ", GUI.lastFrame);
+		if (AudioSource.heard.Count > 0) shown += " | heard: " + string.Join(", ", AudioSource.heard);
+		AudioSource.heard.Clear();
+		return shown;
+	}
 }

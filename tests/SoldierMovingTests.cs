@@ -141,8 +141,8 @@ public class SoldierMovingTests
 	static GameObject Before(Game game, string objectName)
 	{
 		GameObject me = game.Play();
-		me.transform.position = GameObject.Find(objectName).transform.position + new Vector3(0, 0, -2);
-		me.transform.position = new Vector3(me.transform.position.x, 1, me.transform.position.z);
+		Vector3 at = GameObject.Find(objectName).transform.position;
+		me.transform.position = new Vector3(at.x, 1, at.z - 2);
 		return me;
 	}
 

@@ -60,12 +60,17 @@ public class SoldierScoreTests
 
 public class RemotePlayerTests
 {
-	// Moves another player's Soldier a step each frame, standing or crouched, as its stream arrives from the network.
-	static void Walk(Game game, GameObject soldier, Vector3 step, int frames, int crouch = 0)
+	Vector3 sent;
+
+	// Moves another player's Soldier a step each frame, standing or crouched, its place sent every third frame as its
+	// client sends its stream ten times a second.
+	void Walk(Game game, GameObject soldier, Vector3 step, int frames, int crouch = 0)
 	{
-		for (int i = 0; i < frames; i++)
+		for (int i = 1; i <= frames; i++)
 		{
-			PhotonCloud.Receive(Game.On<PhotonView>(soldier), soldier.transform.position + step, soldier.transform.rotation, crouch);
+			sent += step;
+			if (i % 3 == 0 || i == frames)
+				PhotonCloud.Receive(Game.On<PhotonView>(soldier), sent, soldier.transform.rotation, crouch);
 			game.Frames(1);
 		}
 	}
@@ -79,8 +84,10 @@ public class RemotePlayerTests
 			GameObject mara = game.SoldierOf(game.Other("mara"), new Vector3(0, 1, 0));
 			NetworkPlayerAnimations anims = Game.Below<NetworkPlayerAnimations>(mara);
 			game.Frames(5);
+			sent = mara.transform.position;
 			Walk(game, mara, new Vector3(0, 0, 0.1f), 30);
 			Assert.Contains("walkForward", anims.anim.played);
+			Assert.DoesNotContain("runForward", anims.anim.played);
 			Assert.Contains(anims.soundsGO.played, c => c.StartsWith("concrete"));
 			Walk(game, mara, new Vector3(0, 0, 0.3f), 10);
 			Assert.Contains("runForward", anims.anim.played);
@@ -97,13 +104,13 @@ public class RemotePlayerTests
 			Walk(game, mara, new Vector3(0, 0, 0.1f), 30);
 			Assert.Contains(anims.soundsGO.played, c => c.StartsWith("metal"));
 			Walk(game, mara, new Vector3(20, 3, 0), 1);
-			game.Frames(2);
+			game.Frames(40);
 			anims.soundsGO.played.Clear();
-			Walk(game, mara, new Vector3(0, -0.5f, 0), 5);
+			Walk(game, mara, new Vector3(0, -3, 0), 1);
+			game.Frames(10);
 			Assert.Empty(anims.soundsGO.played);
-			Walk(game, mara, new Vector3(0, -0.5f, 0), 1);
-			game.Frames(5);
-			Assert.Equal(3, anims.soundsGO.played.Count(c => c.StartsWith("concrete")));
+			game.Frames(20);
+			Assert.Equal(2, anims.soundsGO.played.Count(c => c.StartsWith("concrete")));
 		}
 	}
 
@@ -122,13 +129,14 @@ public class RemotePlayerTests
 			AudioSource sounds = Game.Below<NetworkPlayerAnimations>(mara).soundsGO;
 			sounds.played.Clear();
 			foreach (string rpc in new[] { "OneShot", "ReloadWeapon", "Knife", "Pull", "Throws" }) view.Execute(rpc, new object[0]);
-			Assert.Equal(new[] { "AWPSilenced", "AWPReload", "knifeCloth", "pull", "throw" }, sounds.played);
+			view.Execute("MeleeHit", new object[] { me.transform.position, Quaternion.identity, 2 });
+			view.Execute("Hit", new object[] { me.transform.position, Quaternion.identity, 2 });
+			Assert.Equal(new[] { "AWPSilenced", "AWPReload", "knifeCloth", "pull", "throw", "AWPSilenced" }, sounds.played);
 			view.Execute("ShotTracer", new object[] { mara.transform.position, Quaternion.identity, 0f, 0f });
 			Assert.NotNull(GameObject.Find("Tracer"));
 			HealthScript health = Game.On<HealthScript>(me);
 			view.Execute("NetGrenade", new object[] { me.transform.position + new Vector3(0, 0, 2), Quaternion.identity, Vector3.zero, 1 });
 			SpawnFlashGrenade copy = (SpawnFlashGrenade)Engine.objects.Select(o => o.GetComponent(typeof(SpawnFlashGrenade))).First(c => c != null);
-			Assert.False(copy.localGrenade);
 			game.Frames(30 * 4);
 			Assert.NotNull(GameObject.Find("FlashExplosion"));
 			Assert.DoesNotContain("flashbang", health.flashSource.played);

@@ -103,6 +103,7 @@ public class SoldierWeaponTests
 			Assert.Contains(PhotonCloud.sent, l => l.StartsWith("Health(47,") && l.Contains("ellalin, M4"));
 			Assert.Contains(PhotonCloud.sent, l => l.StartsWith("Health(70,"));
 			Assert.NotNull(GameObject.Find("PlayerImpact"));
+			Assert.Empty(Game.On<NetworkHendler>(me).anims.soundsGO.played);
 			GameObject barrel = new GameObject("Barrel");
 			barrel.tag = "Damage";
 			barrel.transform.position = me.transform.position + new Vector3(0, 0.7f, 3);

@@ -12,17 +12,20 @@ public class NetworkHendler : MonoBehaviour
 	public bool dead;
 	public NetworkPlayerAnimations anims;
 	public FPScontroller controller;
-	public WeaponManager wm;
 	public ClassHandler classes;
 	// The impact effects: on a player (hit type 1) and on a surface (hit type 2).
 	public GameObject[] impacts;
 	Vector3 lastPosition;
+	// The place and rotation last received, which the copy moves toward on each frame.
+	Vector3 correctPosition;
+	Quaternion correctRotation;
 	int weaponInHands;
 	bool silencer;
 
 	void Start()
 	{
-		lastPosition = transform.position;
+		lastPosition = correctPosition = transform.position;
+		correctRotation = transform.rotation;
 	}
 
 	void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
@@ -35,8 +38,8 @@ public class NetworkHendler : MonoBehaviour
 		}
 		else
 		{
-			transform.position = (Vector3)stream.ReceiveNext();
-			transform.rotation = (Quaternion)stream.ReceiveNext();
+			correctPosition = (Vector3)stream.ReceiveNext();
+			correctRotation = (Quaternion)stream.ReceiveNext();
 			anims.state = (int)stream.ReceiveNext();
 		}
 	}
@@ -45,6 +48,8 @@ public class NetworkHendler : MonoBehaviour
 	{
 		if (localPlayer || dead || Time.deltaTime <= 0)
 			return;
+		transform.position = Vector3.Lerp(transform.position, correctPosition, Time.deltaTime * 5);
+		transform.rotation = Quaternion.Slerp(transform.rotation, correctRotation, Time.deltaTime * 5);
 		Vector3 position = transform.position;
 		anims.vel = (position - lastPosition) / Time.deltaTime;
 		lastPosition = position;
@@ -61,19 +66,22 @@ public class NetworkHendler : MonoBehaviour
 
 	WeaponNew Weapon()
 	{
-		return wm.weaponList[weaponInHands].weapon;
+		return classes.weaponManager.weaponList[weaponInHands].weapon;
 	}
 
+	// A shot that hit: its impact and, on the shooter's copies (the shooter sends OneShot only for a miss), its sound.
 	[RPC]
 	void Hit(Vector3 point, Quaternion rotation, int type)
 	{
 		Instantiate(impacts[type - 1], point, rotation);
+		if (!localPlayer)
+			OneShot();
 	}
 
 	[RPC]
 	void MeleeHit(Vector3 point, Quaternion rotation, int type)
 	{
-		Hit(point, rotation, type);
+		Instantiate(impacts[type - 1], point, rotation);
 	}
 
 	[RPC]
@@ -101,19 +109,19 @@ public class NetworkHendler : MonoBehaviour
 	[RPC]
 	void Knife()
 	{
-		anims.soundsGO.PlayOneShot(wm.meleeCloth, 0.6f);
+		anims.soundsGO.PlayOneShot(classes.weaponManager.meleeCloth, 0.6f);
 	}
 
 	[RPC]
 	void Pull()
 	{
-		anims.soundsGO.PlayOneShot(wm.pullSound, 0.4f);
+		anims.soundsGO.PlayOneShot(classes.weaponManager.pullSound, 0.4f);
 	}
 
 	[RPC]
 	void Throws()
 	{
-		anims.soundsGO.PlayOneShot(wm.throwSound, 0.6f);
+		anims.soundsGO.PlayOneShot(classes.weaponManager.throwSound, 0.6f);
 	}
 
 	// The weapon of that index goes into the hands, the others out of sight; the animations follow its kind.
@@ -148,7 +156,7 @@ public class NetworkHendler : MonoBehaviour
 	[RPC]
 	void NetGrenade(Vector3 position, Quaternion rotation, Vector3 force, int nowThrowing)
 	{
-		Rigidbody nade = (Rigidbody)Instantiate(wm.grenades[nowThrowing], position, rotation);
+		Rigidbody nade = (Rigidbody)Instantiate(classes.weaponManager.grenades[nowThrowing], position, rotation);
 		nade.AddForce(force);
 		nade.name = gameObject.name;
 		SpawnFlashGrenade flash = (SpawnFlashGrenade)nade.GetComponent(typeof(SpawnFlashGrenade));

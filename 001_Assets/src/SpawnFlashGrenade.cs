@@ -26,9 +26,9 @@ public class SpawnFlashGrenade : MonoBehaviour
 		
 		GameObject go = (GameObject) Instantiate(explosion, transform.position, Quaternion.identity);
 		if (localGrenade)
-		foreach (Collider player in Physics.OverlapSphere(transform.position, flashRadius, ~0))
-			if (player.GetComponent(typeof(HealthScript)))
-				((HealthScript)player.GetComponent(typeof(HealthScript))).Flash(1f, transform.position);
+			foreach (Collider player in Physics.OverlapSphere(transform.position, flashRadius, ~0))
+				if (player.GetComponent(typeof(HealthScript)))
+					((HealthScript)player.GetComponent(typeof(HealthScript))).Flash(1f, transform.position);
 		
 		Destroy(gameObject);
   	}
