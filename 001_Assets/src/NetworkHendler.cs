@@ -15,7 +15,6 @@ public class NetworkHendler : MonoBehaviour
 	public ClassHandler classes;
 	// The impact effects: on a player (hit type 1) and on a surface (hit type 2).
 	public GameObject[] impacts;
-	Vector3 lastPosition;
 	// The place and rotation last received, which the copy moves toward on each frame.
 	Vector3 correctPosition;
 	Quaternion correctRotation;
@@ -24,7 +23,7 @@ public class NetworkHendler : MonoBehaviour
 
 	void Start()
 	{
-		lastPosition = correctPosition = transform.position;
+		correctPosition = transform.position;
 		correctRotation = transform.rotation;
 	}
 
@@ -48,11 +47,10 @@ public class NetworkHendler : MonoBehaviour
 	{
 		if (localPlayer || dead || Time.deltaTime <= 0)
 			return;
-		transform.position = Vector3.Lerp(transform.position, correctPosition, Time.deltaTime * 5);
+		Vector3 position = Vector3.Lerp(transform.position, correctPosition, Time.deltaTime * 5);
+		anims.vel = (position - transform.position) / Time.deltaTime;
+		transform.position = position;
 		transform.rotation = Quaternion.Slerp(transform.rotation, correctRotation, Time.deltaTime * 5);
-		Vector3 position = transform.position;
-		anims.vel = (position - lastPosition) / Time.deltaTime;
-		lastPosition = position;
 		RaycastHit hit;
 		float ground = 0;
 		anims.curMat = "Untagged";
