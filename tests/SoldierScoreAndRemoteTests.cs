@@ -136,7 +136,6 @@ public class RemotePlayerTests
 			Assert.NotNull(GameObject.Find("Tracer"));
 			HealthScript health = Game.On<HealthScript>(me);
 			view.Execute("NetGrenade", new object[] { me.transform.position + new Vector3(0, 0, 2), Quaternion.identity, Vector3.zero, 1 });
-			SpawnFlashGrenade copy = (SpawnFlashGrenade)Engine.objects.Select(o => o.GetComponent(typeof(SpawnFlashGrenade))).First(c => c != null);
 			game.Frames(30 * 4);
 			Assert.NotNull(GameObject.Find("FlashExplosion"));
 			Assert.DoesNotContain("flashbang", health.flashSource.played);
