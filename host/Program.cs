@@ -41,10 +41,10 @@ public static class Program
 		{
 			case "click":
 			{
-				int n = 1;
+				int n = 1, nth;
 				string text = rest;
 				int hash = rest.LastIndexOf('#');
-				if (hash >= 0 && int.TryParse(rest.Substring(hash + 1), out n)) text = rest.Substring(0, hash).Trim();
+				if (hash >= 0 && int.TryParse(rest.Substring(hash + 1), out nth)) { n = nth; text = rest.Substring(0, hash).Trim(); }
 				GUI.Click(text, n);
 				Engine.Step(1f / 30);
 				return GUI.clickTaken ? Settle() : "no button '" + text + "'";
@@ -56,7 +56,7 @@ public static class Program
 				while (!GUI.typingDone) Engine.Step(1f / 30);
 				return Settle();
 			case "slide":
-				GUI.Slide(int.Parse(parts[0]) - 1, float.Parse(parts[1]));
+				GUI.Slide(int.Parse(parts[0]) - 1, Number(parts[1]));
 				Engine.Step(1f / 30);
 				return Show();
 			case "press":
@@ -66,7 +66,7 @@ public static class Program
 			case "axis":
 			{
 				int cut = rest.LastIndexOf(' ');
-				Input.SetAxis(rest.Substring(0, cut), float.Parse(rest.Substring(cut + 1)));
+				Input.SetAxis(rest.Substring(0, cut), Number(rest.Substring(cut + 1)));
 				return "ok";
 			}
 			case "frames":
@@ -91,7 +91,7 @@ public static class Program
 			case "soldier":
 			{
 				PhotonPlayer owner = PhotonCloud.players.First(p => p.name == parts[0]);
-				PhotonCloud.InstantiateFor(owner, "Soldier", new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), float.Parse(parts[3])), Quaternion.identity).name = owner.name;
+				PhotonCloud.InstantiateFor(owner, "Soldier", new Vector3(Number(parts[1]), Number(parts[2]), Number(parts[3])), Quaternion.identity).name = owner.name;
 				return "ok";
 			}
 			case "move":
@@ -99,7 +99,7 @@ public static class Program
 				// That player's client walks its Soldier there at 3 m/s, sending its stream ten times a second.
 				GameObject soldier = GameObject.Find(parts[0]);
 				PhotonView view = (PhotonView)soldier.GetComponent(typeof(PhotonView));
-				Vector3 from = soldier.transform.position, to = new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), float.Parse(parts[3]));
+				Vector3 from = soldier.transform.position, to = new Vector3(Number(parts[1]), Number(parts[2]), Number(parts[3]));
 				int crouch = parts.Length > 4 && parts[4] == "crouch" ? 1 : 0;
 				int frames = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(from, to) / 0.1f));
 				for (int i = 1; i <= frames; i++)
@@ -112,12 +112,12 @@ public static class Program
 			}
 			case "rpc":
 			{
-				// That player's client calls an RPC of its Soldier: numbers, true/false, and x,y,z for a vector or,
-				// for a rotation, its Euler angles.
-				PhotonView view = (PhotonView)GameObject.Find(parts[0]).GetComponent(typeof(PhotonView));
-				MethodInfo method = view.gameObject.GetComponentsInChildren(typeof(MonoBehaviour)).Where(c => c.gameObject == view.gameObject)
-					.Select(c => c.GetType().GetMethod(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).First(m => m != null);
-				view.Execute(parts[1], parts.Skip(2).Zip(method.GetParameters(), (word, p) => Argument(word, p.ParameterType)).ToArray());
+				// That player's client calls an RPC of its Soldier, or else of the map's GameManager (the in-game menu's
+				// admin actions, the chat): numbers, true/false, and x,y,z for a vector or, for a rotation, its Euler angles.
+				PhotonPlayer sender = PhotonCloud.players.First(p => p.name == parts[0]);
+				PhotonView view = new[] { GameObject.Find(parts[0]), GameObject.FindWithTag("GameManager") }.Where(g => g != null)
+					.Select(g => (PhotonView)g.GetComponent(typeof(PhotonView))).First(v => Method(v, parts[1]) != null);
+				view.Execute(parts[1], parts.Skip(2).Zip(Method(view, parts[1]).GetParameters(), (word, p) => Argument(word, p.ParameterType)).ToArray(), sender);
 				return Settle();
 			}
 			case "help":
@@ -139,13 +139,23 @@ public static class Program
 		return props;
 	}
 
+	// The method of that name on the view's own object.
+	static MethodInfo Method(PhotonView view, string name)
+	{
+		return view.gameObject.GetComponentsInChildren(typeof(MonoBehaviour)).Where(c => c.gameObject == view.gameObject)
+			.Select(c => c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).FirstOrDefault(m => m != null);
+	}
+
 	static object Argument(string word, Type type)
 	{
 		if (type != typeof(Vector3) && type != typeof(Quaternion)) return Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
-		float[] v = word.Split(',').Select(float.Parse).ToArray();
+		float[] v = word.Split(',').Select(Number).ToArray();
 		Vector3 vector = new Vector3(v[0], v[1], v[2]);
 		return type == typeof(Vector3) ? (object)vector : Quaternion.Euler(vector);
 	}
+
+	// A number as the commands write it, with a point, whatever the machine's culture.
+	static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
 	// A cInput action stands for its first key.
 	static string Key(string name)

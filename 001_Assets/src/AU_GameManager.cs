@@ -410,7 +410,9 @@ public class AU_GameManager : Photon.MonoBehaviour
 	public virtual int GetFreeSpawnPoint()
 	{
 		int index = UnityEngine.Random.Range( 0, allSpawnPoints.Length );
-		while ( !IsSpawnPointFree( index ) )
+		// At most ten draws for each spawn point: when none is free, the last point drawn.
+		int tries = 0;
+		while ( !IsSpawnPointFree( index ) && ++tries < allSpawnPoints.Length * 10 )
 			index = UnityEngine.Random.Range( 0, allSpawnPoints.Length );
 		return index;
 	}

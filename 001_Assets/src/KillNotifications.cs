@@ -37,7 +37,7 @@ public class KillNotifications : Photon.MonoBehaviour {
 			if(clog.timer > 0) {
 				combatLog[c] = new CombatLog(clog.killer, clog.meat, clog.how, clog.timer, clog.mycolor, clog.killerColor);	
 			} else {
-				combatLog.RemoveAt(c);
+				combatLog.RemoveAt(c--);
 			}
 		}
 	}

@@ -59,7 +59,7 @@ public class ScoreManager : MonoBehaviour
 				scoreLog[i] = new ScoreLog(s.how, s.amount, s.timer);
 				
 			else	
-				scoreLog.RemoveAt(i);
+				scoreLog.RemoveAt(i--);
 			}
 		if(counting)
 		{
@@ -184,7 +184,7 @@ public class ScoreManager : MonoBehaviour
 		
 		// Play multi kill sounds
 		if(killedEnemies >= 2)
-			aSource.PlayOneShot(UTKillSounds[killedEnemies-2], 0.5f);
+			aSource.PlayOneShot(UTKillSounds[Mathf.Clamp(killedEnemies-2, 0, UTKillSounds.Length-1)], 0.5f);
 		
 		int score = int.Parse(PhotonNetwork.player.customProperties["sc"].ToString());
 		int scoreUpd = score + finalScore;

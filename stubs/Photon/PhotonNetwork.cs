@@ -78,7 +78,8 @@ public class PhotonStream
 	public object ReceiveNext() { return values[read++]; }
 }
 
-public class PhotonMessageInfo { }
+// Who sent an RPC, for an [RPC] method whose last parameter takes it.
+public class PhotonMessageInfo { public PhotonPlayer sender; }
 
 public class FriendInfo
 {
@@ -111,28 +112,30 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		bool here = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient);
 		if (target != PhotonTargets.All && target != PhotonTargets.AllBuffered || PhotonNetwork.room != null && PhotonNetwork.room.playerCount > 1)
 			PhotonCloud.Record(this, methodName, target.ToString(), parameters);
-		if (here) Execute(methodName, parameters);
+		if (here) Execute(methodName, parameters, PhotonNetwork.player);
 	}
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
 	{
-		if (targetPlayer == PhotonNetwork.player) Execute(methodName, parameters);
+		if (targetPlayer == PhotonNetwork.player) Execute(methodName, parameters, PhotonNetwork.player);
 		else PhotonCloud.Record(this, methodName, targetPlayer.name, parameters);
 	}
 
-	// Runs the [RPC] method of that name on the view's object, as a message from the network would.
-	public void Execute(string methodName, object[] parameters)
+	// Runs the [RPC] method of that name on the view's object, as a message from the network would, sent by the given
+	// player or else by the view's owner.
+	public void Execute(string methodName, object[] parameters, PhotonPlayer sender = null)
 	{
 		bool found = false;
+		object[] withInfo = parameters.Concat(new object[] { new PhotonMessageInfo { sender = sender ?? owner } }).ToArray();
 		foreach (Component c in gameObject.GetComponentsInChildren(typeof(UnityEngine.MonoBehaviour)))
 		{
 			if (c.gameObject != gameObject) continue;
 			for (Type t = c.GetType(); t != null && !found; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == methodName && m.IsDefined(typeof(RPC), true) && m.GetParameters().Length == parameters.Length)
+					if (m.Name == methodName && m.IsDefined(typeof(RPC), true) && (m.GetParameters().Length == parameters.Length || TakesInfo(m, parameters.Length)))
 					{
 						found = true;
 						object result;
-						try { result = m.Invoke(c, parameters); }
+						try { result = m.Invoke(c, TakesInfo(m, parameters.Length) ? withInfo : parameters); }
 						catch (Exception e) { Debug.Log("RPC " + methodName + " failed: " + e.GetBaseException().Message); break; }
 						if (result is System.Collections.IEnumerator) ((UnityEngine.MonoBehaviour)c).StartCoroutine((System.Collections.IEnumerator)result);
 						break;
@@ -140,6 +143,8 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		}
 		if (!found) Debug.Log("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [RPC](C#) attribute!");
 	}
+
+	static bool TakesInfo(MethodInfo m, int count) { return m.GetParameters().Length == count + 1 && m.GetParameters()[count].ParameterType == typeof(PhotonMessageInfo); }
 
 	internal void Serialize(PhotonStream stream)
 	{

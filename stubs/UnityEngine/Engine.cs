@@ -102,6 +102,7 @@ namespace UnityEngine
 			Application.pendingLevel = null;
 			PlayerPrefs.values.Clear(); Debug.logged.Clear(); AudioSource.heard.Clear();
 			Input.Reset();
+			Screen.SetResolution(1280, 720, false);
 			GUI.Type(string.Empty);
 		}
 

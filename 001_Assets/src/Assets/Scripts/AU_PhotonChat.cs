@@ -107,7 +107,7 @@ public partial class AU_PhotonChat : Photon.MonoBehaviour
 				nick = "<b><color=#FFAD33>" + player + "</color></b>";
 			}
 		}
-		if (messages.Count > maxMessages)
+		if (messages.Count >= maxMessages)
 		{
 			messages.RemoveAt(0);
 		}

@@ -114,6 +114,8 @@ public class AU_InGameMenu : Photon.MonoBehaviour
         }
 
         resolution = Screen.resolutions;
+        for (int i = 0; i < resolution.Length; i++) if (resolution[i].width == Screen.width && resolution[i].height == Screen.height) resSelected = i;
+        fullscreenSelected = Screen.fullScreen ? 1 : 0;
 
 
         // Get player preferences
@@ -250,8 +252,8 @@ public class AU_InGameMenu : Photon.MonoBehaviour
 
                     PlayerPrefs.SetFloat("AudioVolume", volume);
 
-                    if (fullscreenSelected == 1 && !Screen.fullScreen) Screen.SetResolution(resolution[resSelected].width, resolution[resSelected].height, true);
-                    if (fullscreenSelected == 0 && Screen.fullScreen) Screen.SetResolution(resolution[resSelected].width, resolution[resSelected].height, false);
+                    if (fullscreenSelected == 1) Screen.SetResolution(resolution[resSelected].width, resolution[resSelected].height, true);
+                    if (fullscreenSelected == 0) Screen.SetResolution(resolution[resSelected].width, resolution[resSelected].height, false);
                 }
             
 			if (GUILayout.Button("RESET", TDMSkin.customStyles[19], GUILayout.Width(150), GUILayout.Height(35)))
@@ -775,9 +777,8 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                 {
                     GUILayout.BeginHorizontal();
                     GUILayout.Label("<size=12>" + player.name + "</size>", TDMSkin.customStyles[3]);
-                    if (GUILayout.Button("Mute", GUILayout.Width(50)))
+                    if (GUILayout.Button("Mute", GUILayout.Width(50)) && !canAdmin)
                     {
-			            if(canAdmin) return;
 			            canAdmin = true;
 			            StartCoroutine(AdminLog("mute"));
                         photonView.RPC("MutePlayer", player);
@@ -786,23 +787,20 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     {
                         photonView.RPC("SlapPlayer", player);
                     }
-                    if (GUILayout.Button("Kill", GUILayout.Width(50)))
+                    if (GUILayout.Button("Kill", GUILayout.Width(50)) && !canAdmin)
                     {
-			            if(canAdmin) return;
 			            canAdmin = true;
 			            StartCoroutine(AdminLog("kill"));
                         photonView.RPC("KillPlayer", player);
                     }
-                    if (GUILayout.Button("Kick", GUILayout.Width(50)))
+                    if (GUILayout.Button("Kick", GUILayout.Width(50)) && !canAdmin)
                     {
-			            if(canAdmin) return;
 			            canAdmin = true;
 			            StartCoroutine(AdminLog("kick"));
                         photonView.RPC("KickPlayer", player);
                     }
-                    if (GUILayout.Button("Ban", GUILayout.Width(50)))
+                    if (GUILayout.Button("Ban", GUILayout.Width(50)) && !canAdmin)
                     {
-			            if(canAdmin) return;
 			            canAdmin = true;
 			            StartCoroutine(AdminLog("ban"));   
                         string adminName = PhotonNetwork.player.name;
@@ -824,35 +822,35 @@ public class AU_InGameMenu : Photon.MonoBehaviour
     }
 
     [RPC]
-    public void KillPlayer()
+    public void KillPlayer(PhotonMessageInfo info)
     {
-        GM.KillByAdmin();
+        StartCoroutine(FromAdmin(info.sender, GM.KillByAdmin));
 
     }
 
     [RPC]
-    public void KickPlayer()
+    public void KickPlayer(PhotonMessageInfo info)
     {
-        GM.KickAdmin();
+        StartCoroutine(FromAdmin(info.sender, GM.KickAdmin));
     }
 
     [RPC]
-    public void SlapPlayer()
+    public void SlapPlayer(PhotonMessageInfo info)
     {
-        GM.SlapFromAdmin();
+        StartCoroutine(FromAdmin(info.sender, GM.SlapFromAdmin));
     }
 
 
     [RPC]
-    public void ABP(string admin, int value)
+    public void ABP(string admin, int value, PhotonMessageInfo info)
     {
-        StartCoroutine(GM.AdminBanPlayer(admin, value));
+        StartCoroutine(FromAdmin(info.sender, () => StartCoroutine(GM.AdminBanPlayer(admin, value))));
     }
 
     [RPC]
-    public void MutePlayer()
+    public void MutePlayer(PhotonMessageInfo info)
     {
-        GM.AdminMutePlayer();
+        StartCoroutine(FromAdmin(info.sender, GM.AdminMutePlayer));
     }
 
     public IEnumerator PlayerDead(GameObject ragdoll)
@@ -892,6 +890,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     AU_ConnectionManager.bugIS = 1;
                     PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
                     PhotonNetwork.Disconnect();
+                    hs.Dispose();
                     yield break;
                 }
             }
@@ -910,14 +909,15 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                 PhotonNetwork.Disconnect();
             }
 		}
+        hs.Dispose();
 
-        if (nameArray[0] == string.Empty && PhotonNetwork.connected)
+        if (string.IsNullOrEmpty(nameArray[0]) && PhotonNetwork.connected)
         {
             PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
             PhotonNetwork.Disconnect();
         }
 		
-        GetCurrentRank();
+        if (!string.IsNullOrEmpty(nameArray[0])) GetCurrentRank();
     }
 
     public void GetCurrentRank()
@@ -993,6 +993,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
             var post_url = sato + "&aa=" + WWW.EscapeURL(lietvarcauname) + "&bb=" + prasibaKills + "&cc=" + prasibaKDeaths + "&dd=" + prasibaDeaths + "&ee=" + prasibaSID + "&hh=" + prasibaHS + "&kk=" + prasibaRounds + "&ll=" + killSt + "&tt=" + nationalK + "&gg=" + hash;
             var hs = new WWW(post_url);
             yield return hs;
+            hs.Dispose();
             Michelle();
         }
     }
@@ -1031,6 +1032,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     PhotonNetwork.Disconnect();
                 }
             }
+            hs.Dispose();
             canAdmin = false;
         }
     }
@@ -1042,6 +1044,17 @@ public class AU_InGameMenu : Photon.MonoBehaviour
         var post_url = adl + "adm=" + WWW.EscapeURL(display_name) + "&action=" + action + "&hashs=" + hash;
         var hs = new WWW(post_url);
         yield return hs;
+        hs.Dispose();
 		canAdmin = false;
+    }
+
+    // Runs an admin's remote call only when the backend knows its sender as an admin.
+    IEnumerator FromAdmin(PhotonPlayer sender, Action action)
+    {
+        var hash_check = Md5.Sum(sender.name + parc);
+        var hs = new WWW(parb + "user=" + WWW.EscapeURL(sender.name) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + hash_check);
+        yield return hs;
+        if (hs.error == null && hs.text == "atrasts") action();
+        hs.Dispose();
     }
 }

@@ -253,6 +253,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 			{
 				bugIS = 2;
 				StartCoroutine(FadeGUI(5));
+				getstats.Dispose();
 				yield break;
 			}
 			string[] parts = showanswer.Split(new char[] { ',' });
@@ -263,6 +264,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 		{
 			StartCoroutine(FadeGUI(0));
 			descriptionStr = "Failed to retrieve info about statistics.";
+			getstats.Dispose();
 			yield break;
 		}
 
@@ -870,10 +872,10 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 		GUILayout.Label("KD Ratio:  ", GUILayout.Width(150), GUILayout.Height(30));
 		GUILayout.Space(5);
 		if (userInfo[3] != string.Empty)
-		if (userInfo[3] != "0" && userInfo[4] != "0")
+		if (userInfo[3] != "0")
 		{
 			float KillsCount = float.Parse(userInfo[3]);
-			float DeathsCount = float.Parse(userInfo[4]);
+			float DeathsCount = System.Math.Max(1f, float.Parse(userInfo[4]));
 			float resultCount = KillsCount/DeathsCount;
 			GUILayout.Box(resultCount.ToString("F2"), conGUI.customStyles[7], GUILayout.Height(30));
 		}

@@ -168,15 +168,15 @@ public class WeaponManager : MonoBehaviour
 			{
 				if(!myWeapons[weaponMode].weapon.CanEquip())
 					return;
-				StartCoroutine(DeselectWeapon());
 				currentClassHolder=0;
+				StartCoroutine(DeselectWeapon());
 			}
 			else if(cInput.GetKeyDown("secondaryw") && myWeapons.Length >= 2 && currentClassHolder != 1)
 			{
 				if(!myWeapons[weaponMode].weapon.CanEquip())
 					return;
-				StartCoroutine(DeselectWeapon());
 				currentClassHolder=1;
+				StartCoroutine(DeselectWeapon());
 			}
 		//MOUSE WHEEL
 			if(cInput.GetAxis("Mouse ScrollWheel") > 0)

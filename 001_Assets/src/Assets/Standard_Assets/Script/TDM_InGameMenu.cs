@@ -316,6 +316,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					this.CheckTeams();
 					if (this.blueTeam > this.redTeam || this.blueTeam >= 6)
 					{
+						GUILayout.EndVertical();
+						GUILayout.EndArea();
 						return;
 					}
 					Hashtable hashtable = new Hashtable();
@@ -339,6 +341,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					this.CheckTeams();
 					if (this.redTeam > this.blueTeam || this.redTeam >= 6)
 					{
+						GUILayout.EndVertical();
+						GUILayout.EndArea();
 						return;
 					}
 					Hashtable hashtable2 = new Hashtable();
@@ -424,11 +428,11 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					MouseLook.Sensitivity = this.sensitivity;
 				}
 				PlayerPrefs.SetFloat("AudioVolume", this.volume);
-				if (this.windowModes == 1 && !Screen.fullScreen)
+				if (this.windowModes == 1)
 				{
 					Screen.SetResolution(this.screenRes[this.screens].width, this.screenRes[this.screens].height, true);
 				}
-				if (this.windowModes == 0 && Screen.fullScreen)
+				if (this.windowModes == 0)
 				{
 					Screen.SetResolution(this.screenRes[this.screens].width, this.screenRes[this.screens].height, false);
 				}
@@ -641,6 +645,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 							this.screens = i;
 						}
 					}
+					this.windowModes = Screen.fullScreen ? 1 : 0;
 					this.ManasKomandas = 3;
 				}
 				if (!this.skipStats && this.isAdmin && GUILayout.Button("ADMIN MENU", new GUILayoutOption[]
@@ -1865,12 +1870,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					if (GUILayout.Button("Mute", new GUILayoutOption[]
 					{
 						GUILayout.Width((float)50)
-					}))
+					}) && !this.alreadySent)
 					{
-						if (this.alreadySent)
-						{
-							return;
-						}
 						this.alreadySent = true;
 						this.StartCoroutine(this.AdminLog("mute"));
 						this.photonView.RPC("MutePlayer", plist[i], new object[0]);
@@ -1885,12 +1886,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					if (GUILayout.Button("Kill", new GUILayoutOption[]
 					{
 						GUILayout.Width((float)50)
-					}))
+					}) && !this.alreadySent)
 					{
-						if (this.alreadySent)
-						{
-							return;
-						}
 						this.alreadySent = true;
 						this.StartCoroutine(this.AdminLog("kill"));
 						this.photonView.RPC("KillPlayer", plist[i], new object[0]);
@@ -1898,12 +1895,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					if (GUILayout.Button("Kick", new GUILayoutOption[]
 					{
 						GUILayout.Width((float)50)
-					}))
+					}) && !this.alreadySent)
 					{
-						if (this.alreadySent)
-						{
-							return;
-						}
 						this.alreadySent = true;
 						this.StartCoroutine(this.AdminLog("kick"));
 						this.photonView.RPC("KickPlayer", plist[i], new object[0]);
@@ -1911,12 +1904,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					if (GUILayout.Button("Ban", new GUILayoutOption[]
 					{
 						GUILayout.Width((float)50)
-					}))
+					}) && !this.alreadySent)
 					{
-						if (this.alreadySent)
-						{
-							return;
-						}
 						this.alreadySent = true;
 						this.StartCoroutine(this.AdminLog("ban"));
 						string myName = PhotonNetwork.player.name;
@@ -2021,6 +2010,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					AU_ConnectionManager.bugIS = 1;
 					PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
 					PhotonNetwork.Disconnect();
+					wwwOne.Dispose();
 					yield break;
 				}
 			}
@@ -2046,12 +2036,16 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				PhotonNetwork.Disconnect();
 			}
 		}
-		if (this.currentInfo[0] == string.Empty && PhotonNetwork.connected)
+		wwwOne.Dispose();
+		if (string.IsNullOrEmpty(this.currentInfo[0]) && PhotonNetwork.connected)
 		{
 			PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
 			PhotonNetwork.Disconnect();
 		}
-		this.GetCurrentRank();
+		if (!string.IsNullOrEmpty(this.currentInfo[0]))
+		{
+			this.GetCurrentRank();
+		}
 		yield break;
 	}
 	public virtual void GetCurrentRank()
@@ -2126,6 +2120,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			string fullLink = this.sato + "&aa=" + WWW.EscapeURL(this.sveiksVards) + "&bb=" + this.scoreNow + "&cc=" + this.killsNow + "&dd=" + this.deathsNow + "&ee=" + this.sveiksPasaules + "&hh=" + this.headshotsNow + "&kk=" + this.matchesNow + "&ll=" + this.bestKillS + "&tt=" + this.matchesWon + "&gg=" + crypt;
 			WWW wworldOld = new WWW(fullLink);
 			yield return wworldOld;
+			wworldOld.Dispose();
 			this.Michelle();
 		}
 		yield break;
@@ -2155,6 +2150,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	{
 		if (!this.alreadySent)
 		{
+			this.alreadySent = true;
 			string myName = PhotonNetwork.player.name;
 			string crypt = Md5.Sum(myName + this.parc);
 			string prList = this.parb + "&user=" + WWW.EscapeURL(myName) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + crypt;
@@ -2173,6 +2169,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					PhotonNetwork.Disconnect();
 				}
 			}
+			wp.Dispose();
 			this.alreadySent = false;
 		}
 		yield break;
@@ -2184,32 +2181,46 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		string stringOne = this.adl + "&adm=" + WWW.EscapeURL(myName) + "&action=" + lastAction + "&hashs=" + crypt;
 		WWW wwwOne = new WWW(stringOne);
 		yield return wwwOne;
+		wwwOne.Dispose();
 		this.alreadySent = false;
 		yield break;
 	}
-	[RPC]
-	public virtual void KillPlayer()
+	// Runs an admin's remote call only when the backend knows its sender as an admin.
+	private System.Collections.IEnumerator FromAdmin(PhotonPlayer sender, System.Action action)
 	{
-		this.GM.KillByAdmin();
+		string crypt = Md5.Sum(sender.name + this.parc);
+		WWW wp = new WWW(this.parb + "&user=" + WWW.EscapeURL(sender.name) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + crypt);
+		yield return wp;
+		if (wp.error == null && wp.text == "atrasts")
+		{
+			action();
+		}
+		wp.Dispose();
+		yield break;
 	}
 	[RPC]
-	public virtual void KickPlayer()
+	public virtual void KillPlayer(PhotonMessageInfo info)
 	{
-		this.GM.KickAdmin();
+		this.StartCoroutine(this.FromAdmin(info.sender, this.GM.KillByAdmin));
 	}
 	[RPC]
-	public virtual void SlapPlayer()
+	public virtual void KickPlayer(PhotonMessageInfo info)
 	{
-		this.GM.SlapFromAdmin();
+		this.StartCoroutine(this.FromAdmin(info.sender, this.GM.KickAdmin));
 	}
 	[RPC]
-	public virtual void ABP(string callBy, int instaBan)
+	public virtual void SlapPlayer(PhotonMessageInfo info)
 	{
-		this.StartCoroutine(this.GM.AdminBanPlayer(callBy, instaBan));
+		this.StartCoroutine(this.FromAdmin(info.sender, this.GM.SlapFromAdmin));
 	}
 	[RPC]
-	public virtual void MutePlayer()
+	public virtual void ABP(string callBy, int instaBan, PhotonMessageInfo info)
 	{
-		this.GM.AdminMutePlayer();
+		this.StartCoroutine(this.FromAdmin(info.sender, () => this.StartCoroutine(this.GM.AdminBanPlayer(callBy, instaBan))));
+	}
+	[RPC]
+	public virtual void MutePlayer(PhotonMessageInfo info)
+	{
+		this.StartCoroutine(this.FromAdmin(info.sender, this.GM.AdminMutePlayer));
 	}
 }

@@ -492,7 +492,9 @@ public class TDM_GameManager : Photon.MonoBehaviour
 	public virtual int GetFreeSpawnBlue()
 	{
 		int random = UnityEngine.Random.Range(0, blueSpawnPoints.Length);
-		while (!BlueCheckSpawn(random))
+		// At most ten draws for each spawn point: when none is free, the last point drawn.
+		int tries = 0;
+		while (!BlueCheckSpawn(random) && ++tries < blueSpawnPoints.Length * 10)
 		{
 			random = UnityEngine.Random.Range(0, blueSpawnPoints.Length);
 		}
@@ -502,7 +504,8 @@ public class TDM_GameManager : Photon.MonoBehaviour
 	public virtual int GetFreeSpawnRed()
 	{
 		int random = UnityEngine.Random.Range(0, redSpawnPoints.Length);
-		while (!RedCheckSpawn(random))
+		int tries = 0;
+		while (!RedCheckSpawn(random) && ++tries < redSpawnPoints.Length * 10)
 		{
 			random = UnityEngine.Random.Range(0, redSpawnPoints.Length);
 		}

@@ -250,10 +250,8 @@ public class WeaponNew : MonoBehaviour {
 					if (cInput.GetKeyDown("fire"))
 						if (boltReqired)
 						{
-							if (!boltReloaded)
-								return;
-							
-							FireFromFixedUpdate();
+							if (boltReloaded)
+								FireFromFixedUpdate();
 						} else FireFromFixedUpdate();
 				}
 				else if (fireMode == FireMode.Burst && cInput.GetKeyDown("fire"))
