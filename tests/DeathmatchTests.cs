@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +34,19 @@ public class DeathmatchTests
 			game.Menu();
 			game.Click("DISCONNECT");
 			Assert.Equal("MainMenu", Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void JoinGameSpawnsWhenEverySpawnPointIsTaken()
+	{
+		using (Game game = new Game())
+		{
+			AU_GameManager gm = game.EnterDM();
+			PhotonPlayer mara = game.Other("mara");
+			foreach (Transform point in gm.allSpawnPoints) game.SoldierOf(mara, point.position);
+			Assert.True(Task.Run(() => game.Click("JOIN GAME")).Wait(10000), "the spawn never ends");
+			Assert.True(gm.playerInGame);
 		}
 	}
 
@@ -135,6 +149,22 @@ public class DeathmatchSettingsTests
 			Assert.Equal(80f, PlayerPrefs.GetFloat("FOV"));
 			Assert.Equal(2f, MouseLook.Sensitivity);
 			Assert.Equal(80f, wm.currentFOV);
+		}
+	}
+
+	[Fact]
+	public void SavingAppliesTheChosenResolutionAndKeepsFullscreen()
+	{
+		using (Game game = new Game())
+		{
+			Screen.SetResolution(1280, 720, true);
+			game.EnterDM();
+			game.Click("SETTINGS");
+			Assert.True(game.Shows("1280x720") && game.Shows("ON"), game.Screen);
+			game.Click(">>", 1);
+			game.Click("SAVE");
+			Assert.Equal(1920, Screen.width);
+			Assert.True(Screen.fullScreen);
 		}
 	}
 
@@ -302,6 +332,7 @@ public class DeathmatchAdminTests
 	static Game AdminIn(out PhotonPlayer mara)
 	{
 		Game game = new Game(group: 1);
+		game.Web.AddUser("mara", 2);
 		game.EnterDM();
 		mara = game.Other("mara");
 		game.Click("JOIN GAME");
@@ -337,6 +368,10 @@ public class DeathmatchAdminTests
 		{
 			AU_GameManager gm = game.Find<AU_GameManager>("GameManager");
 			AU_PhotonChat chat = game.Find<AU_PhotonChat>("GameManager");
+			game.AdminActionsFrom(mara);
+			Assert.DoesNotContain(chat.messages.Cast<string>(), m => m.Contains("Admin"));
+			Assert.True(gm.playerInGame && PhotonNetwork.connected);
+			Assert.DoesNotContain(game.Web.log, l => l.StartsWith("ban"));
 			game.Click("Mute");
 			Assert.Contains(chat.messages.Cast<string>(), m => m.Contains("Admin muted ellalin"));
 			game.Click("Slap");

@@ -133,6 +133,15 @@ public sealed class Game : IDisposable
 		return target;
 	}
 
+	// That player's client sends each of the admin's actions to this client, and a second passes.
+	public void AdminActionsFrom(PhotonPlayer sender)
+	{
+		PhotonView view = Find<PhotonView>("GameManager");
+		foreach (string action in new[] { "MutePlayer", "SlapPlayer", "KillPlayer", "KickPlayer" }) view.Execute(action, new object[0], sender);
+		view.Execute("ABP", new object[] { sender.name, 1 }, sender);
+		Frames(30);
+	}
+
 	public T Find<T>(string objectName) where T : Component { return (T)GameObject.Find(objectName).GetComponent(typeof(T)); }
 
 	public void Dispose() { Web.Dispose(); }

@@ -25,6 +25,10 @@ public class SoldierScoreTests
 			for (int i = 0; i < 5; i++) { score.AddScore(100); game.Frames(45); }
 			Assert.Contains(score.scoreLog, s => s.how == "Kill streak bonus" && s.amount == "500");
 			Assert.Equal(10, score.bestKillStreak);
+			for (int i = 0; i < 6; i++) score.AddScore(100);
+			game.Frames(45);
+			Assert.Contains("multikill4", AudioSource.heard);
+			Assert.Equal(2100 + 6 * 100 + 6 * 100, PhotonNetwork.player.customProperties["sc"]);
 			score.DrawCrosshair();
 			Assert.Contains("hit", score.aSource.played);
 		}

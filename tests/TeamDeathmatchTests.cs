@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,38 @@ public class TeamDeathmatchTests
 			Assert.Equal(0, Team());
 			Assert.True(gm.ingameMenu.specCam.enabled);
 			Assert.True(gm.levelCamera.enabled);
+		}
+	}
+
+	[Fact]
+	public void JoinGameSpawnsWhenEveryPointOfTheTeamIsTaken()
+	{
+		foreach (int team in new[] { 1, 2 })
+			using (Game game = new Game())
+			{
+				TDM_GameManager gm = game.EnterTDM();
+				PhotonPlayer mara = game.Other("mara", team: 3 - team);
+				foreach (Transform point in team == 1 ? gm.blueSpawnPoints : gm.redSpawnPoints) game.SoldierOf(mara, point.position);
+				game.Click(team == 1 ? "BLUE TEAM" : "RED TEAM");
+				Assert.True(Task.Run(() => game.Click("JOIN GAME")).Wait(10000), "the spawn never ends");
+				Assert.NotNull(gm.netPlayer);
+			}
+	}
+
+	[Fact]
+	public void SavingAppliesTheChosenResolutionAndKeepsFullscreen()
+	{
+		using (Game game = new Game())
+		{
+			Screen.SetResolution(1280, 720, true);
+			game.EnterTDM();
+			game.Click("BLUE TEAM");
+			game.Click("SETTINGS");
+			Assert.True(game.Shows("1280x720") && game.Shows("ON"), game.Screen);
+			game.Click(">>", 1);
+			game.Click("SAVE");
+			Assert.Equal(1920, Screen.width);
+			Assert.True(Screen.fullScreen);
 		}
 	}
 
@@ -141,6 +174,23 @@ public class TeamDeathmatchTests
 
 public class TeamDeathmatchAdminChatAndStatisticsTests
 {
+	[Fact]
+	public void AdminActionsFromAPlayerWhoIsNoAdminAreRefused()
+	{
+		using (Game game = new Game())
+		{
+			game.Web.AddUser("mara", 2);
+			game.EnterTDM();
+			PhotonPlayer mara = game.Other("mara", team: 2);
+			game.Click("BLUE TEAM");
+			game.Click("JOIN GAME");
+			game.AdminActionsFrom(mara);
+			Assert.DoesNotContain(game.Find<AU_PhotonChat>("GameManager").messages.Cast<string>(), m => m.Contains("Admin"));
+			Assert.True(PhotonNetwork.connected);
+			Assert.DoesNotContain(game.Web.log, l => l.StartsWith("ban"));
+		}
+	}
+
 	[Fact]
 	public void AdminChatAndStatisticsWorkInTeamDeathmatch()
 	{
