@@ -152,20 +152,22 @@ public class DeathmatchSettingsTests
 		}
 	}
 
+	// In the deathmatch's in-game menu, then in the team deathmatch's.
 	[Fact]
 	public void SavingAppliesTheChosenResolutionAndKeepsFullscreen()
 	{
-		using (Game game = new Game())
-		{
-			Screen.SetResolution(1280, 720, true);
-			game.EnterDM();
-			game.Click("SETTINGS");
-			Assert.True(game.Shows("1280x720") && game.Shows("ON"), game.Screen);
-			game.Click(">>", 1);
-			game.Click("SAVE");
-			Assert.Equal(1920, Screen.width);
-			Assert.True(Screen.fullScreen);
-		}
+		foreach (bool teams in new[] { false, true })
+			using (Game game = new Game())
+			{
+				Screen.SetResolution(1280, 720, true);
+				if (teams) { game.EnterTDM(); game.Click("BLUE TEAM"); } else game.EnterDM();
+				game.Click("SETTINGS");
+				Assert.True(game.Shows("1280x720") && game.Shows("ON"), game.Screen);
+				game.Click(">>", 1);
+				game.Click("SAVE");
+				Assert.Equal(1920, Screen.width);
+				Assert.True(Screen.fullScreen);
+			}
 	}
 
 	[Fact]

@@ -49,23 +49,6 @@ public class TeamDeathmatchTests
 	}
 
 	[Fact]
-	public void SavingAppliesTheChosenResolutionAndKeepsFullscreen()
-	{
-		using (Game game = new Game())
-		{
-			Screen.SetResolution(1280, 720, true);
-			game.EnterTDM();
-			game.Click("BLUE TEAM");
-			game.Click("SETTINGS");
-			Assert.True(game.Shows("1280x720") && game.Shows("ON"), game.Screen);
-			game.Click(">>", 1);
-			game.Click("SAVE");
-			Assert.Equal(1920, Screen.width);
-			Assert.True(Screen.fullScreen);
-		}
-	}
-
-	[Fact]
 	public void TheMatchWaitsForASecondPlayerThenCountsDownWhileTheSoldierIsHeld()
 	{
 		using (Game game = new Game())
