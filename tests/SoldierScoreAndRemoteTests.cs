@@ -182,7 +182,7 @@ public class SmallScriptTests
 			game.EnterDM();
 			game.Frames(30 * 70);
 			Assert.DoesNotContain(game.Web.log, l => l.StartsWith("ban"));
-			game.Find<AS2>("GameManager").InformOthers();
+			game.Find<AntiSpeedHack>("GameManager").InformOthers();
 			game.Frames(5);
 			Assert.Contains(game.Web.log, l => l.StartsWith("ban hack=ellalin") && l.Contains("reason=2"));
 		}

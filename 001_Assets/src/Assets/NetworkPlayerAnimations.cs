@@ -667,7 +667,6 @@ public virtual int GetRandomStepIndex()
 	return this.stepIndex;
 }
 
-public virtual void Main(){}
 public virtual void Awake() { CacheTransform(); }
 public virtual void Start() { SetupAnimations(); }
 public virtual void OnControllerColliderHit(ControllerColliderHit hit) { LogColliderHit(hit); }

@@ -17,17 +17,17 @@ public class ClassHandler : UnityEngine.MonoBehaviour
 			myIndex = colorIndex;
 			string[] classCode = UnityEngine.PlayerPrefs.GetString(myIndex + "CustomIndex").Split(","[0]);
 			int wep1 = System.Int32.Parse(classCode[0]);
-			int grenade1 = System.Int32.Parse(classCode[1]);
-			int ammo1 = System.Int32.Parse(classCode[2]);
-			int wep2 = System.Int32.Parse(classCode[3]);
-			int grenade2 = System.Int32.Parse(classCode[4]);
-			int ammo2 = System.Int32.Parse(classCode[5]);
-			int wep1Sil = System.Int32.Parse(classCode[6]);
-			int wep1Scoob = System.Int32.Parse(classCode[7]);
-			int wep2Sil = System.Int32.Parse(classCode[8]);
-			int wep2Scoob = System.Int32.Parse(classCode[9]);
-			weaponManager.ClassConfig(wep1, grenade1, ammo1, wep2, grenade2, ammo2, wep1Sil, wep1Scoob, wep2Sil, wep2Scoob);
-			pv.RPC("WorldWeapons", PhotonTargets.OthersBuffered, wep1, grenade1, wep2, grenade2, ammo2, wep1Scoob);
+			int wep1Sil = System.Int32.Parse(classCode[1]);
+			int wep1Scope = System.Int32.Parse(classCode[2]);
+			int wep1Skin = System.Int32.Parse(classCode[3]);
+			int wep2 = System.Int32.Parse(classCode[4]);
+			int wep2Sil = System.Int32.Parse(classCode[5]);
+			int wep2Scope = System.Int32.Parse(classCode[6]);
+			int wep2Skin = System.Int32.Parse(classCode[7]);
+			int nade = System.Int32.Parse(classCode[8]);
+			int nade2 = System.Int32.Parse(classCode[9]);
+			weaponManager.ClassConfig(wep1, wep1Sil, wep1Scope, wep1Skin, wep2, wep2Sil, wep2Scope, wep2Skin, nade, nade2);
+			pv.RPC("WorldWeapons", PhotonTargets.OthersBuffered, wep1, wep1Sil, wep1Skin, wep2, wep2Sil, wep2Skin);
 			for (int i = 0; i < localHands.Length; i++)
 			{
 				localHands[i].material = handSkins[colorIndex];
@@ -41,9 +41,6 @@ public class ClassHandler : UnityEngine.MonoBehaviour
 	{
 		remoteWeapons[firstIndex].ClassArmed(firstOption, firstSecondOption);
 		remoteWeapons[secondIndex].ClassArmed(secondOption, secondSecondOption);
-	}
-	public virtual void Main()
-	{
 	}
 	[UnityEngine.RPC]
 	public virtual System.Collections.IEnumerator ChangeSkin(int skinIndex)

@@ -72,7 +72,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
     private int currentRank;
     private int rankSum;
     private int[] Raw = new int[101];
-    public Cuz customization;
+    public Customization customization;
     private bool hatena;
     private bool admin;
     private string[] nameArray = new string[9];

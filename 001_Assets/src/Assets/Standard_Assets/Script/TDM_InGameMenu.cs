@@ -64,7 +64,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	private int howIsMath;
 	private int verticalCount;
 	private int[] diam = new int[101];
-	public Cuz customization;
+	public Customization customization;
 	private bool skipStats;
 	private bool isAdmin;
 	[SerializeField]

@@ -1,5 +1,5 @@
 [System.Serializable]
-public class cla
+public class ClassInfo
 {
     public string className;
     public int[] primaryWeapons;

@@ -1,4 +1,4 @@
-public class AS2 : UnityEngine.MonoBehaviour
+public class AntiSpeedHack : UnityEngine.MonoBehaviour
 {
     private System.DateTime LastTimeCheck = default(System.DateTime);
     private long LastTickCount;
@@ -34,8 +34,5 @@ public class AS2 : UnityEngine.MonoBehaviour
     {
         gameObject.SendMessage("BanPlayer", 2);
         Flagged = true;
-    }
-    public virtual void Main()
-    {
     }
 }

@@ -4,11 +4,11 @@ using UnityEngine;
 // silencer, scope and skin, and its two grenades, saved as PlayerPrefs "<class>CustomIndex", ten numbers in
 // WeaponManager.ClassConfig's order, for ClassHandler.SkinConfig to give the next spawn.
 [System.Serializable]
-public class Cuz : MonoBehaviour
+public class Customization : MonoBehaviour
 {
-	public cla[] classes;
-	public wee[] weapons;
-	public gre[] grenades;
+	public ClassInfo[] classes;
+	public WeaponInfo[] weapons;
+	public GrenadeInfo[] grenades;
 	public int selected;
 	public bool show;
 	int currentClass;
@@ -32,13 +32,13 @@ public class Cuz : MonoBehaviour
 
 	void ResetAttachments()
 	{
-		foreach (wee w in weapons)
+		foreach (WeaponInfo w in weapons)
 			SetAttachments(w, First(w.wepSilencer), First(w.wepScope), First(w.wepSkin));
 	}
 
 	static int First(int[] options) { return options.Length > 0 ? options[0] : 0; }
 
-	static void SetAttachments(wee w, int silencer, int scope, int skin)
+	static void SetAttachments(WeaponInfo w, int silencer, int scope, int skin)
 	{
 		w.currentSilencer = silencer;
 		w.silencerIndex = System.Math.Max(0, System.Array.IndexOf(w.wepSilencer, silencer));
@@ -64,8 +64,8 @@ public class Cuz : MonoBehaviour
 
 	public void SaveCurrentWeapons()
 	{
-		wee a = weapons[primary];
-		wee b = weapons[secondary];
+		WeaponInfo a = weapons[primary];
+		WeaponInfo b = weapons[secondary];
 		int[] code = { primary, a.currentSilencer, a.currentScope, a.currentSkin, secondary, b.currentSilencer, b.currentScope, b.currentSkin, nade, nade2 };
 		PlayerPrefs.SetString(currentClass + "CustomIndex", string.Join(",", System.Array.ConvertAll(code, c => c.ToString())));
 		show = false;
@@ -97,7 +97,7 @@ public class Cuz : MonoBehaviour
 		GUILayout.Label("WEAPON: " + weapons[current].wepName);
 		foreach (int w in choices)
 			if (GUILayout.Button(weapons[w].wepName, GUILayout.Width(150), GUILayout.Height(30))) current = w;
-		wee chosen = weapons[current];
+		WeaponInfo chosen = weapons[current];
 		if (chosen.wepSilencer.Length > 0 && GUILayout.Button("SILENCER " + chosen.currentSilencer, GUILayout.Width(150), GUILayout.Height(30)))
 			SetAttachments(chosen, Next(chosen.wepSilencer, chosen.silencerIndex), chosen.currentScope, chosen.currentSkin);
 		if (chosen.wepScope.Length > 0 && GUILayout.Button("SCOPE " + chosen.currentScope, GUILayout.Width(150), GUILayout.Height(30)))

@@ -1,5 +1,5 @@
 [System.Serializable]
-public class gre
+public class GrenadeInfo
 {
     public string grenName;
     public UnityEngine.Texture grenHudTexture;

@@ -1,5 +1,5 @@
 [System.Serializable]
-public class wee
+public class WeaponInfo
 {
     public string wepName;
     public UnityEngine.Texture wepHudTexture;
