@@ -155,12 +155,12 @@ public class SoldierMovingTests
 			FPScontroller fps = Game.On<FPScontroller>(me);
 			game.Press("up");
 			game.Frames(30);
-			Assert.True(fps.myURGlife);
+			Assert.True(fps.onLadder);
 			Assert.InRange(me.transform.position.z, 33, 34);
 			game.Frames(60);
 			game.Release("up");
 			game.Frames(30);
-			Assert.False(fps.myURGlife);
+			Assert.False(fps.onLadder);
 			Assert.Equal(5f, me.transform.position.y, 1);
 			Assert.True(me.transform.position.z > 35, me.transform.position.ToString());
 		}

@@ -49,7 +49,7 @@ public class FPScontroller : MonoBehaviour {
 	private float deltaY = 0;
 	private float ladderJumpSpeed = 5f;
 	public HealthScript health;
-	public bool myURGlife;
+	public bool onLadder;
 	private bool controllerOn = true;
 	public WeaponManager wm;
 	
@@ -73,19 +73,19 @@ public class FPScontroller : MonoBehaviour {
 	}
 	public void JumpOffLadder(){
 
-		myURGlife = false;
+		onLadder = false;
 		Vector3 playerForward=cameraHolder.transform.forward+ new Vector3(0,.2f,0);
 		movement = playerForward*ladderJumpSpeed;
 	}
 	public void OnLadder()
 	{
-		myURGlife=true;
+		onLadder=true;
 		movement=Vector3.zero;
 		grounded=false;
 	}
 	public void OffLadder(object force)
 	{
-		myURGlife = false;
+		onLadder = false;
 		Vector3 playerForward=this.gameObject.transform.forward;
 			if(cInput.GetAxis("Vertical")>0)
 			movement= playerForward.normalized*5;
@@ -109,7 +109,7 @@ public class FPScontroller : MonoBehaviour {
 		vel = controller.velocity;
 		currentSpeed = vel.magnitude;
 		
-		if(myURGlife) {
+		if(onLadder) {
 			useladder.windowTimer();	
 			deltaY = myTransform.position.y;
 			fallDist = 0;
@@ -226,15 +226,13 @@ public class FPScontroller : MonoBehaviour {
 			
 			
 				if((cameraHolder.transform.localPosition.y > normCamY)) {
-				float itrans = normCamY;
-				Vector3 inewCamPos = cameraHolder.transform.localPosition;
-				inewCamPos.y = itrans;
-				cameraHolder.transform.localPosition = inewCamPos;
+				Vector3 camPos = cameraHolder.transform.localPosition;
+				camPos.y = normCamY;
+				cameraHolder.transform.localPosition = camPos;
 				} else if ((cameraHolder.transform.localPosition.y < normCamY)) {
-					float iitrans = cameraHolder.transform.localPosition.y + Time.deltaTime*crouchTransSpeed;
-					Vector3 iinewCamPos = cameraHolder.transform.localPosition;
-					iinewCamPos.y = iitrans;
-					cameraHolder.transform.localPosition = iinewCamPos;
+					Vector3 camPos = cameraHolder.transform.localPosition;
+					camPos.y += Time.deltaTime*crouchTransSpeed;
+					cameraHolder.transform.localPosition = camPos;
 				}
 				
 		}
@@ -244,16 +242,14 @@ public class FPScontroller : MonoBehaviour {
 				controller.center = new Vector3(0,-.3f,0);
 			if(cameraHolder.transform.localPosition.y != newCamY) {
 				if((cameraHolder.transform.localPosition.y > newCamY)) {
-					float itrans = cameraHolder.transform.localPosition.y - Time.deltaTime*crouchTransSpeed;
-					Vector3 inewCamPos = cameraHolder.transform.localPosition;
-					inewCamPos.y = itrans;
-					cameraHolder.transform.localPosition = inewCamPos;
+					Vector3 camPos = cameraHolder.transform.localPosition;
+					camPos.y -= Time.deltaTime*crouchTransSpeed;
+					cameraHolder.transform.localPosition = camPos;
 				}
 				if((cameraHolder.transform.localPosition.y < newCamY)) {
-					float iitrans = cameraHolder.transform.localPosition.y + Time.deltaTime*crouchTransSpeed;
-					Vector3 iinewCamPos = cameraHolder.transform.localPosition;
-					iinewCamPos.y = iitrans;
-					cameraHolder.transform.localPosition = iinewCamPos;
+					Vector3 camPos = cameraHolder.transform.localPosition;
+					camPos.y += Time.deltaTime*crouchTransSpeed;
+					cameraHolder.transform.localPosition = camPos;
 				}
 			}
 		}

@@ -66,7 +66,7 @@ public class HealthScript : MonoBehaviour {
 
 	public RemoteRagdoll remote;
 
-	private bool fixadje;
+	private bool localPlayer;
 
 	public AudioClip[] dieSound;
 
@@ -84,7 +84,7 @@ public class HealthScript : MonoBehaviour {
 
 	private string currentMode = string.Empty;
 
-	private bool flasGoing;
+	private bool flashGoing;
 
 	public AudioSource flashSource;
 
@@ -94,7 +94,7 @@ public class HealthScript : MonoBehaviour {
 
 	private bool tempInv = true;
 
-	private bool dontSendSplat;
+	private bool headshotKill;
 
 	public NetworkHendler nethandler;
 
@@ -111,37 +111,37 @@ public class HealthScript : MonoBehaviour {
 		tempInv = true;
 		StartCoroutine(DisableSP());
 		if (pw.isMine) {
-			fixadje = true;
+			localPlayer = true;
 		}
 	}
 
 	public virtual IEnumerator DisableSP() {
-		yield return new WaitForSeconds((float) 3);
+		yield return new WaitForSeconds(3);
 		tempInv = false;
 	}
 
 	[RPC]
 	public virtual void TeamBulletHit() {
-		if (fixadje) {
-			StartCoroutine(HitCameraEffect(kickGO, new Vector3((float) UnityEngine.Random.Range(-3, 5), (float) UnityEngine.Random.Range(-2, 2), (float) 0), camSpeed));
-			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), (float) UnityEngine.Random.Range(-1, 1), (float) 0), camSpeed));
+		if (localPlayer) {
+			StartCoroutine(HitCameraEffect(kickGO, new Vector3(UnityEngine.Random.Range(-3, 5), UnityEngine.Random.Range(-2, 2), 0), camSpeed));
+			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(-1, 1), 0), camSpeed));
 			if (!playsoundsGO.isPlaying) {
-				playsoundsGO.clip = hitSound[UnityEngine.Random.Range(0, ((System.Array) hitSound).Length)];
+				playsoundsGO.clip = hitSound[UnityEngine.Random.Range(0, hitSound.Length)];
 				playsoundsGO.volume = 1f;
 				playsoundsGO.Play();
 			}
 		}
 	}
 
-	public virtual void ApplyDamage(int damage, string atackerNam, bool headshot, Vector3 bullethitvec, string weaponName, int teamID) {
+	public virtual void ApplyDamage(int damage, string attackerName, bool headshot, Vector3 bullethitvec, string weaponName, int teamID) {
 		if (startHealth <= 0 || tempInv) {
 			return;
 		}
-		if (currentMode == "TDM" && teamID == myTeam && atackerNam != "SUICIDE") {
+		if (currentMode == "TDM" && teamID == myTeam && attackerName != "SUICIDE") {
 			pw.RPC("TeamBulletHit", PhotonTargets.All);
 		} else {
 			float scoreMulti;
-			if (atackerNam != "SUICIDE") {
+			if (attackerName != "SUICIDE") {
 				scoreMulti = 1f;
 				scoreManagerScript.DrawCrosshair();
 				if (weaponName == "KNIFE") {
@@ -159,33 +159,33 @@ public class HealthScript : MonoBehaviour {
 					scoreManagerScript.AddScore((int) (100 * scoreMulti));
 				}
 			}
-			if (startHealth > 200) {
-				startHealth = 200;
+			if (startHealth > maxHealth) {
+				startHealth = maxHealth;
 			}
 			int newHealth = startHealth - damage;
-			pw.RPC("Health", PhotonTargets.AllBuffered, new object[]{newHealth, bullethitvec, atackerNam, weaponName, teamID, headshot, 0});
+			pw.RPC("Health", PhotonTargets.AllBuffered, new object[]{newHealth, bullethitvec, attackerName, weaponName, teamID, headshot, 0});
 		}
 	}
 
 	[RPC]
-	public virtual void Health(int newHealth, Vector3 bullethitpos, string cleanName, string fixName, int killTeamID, bool headshot, int isFall) {
+	public virtual void Health(int newHealth, Vector3 bullethitpos, string attackerName, string weaponName, int killTeamID, bool headshot, int isFall) {
 		if (startHealth <= 0) {
 			return;
 		}
-		if (startHealth > 200) {
-			startHealth = 200;
+		if (startHealth > maxHealth) {
+			startHealth = maxHealth;
 		}
 		startHealth = newHealth;
-		killerName = cleanName;
-		killerWep = fixName;
+		killerName = attackerName;
+		killerWep = weaponName;
 		killerTeam = killTeamID;
-		dontSendSplat = headshot;
-		if (fixadje == true) {
+		headshotKill = headshot;
+		if (localPlayer == true) {
 			if (isFall == 0) {
-				StartCoroutine(HitCameraEffect(kickGO, new Vector3((float) UnityEngine.Random.Range(-3, 5), (float) UnityEngine.Random.Range(-2, 2), (float) 0), camSpeed));
-				StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), (float) UnityEngine.Random.Range(-1, 1), (float) 0), camSpeed));
+				StartCoroutine(HitCameraEffect(kickGO, new Vector3(UnityEngine.Random.Range(-3, 5), UnityEngine.Random.Range(-2, 2), 0), camSpeed));
+				StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(-1, 1), 0), camSpeed));
 				if (!playsoundsGO.isPlaying) {
-					playsoundsGO.clip = hitSound[UnityEngine.Random.Range(0, ((System.Array) hitSound).Length)];
+					playsoundsGO.clip = hitSound[UnityEngine.Random.Range(0, hitSound.Length)];
 					playsoundsGO.volume = 1f;
 					playsoundsGO.Play();
 				}
@@ -193,8 +193,8 @@ public class HealthScript : MonoBehaviour {
 				currentDamage = 2;
 			} else {
 				if (isFall == 1) {
-					StartCoroutine(FallCameraEffect(kickGO, new Vector3(offset, UnityEngine.Random.Range(offsety, offsety2), (float) 0), camSpeed));
-					StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(offset, UnityEngine.Random.Range(offsety, offsety2), (float) 0), camSpeed));
+					StartCoroutine(FallCameraEffect(kickGO, new Vector3(offset, UnityEngine.Random.Range(offsety, offsety2), 0), camSpeed));
+					StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(offset, UnityEngine.Random.Range(offsety, offsety2), 0), camSpeed));
 					currentDamage = 4;
 				}
 			}
@@ -210,8 +210,8 @@ public class HealthScript : MonoBehaviour {
 	}
 
 	public void PlayerFallDamage(int damage) {
-		if (startHealth > 200) {
-			startHealth = 200;
+		if (startHealth > maxHealth) {
+			startHealth = maxHealth;
 		}
 		int newHealth = startHealth - damage;
 		pw.RPC("Health", PhotonTargets.AllBuffered, new object[]{newHealth, Vector3.zero, string.Empty, string.Empty, myTeam, false, 1});
@@ -228,11 +228,11 @@ public class HealthScript : MonoBehaviour {
 			effectPower = effectPower / 2;
 		}
 		if (isClimb == 1) {
-			StartCoroutine(FallCameraEffect(kickGO, new Vector3(10 * effectPower, UnityEngine.Random.Range(-2, 2) * effectPower, (float) 0), 0.15f));
-			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(10 * effectPower, UnityEngine.Random.Range(-2, 2) * effectPower, (float) 0), 0.1f));
+			StartCoroutine(FallCameraEffect(kickGO, new Vector3(10 * effectPower, UnityEngine.Random.Range(-2, 2) * effectPower, 0), 0.15f));
+			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(10 * effectPower, UnityEngine.Random.Range(-2, 2) * effectPower, 0), 0.1f));
 		} else {
-			StartCoroutine(FallCameraEffect(kickGO, new Vector3(5 * effectPower, UnityEngine.Random.Range(-2, 2) * effectPower, (float) 0), 0.15f));
-			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(7 * effectPower, UnityEngine.Random.Range(-2, 2) * effectPower, (float) 0), 0.1f));
+			StartCoroutine(FallCameraEffect(kickGO, new Vector3(5 * effectPower, UnityEngine.Random.Range(-2, 2) * effectPower, 0), 0.15f));
+			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(7 * effectPower, UnityEngine.Random.Range(-2, 2) * effectPower, 0), 0.1f));
 		}
 	}
 
@@ -241,7 +241,7 @@ public class HealthScript : MonoBehaviour {
 			killerWep = string.Empty;
 			killerName = string.Empty;
 		}
-		if (!fixadje) {
+		if (!localPlayer) {
 			remote.RagdollActive();
 			return;
 		}
@@ -256,9 +256,9 @@ public class HealthScript : MonoBehaviour {
 		GameObject gameMan = GameObject.FindWithTag("GameManager");
 		KillNotifications killScript = (KillNotifications) gameMan.GetComponent(typeof(KillNotifications));
 		if (killerName == string.Empty) {
-			killScript.AddKillNotification("SUICIDE", string.Empty, 0, 0, dontSendSplat);
+			killScript.AddKillNotification("SUICIDE", string.Empty, 0, 0, headshotKill);
 		} else {
-			killScript.AddKillNotification(killerName, killerWep, myTeam, killerTeam, dontSendSplat);
+			killScript.AddKillNotification(killerName, killerWep, myTeam, killerTeam, headshotKill);
 		}
 		PhotonNetwork.RemoveRPCs(pw);
 		if (currentMode == "DM") {
@@ -296,13 +296,13 @@ public class HealthScript : MonoBehaviour {
 		}
 		CharacterController controller = (CharacterController) GetComponent(typeof(CharacterController));
 		controller.enabled = false;
-		yield return new WaitForSeconds((float) 2);
+		yield return new WaitForSeconds(2);
 		PhotonNetwork.Destroy(gameObject);
 	}
 
 	[RPC]
 	public virtual void DieSound() {
-		PlayAudioClip(dieSound[UnityEngine.Random.Range(0, ((System.Array) dieSound).Length)], transform.position, 0.8f);
+		PlayAudioClip(dieSound[UnityEngine.Random.Range(0, dieSound.Length)], transform.position, 0.8f);
 	}
 
 	public void DamageFromAdmin() {
@@ -314,7 +314,7 @@ public class HealthScript : MonoBehaviour {
 		if (startHealth <= 0) {
 			return;
 		}
-		PlayAudioClip(dieSound[UnityEngine.Random.Range(0, ((System.Array) dieSound).Length)], transform.position, 0.8f);
+		PlayAudioClip(dieSound[UnityEngine.Random.Range(0, dieSound.Length)], transform.position, 0.8f);
 		startHealth = 0;
 		Die(1);
 	}
@@ -353,7 +353,7 @@ public class HealthScript : MonoBehaviour {
 	}
 
 	public void Flash(float time, Vector3 throwpos) {
-		if (!fixadje) {
+		if (!localPlayer) {
 			scoreManagerScript.DrawCrosshair();
 		}
 		Vector3 dirToLook = throwpos - transform.position;
@@ -367,16 +367,16 @@ public class HealthScript : MonoBehaviour {
 
 	[RPC]
 	public virtual IEnumerator FlashLocal(float time) {
-		if (fixadje == true) {
+		if (localPlayer == true) {
 			if (time > currentFlashAlpha) {
-				flasGoing = false;
+				flashGoing = false;
 				yield return null;
-				flasGoing = true;
+				flashGoing = true;
 				currentFlashAlpha = time;
 			}
 			flashSource.Play();
 			flashSource.loop = true;
-			while (currentFlashAlpha > 0 && flasGoing) {
+			while (currentFlashAlpha > 0 && flashGoing) {
 				currentFlashAlpha = (currentFlashAlpha - Time.deltaTime / 3);
 				flashSource.volume = currentFlashAlpha;
 				yield return null;
@@ -387,22 +387,22 @@ public class HealthScript : MonoBehaviour {
 	}
 
 	public void OnGUI() {
-		if (fixadje == true && startHealth > 0) {
-			GUI.Label(new Rect((float) 0, (float) (Screen.height - 62), (float) 277, (float) 62), "+ " + startHealth, mySkin.customStyles[3]);
+		if (localPlayer == true && startHealth > 0) {
+			GUI.Label(new Rect(0, Screen.height - 62, 277, 62), "+ " + startHealth, mySkin.customStyles[3]);
 			GUI.color = new Color(1f, 1f, 1f, currentFlashAlpha);
-			GUI.DrawTexture(new Rect((float) 0, (float) 0, Screen.width, Screen.height), flashTexture);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), flashTexture);
 			GUI.color = new Color(1f, 1f, 1f, totalDamage);
-			GUI.DrawTexture(new Rect((float) 0, (float) 0, Screen.width, Screen.height), damageTexture);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), damageTexture);
 		}
 	}
 
 	[RPC]
 	public virtual void Slap() {
-		if (fixadje) {
+		if (localPlayer) {
 			fpsContr.Slap();
-			StartCoroutine(HitCameraEffect(kickGO, new Vector3((float) UnityEngine.Random.Range(-3, 5), (float) UnityEngine.Random.Range(-2, 2), (float) 0), camSpeed));
-			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), (float) UnityEngine.Random.Range(-1, 1), (float) 0), camSpeed));
-			playsoundsGO.PlayOneShot(hitSound[UnityEngine.Random.Range(0, ((System.Array) hitSound).Length)], 0.5f);
+			StartCoroutine(HitCameraEffect(kickGO, new Vector3(UnityEngine.Random.Range(-3, 5), UnityEngine.Random.Range(-2, 2), 0), camSpeed));
+			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(-1, 1), 0), camSpeed));
+			playsoundsGO.PlayOneShot(hitSound[UnityEngine.Random.Range(0, hitSound.Length)], 0.5f);
 			currentDamage = 1;
 		}
 	}
@@ -412,7 +412,7 @@ public class HealthScript : MonoBehaviour {
 	}
 
 	public void Update() {
-		if (fixadje) {
+		if (localPlayer) {
 			if (startHealth <= 0) {
 				killTime = killTime + Time.deltaTime;
 				if (killTime > 10) {
@@ -433,7 +433,7 @@ public class HealthScript : MonoBehaviour {
 			dyingEnum = true;
 			GameObject gameMan = GameObject.FindWithTag("GameManager");
 			gameMan.SendMessage("BanPlayer", 6);
-			yield return new WaitForSeconds((float) 5);
+			yield return new WaitForSeconds(5);
 			currentFlashAlpha = 200;
 			if (PhotonNetwork.connected) {
 				PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
@@ -444,15 +444,15 @@ public class HealthScript : MonoBehaviour {
 
 	public virtual void ClimbEffect(int climbing) {
 		if (climbing == 1) {
-			StartCoroutine(FallCameraEffect(kickGO, new Vector3((float) 40, UnityEngine.Random.Range(offsety, offsety2), (float) 0), 0.3f));
-			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3((float) 40, UnityEngine.Random.Range(offsety, offsety2), (float) 0), 0.3f));
+			StartCoroutine(FallCameraEffect(kickGO, new Vector3(40, UnityEngine.Random.Range(offsety, offsety2), 0), 0.3f));
+			StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(40, UnityEngine.Random.Range(offsety, offsety2), 0), 0.3f));
 		} else {
 			if (climbing == 2) {
-				StartCoroutine(FallCameraEffect(kickGO, new Vector3((float) 0, (float) 0, (float) 40), 0.6f));
-				StartCoroutine(FallWeaponEffect(kickGO2, new Vector3((float) 0, (float) 0, (float) 40), 0.6f));
+				StartCoroutine(FallCameraEffect(kickGO, new Vector3(0, 0, 40), 0.6f));
+				StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(0, 0, 40), 0.6f));
 			} else {
-				StartCoroutine(FallCameraEffect(kickGO, new Vector3((float) 15, (float) UnityEngine.Random.Range(-5, 5), (float) 10), 0.5f));
-				StartCoroutine(FallWeaponEffect(kickGO2, new Vector3((float) 15, (float) UnityEngine.Random.Range(-5, 5), (float) 10), 0.5f));
+				StartCoroutine(FallCameraEffect(kickGO, new Vector3(15, UnityEngine.Random.Range(-5, 5), 10), 0.5f));
+				StartCoroutine(FallWeaponEffect(kickGO2, new Vector3(15, UnityEngine.Random.Range(-5, 5), 10), 0.5f));
 			}
 		}
 	}
@@ -499,7 +499,7 @@ public class HealthScript : MonoBehaviour {
 
 	[RPC]
 	public virtual IEnumerator ShakeCam(float time) {
-		if (fixadje) {
+		if (localPlayer) {
 			var speed = 1 / time;
 			float i = 1;
 			float percentComplete = 1;
