@@ -24,7 +24,7 @@ public class SpawnFlashGrenade : MonoBehaviour
 		
 		yield return new WaitForSeconds(explodeAfter);
 		
-		GameObject go = (GameObject) Instantiate(explosion, transform.position, Quaternion.identity);
+		Instantiate(explosion, transform.position, Quaternion.identity);
 		if (localGrenade)
 			foreach (Collider player in Physics.OverlapSphere(transform.position, flashRadius, ~0))
 				if (player.GetComponent(typeof(HealthScript)))

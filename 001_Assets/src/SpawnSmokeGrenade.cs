@@ -32,7 +32,7 @@ public class SpawnSmokeGrenade : MonoBehaviour
 				
 			if(smokeTimer <= 0)
 			{
-			GameObject smo = (GameObject) Instantiate(smokePrefab, transform.position+Vector3.up*1, Quaternion.Euler(-90, Random.Range(0, 180), 0));
+			Instantiate(smokePrefab, transform.position+Vector3.up*1, Quaternion.Euler(-90, Random.Range(0, 180), 0));
 			
 			// Smoke gameobject needs a script DeleteFromScene.js on it or the smoke particles will stay forever.
 			// Smokescreen active

@@ -492,15 +492,15 @@ public virtual void UpdateAnimations()
 		}
 		this.targetBoneAngle = 0;
 		this.anim[this.runJump].speed = this.aniSpeed;
-		float num2 = Mathf.InverseLerp(this.val, -this.val, this.vel.y);
+		float jumpTime = Mathf.InverseLerp(this.val, -this.val, this.vel.y);
 		if (this.rifle)
 		{
-			this.anim[this.runJump].normalizedTime = num2;
+			this.anim[this.runJump].normalizedTime = jumpTime;
 			this.anim.CrossFade(this.runJump, this.crossTime);
 		}
 		else
 		{
-			this.anim[this.runJumpPistol].normalizedTime = num2;
+			this.anim[this.runJumpPistol].normalizedTime = jumpTime;
 			this.anim.CrossFade(this.runJumpPistol, 0.3f);
 		}
 	}
@@ -508,7 +508,7 @@ public virtual void UpdateAnimations()
 
 public virtual float GetMoveAngle(Vector3 direction)
 {
-	return Mathf.Atan2(direction.x, direction.z) * 57.29578f;
+	return Mathf.Atan2(direction.x, direction.z) * Mathf.Rad2Deg;
 }
 
 public virtual void PlayLandSound()

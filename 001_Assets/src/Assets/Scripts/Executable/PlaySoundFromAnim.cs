@@ -20,7 +20,7 @@ using UnityEngine;
 			skip--;
 
 		}else{
-			Transform shelly = (Transform)Instantiate(shell, shellPos.position, shellPos.rotation);
+			Instantiate(shell, shellPos.position, shellPos.rotation);
 		}
 	}
 }

@@ -31,9 +31,8 @@ using System.Collections;
 		(rua as CapsuleCollider).radius=0.06675246f;
 		(head as SphereCollider).radius=0.13f;
 		
-		float quack= 0.3f;
 		Vector3 pelvisSize= (pelvis as BoxCollider).size;
-		pelvisSize.x=quack;
+		pelvisSize.x=0.3f;
 		(pelvis as BoxCollider).size=pelvisSize;
 		
 		anim.enabled=false;
@@ -52,7 +51,7 @@ using System.Collections;
 		foreach(Rigidbody rigidbody in rigidbodies) {
 			rigidbody.isKinematic=false;
 			rigidbody.useGravity=true;
-			rigidbody.rigidbody.velocity = solAnims.vel;
+			rigidbody.velocity = solAnims.vel;
 		}
 		
 		if(weapon){
@@ -69,10 +68,10 @@ using System.Collections;
 			monoscript.enabled=false;
 		}
 		
-		StartCoroutine(HideDescroy());
+		StartCoroutine(HideDestroy());
 	}
 
-	IEnumerator HideDescroy(){
+	IEnumerator HideDestroy(){
 		Destroy(gameObject, destryAfter);
 		
 		yield return new WaitForSeconds(destryAfter-0.3f);

@@ -407,8 +407,8 @@ public class WeaponManager : MonoBehaviour
 		throwForce = fullThrowForce/2;
 			
 		Rigidbody nadeClone = (Rigidbody)Instantiate(grenades[nowThrowing], spawnPos.position, spawnPos.rotation);
-		var pereTiverotsina = forward * 30 * throwForce;
-		nadeClone.AddForce(pereTiverotsina);
+		var force = forward * 30 * throwForce;
+		nadeClone.AddForce(force);
 		nadeClone.name = playerGO.name;
 		
 			//NADE COUNT
@@ -419,7 +419,7 @@ public class WeaponManager : MonoBehaviour
 		if(nowThrowing == 1 || nowThrowing == 3)
 			secondaryNadeQ = secondaryNadeQ - 1;	
 		
-		send.RPC("NetGrenade", PhotonTargets.Others, spawnPos.position, spawnPos.rotation, pereTiverotsina, nowThrowing);
+		send.RPC("NetGrenade", PhotonTargets.Others, spawnPos.position, spawnPos.rotation, force, nowThrowing);
 		nadesInMatch++;
 		if(nadesInMatch > 5)
 		{

@@ -24,7 +24,7 @@ public class WeaponNew : MonoBehaviour {
 	public int bulletsPerMag = 50;
 	public int magazines = 5;
 	public float fireRate = 0.09f;
-	private float hideRange;
+	private float range;
 	public float force = 200.0F;
 	
 	public int setPenetrationVal;
@@ -50,7 +50,7 @@ public class WeaponNew : MonoBehaviour {
 	
 	public bool bolt = false;
 	public bool boltReqired = false;
-	private bool boltReload1 = true;
+	private bool scoped = true;
 	private Texture scopeTexture;
 	public Texture scopeBackgroundText;
 	private float scopeTime;
@@ -117,7 +117,7 @@ public class WeaponNew : MonoBehaviour {
 	public bool canFire;
 	public bool isFiring { get { return canFireC > 0 || burstActive; } }
 	
-	private float deagleFOVMain = 80.0f;
+	private float mainFOV = 80.0f;
 	
 	private float canFireC;
 	
@@ -217,7 +217,7 @@ public class WeaponNew : MonoBehaviour {
 			wepSilencer[currentSilencer].silencerMesh.SetActive(true);
 		
 		dmg = wepSilencer[currentSilencer].sDamage;
-		hideRange = wepSilencer[currentSilencer].sRange;
+		range = wepSilencer[currentSilencer].sRange;
 		kickUp = wepSilencer[currentSilencer].kickUp;
 		kickLeft = wepSilencer[currentSilencer].kickLeft;
 		kickRight = wepSilencer[currentSilencer].kickRight;
@@ -364,10 +364,10 @@ public class WeaponNew : MonoBehaviour {
 				
 				if (Time.time >= scopeTime)
 				{
-					if (!boltReload1)
+					if (!scoped)
 					{
 						RendererBool(false);
-						boltReload1 = true;
+						scoped = true;
 					}
 				}
 			}
@@ -378,7 +378,7 @@ public class WeaponNew : MonoBehaviour {
 					aiming = false;
 					targetPos = walkPosition - _trans.localPosition;
 					RendererBool(true);
-					boltReload1 = false;
+					scoped = false;
 					wepSounds.PlayOneShot(aimOutSound, 0.07f);
 				}
 				
@@ -391,7 +391,7 @@ public class WeaponNew : MonoBehaviour {
 					
 			}
 			
-			if (boltReload1)
+			if (scoped)
 			{
 				maxSpread = maxSpreadAim;
 				minSpread = baseSpreadAim;
@@ -403,7 +403,7 @@ public class WeaponNew : MonoBehaviour {
 				maxSpread = maxSpreadHip;
 				minSpread = baseSpreadHip;
 			
-				mainCamera.camera.fieldOfView += (deagleFOVMain * Time.deltaTime) / 0.01f;
+				mainCamera.camera.fieldOfView += (mainFOV * Time.deltaTime) / 0.01f;
 			}
 			
 			if (!boltReloaded && !noReload)
@@ -419,7 +419,7 @@ public class WeaponNew : MonoBehaviour {
 		if (weaponActive)
 			weaponCamera.camera.fieldOfView = Mathf.Clamp(weaponCamera.camera.fieldOfView, currentFOV, weaponFOV);
 		
-		mainCamera.camera.fieldOfView = Mathf.Clamp(mainCamera.camera.fieldOfView, currentCamFOV, deagleFOVMain);
+		mainCamera.camera.fieldOfView = Mathf.Clamp(mainCamera.camera.fieldOfView, currentCamFOV, mainFOV);
 		
 		if (canFireC <=0)
 			spr -= spreadDecrease * Time.deltaTime;
@@ -429,24 +429,24 @@ public class WeaponNew : MonoBehaviour {
 	}
 	
 		public virtual void OnGUI () {
-		if (zoomType == Zooming.Scope && boltReload1)
+		if (zoomType == Zooming.Scope && scoped)
 		{
 			int size;
-				int hm;
+				int backgroundSize;
 			
 			if (Screen.height > 900)
 			{
 				size = 500;
-				hm = 1100;
+				backgroundSize = 1100;
 			} else
 			{	
 				size = 160;
-				hm = 300;
+				backgroundSize = 300;
 			}
 			
 			GUI.DrawTexture(new Rect((Screen.width - scopeTexture.width) / 2 - size / 2, (Screen.height - scopeTexture.height) / 2 - size / 2, scopeTexture.width + size, scopeTexture.height + size), scopeTexture);
 			
-			GUI.DrawTexture(new Rect((Screen.width - scopeBackgroundText.width * 8) / 2 - hm / 2, (Screen.height - scopeBackgroundText.height * 8) / 2 - hm / 2, scopeBackgroundText.width * 8 + hm, scopeBackgroundText.height * 8 + hm), scopeBackgroundText);
+			GUI.DrawTexture(new Rect((Screen.width - scopeBackgroundText.width * 8) / 2 - backgroundSize / 2, (Screen.height - scopeBackgroundText.height * 8) / 2 - backgroundSize / 2, scopeBackgroundText.width * 8 + backgroundSize, scopeBackgroundText.height * 8 + backgroundSize), scopeBackgroundText);
 		}
 	}
 	
@@ -510,7 +510,7 @@ public class WeaponNew : MonoBehaviour {
 			
 			passedTracers++;
 						
-			if (Physics.Raycast(pos.position, dir, out raycast, hideRange, layerMask.value)) 
+			if (Physics.Raycast(pos.position, dir, out raycast, range, layerMask.value)) 
 			{
 				
 			Quaternion decalRotation = Quaternion.FromToRotation(Vector3.up, raycast.normal);
@@ -611,7 +611,7 @@ public class WeaponNew : MonoBehaviour {
 						
 								currentMag--;
 								// Util
-					StartCoroutine(KickAdw());
+					StartCoroutine(Recoil());
 					PatronuPaarbaude();
 	}
 	
@@ -622,24 +622,24 @@ public class WeaponNew : MonoBehaviour {
 				{
 					currentMag = 0;
 					weaponActive = false;
-					GameObject magin = GameObject.FindWithTag("GameManager");
-					magin.SendMessage("BanPlayer", 3);
+					GameObject gameManager = GameObject.FindWithTag("GameManager");
+					gameManager.SendMessage("BanPlayer", 3);
 				}
 	}
 	
-		public virtual IEnumerator KickAdw () {
+		public virtual IEnumerator Recoil () {
 				ki.Kick();
 				spr += spreadIncrease;
 				
-				var quatMin = new Vector3(-kickUp, Random.Range(kickLeft, kickRight), 0);
-				var quatMax = kickGO.localRotation * Quaternion.Euler(quatMin);
-				var lerp = 1 / kbtime;
+				var kickAngles = new Vector3(-kickUp, Random.Range(kickLeft, kickRight), 0);
+				var kickRotation = kickGO.localRotation * Quaternion.Euler(kickAngles);
+				var speed = 1 / kbtime;
 				float time = 0.0f;
 				
 				while (time < 1.0f) 
 				{
-					time += Time.deltaTime * lerp;
-					kickGO.localRotation = Quaternion.Slerp(kickGO.localRotation, quatMax, time);
+					time += Time.deltaTime * speed;
+					kickGO.localRotation = Quaternion.Slerp(kickGO.localRotation, kickRotation, time);
 					yield return null;
 				}
 				
@@ -769,7 +769,7 @@ public class WeaponNew : MonoBehaviour {
 						
 						aim = wepManager.aimOnHold;
 						
-						boltReload1 = false;
+						scoped = false;
 						
 						kickGO.gameObject.SendMessage("UpdateSpeed", returnSpeed);
 						
@@ -797,11 +797,11 @@ public class WeaponNew : MonoBehaviour {
 	
 		public virtual void GetFOV() {
 		if (PlayerPrefs.HasKey("FOV"))
-			deagleFOVMain = wepManager.currentFOV;
+			mainFOV = wepManager.currentFOV;
 		else
-			deagleFOVMain = 80.0f;
+			mainFOV = 80.0f;
 				
-				mainCamera.camera.fieldOfView = deagleFOVMain;
+				mainCamera.camera.fieldOfView = mainFOV;
 				
 				currentFOVWeapon = weaponCamera.camera.fieldOfView / zoomRateWeapon;
 						
@@ -839,7 +839,7 @@ public class WeaponNew : MonoBehaviour {
 				holstered = false;
 				
 						aiming = false;
-						boltReload1 = false;
+						scoped = false;
 						
 						pauseFromRun = false;
 						
@@ -891,15 +891,15 @@ public class WeaponNew : MonoBehaviour {
 		else return false;
 	}
 	
-		public virtual void AddAmmo(int u) {
-		magazines += bulletsPerMag * u;
+		public virtual void AddAmmo(int mags) {
+		magazines += bulletsPerMag * mags;
 					if (magazines > 500) magazines = 500;
 	}
 	
-		public virtual void RendererBool(bool r) {
+		public virtual void RendererBool(bool visible) {
 		var components = GetComponentsInChildren(typeof(Renderer));
 			foreach (Renderer _renderer in components) {
-				_renderer.enabled = r;
+				_renderer.enabled = visible;
 			}
 	}
 	
@@ -909,9 +909,9 @@ public class WeaponNew : MonoBehaviour {
 			pauseFromRun = false;
 	}
 	
-		public virtual void WeaponSkin(int u) {
+		public virtual void WeaponSkin(int skin) {
 		for (int i = 0; i < weaponRenderer.Length; i++)
-				weaponRenderer[i].material = skins[u];
+				weaponRenderer[i].material = skins[skin];
 	}
 	
 	
