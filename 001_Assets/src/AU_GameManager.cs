@@ -175,7 +175,7 @@ public class AU_GameManager : Photon.MonoBehaviour
 			PhotonNetwork.player.SetCustomProperties( properties );
 			if ( pingLimited )
 			{
-				if ( UnityScript.Lang.UnityBuiltins.parseInt( PhotonNetwork.GetPing().ToString() ) > maxPing )
+				if ( PhotonNetwork.GetPing() > maxPing )
 				{
 					highPingCount++;
 					if ( highPingCount > 1 )
@@ -186,7 +186,7 @@ public class AU_GameManager : Photon.MonoBehaviour
 					}
 				}
 			}
-			else if ( UnityScript.Lang.UnityBuiltins.parseInt( PhotonNetwork.GetPing().ToString() ) > 500 )
+			else if ( PhotonNetwork.GetPing() > 500 )
 			{
 				highPingCount++;
 				if ( highPingCount > 1 )
@@ -237,22 +237,22 @@ public class AU_GameManager : Photon.MonoBehaviour
 		string timerText = string.Format( "{0:00}:{1:00}", minutes, seconds );
 		if ( pingWarning )
 			if ( pingLimited )
-				GUI.Label( new Rect( ( float ) ( Screen.width / 2 - 362 ), ( float ) ( Screen.height - 62 ), 724f, 62f ), "WARNING: This game has ping limitation and your ping is higher than allowed.\n You can try to find other game (without limitation), or pick another region.", guiTSkin.customStyles[12] );
+				GUI.Label( new Rect( Screen.width / 2 - 362, Screen.height - 62, 724f, 62f ), "WARNING: This game has ping limitation and your ping is higher than allowed.\n You can try to find other game (without limitation), or pick another region.", guiTSkin.customStyles[12] );
 			else
-				GUI.Label( new Rect( ( float ) ( Screen.width / 2 - 212 ), ( float ) ( Screen.height - 62 ), 424f, 62f ), "WARNING: Your ping is too high. \n Max allowed ping is set to 500.", guiTSkin.customStyles[12] );
+				GUI.Label( new Rect( Screen.width / 2 - 212, Screen.height - 62, 424f, 62f ), "WARNING: Your ping is too high. \n Max allowed ping is set to 500.", guiTSkin.customStyles[12] );
 		if ( showTimer )
-			GUI.Box( new Rect( ( float ) ( Screen.width / 2 - 77 ), 0f, 155f, 51f ), timerText, guiTSkin.customStyles[16] );
+			GUI.Box( new Rect( Screen.width / 2 - 77, 0f, 155f, 51f ), timerText, guiTSkin.customStyles[16] );
 		if ( showScoreboard )
 		{
 			if ( roundEnded && winnerName != string.Empty )
 			{
-				GUILayout.BeginArea( new Rect( ( float ) ( Screen.width / 2 - 320 ), ( float ) ( Screen.height / 2 - 180 ), 640f, 40f ), string.Empty );
+				GUILayout.BeginArea( new Rect( Screen.width / 2 - 320, Screen.height / 2 - 180, 640f, 40f ), string.Empty );
 				Outline.Shadow( new GUIContent( winnerName + " won this match" ), winnerStyle, Color.white, Color.black, new Vector2( 1f, 1f ), null );
 				GUILayout.EndArea();
 			}
-			GUILayout.BeginArea( new Rect( ( float ) ( Screen.width / 2 - 320 ), ( float ) ( Screen.height / 2 - 150 ), 640f, 300f ), string.Empty, ( GUIStyle ) "Box" );
+			GUILayout.BeginArea( new Rect( Screen.width / 2 - 320, Screen.height / 2 - 150, 640f, 300f ), string.Empty, "Box" );
 			GUI.skin.box.alignment = TextAnchor.MiddleLeft;
-			GUI.Box( new Rect( 0f, 0f, 640f, 30f ), "#  PLAYER                                 RANK            SCORE                  KILLS               DEATHS            PING ", ( GUIStyle ) "Button" );
+			GUI.Box( new Rect( 0f, 0f, 640f, 30f ), "#  PLAYER                                 RANK            SCORE                  KILLS               DEATHS            PING ", "Button" );
 			GUI.Label( new Rect( 0f, 0f, 640f, 300f ), string.Empty, guiTSkin.customStyles[2] );
 			GUILayout.BeginVertical( new GUILayoutOption[]{} );
 			GUILayout.Space( 26f );
@@ -286,7 +286,7 @@ public class AU_GameManager : Photon.MonoBehaviour
 		if ( !( fadeAlpha <= 0 ) )
 		{
 			GUI.color = new Color( 1f, 1f, 1f, fadeAlpha );
-			GUI.DrawTexture( new Rect( 0f, 0f, ( float ) Screen.width, ( float ) Screen.height ), fadeTexture );
+			GUI.DrawTexture( new Rect( 0f, 0f, Screen.width, Screen.height ), fadeTexture );
 		}
 	}
 
@@ -419,7 +419,7 @@ public class AU_GameManager : Photon.MonoBehaviour
 
 	public virtual bool IsSpawnPointFree( int index )
 	{
-		UnityEngine.Collider[] colliders = Physics.OverlapSphere( allSpawnPoints[index].position, 10f, ( int ) mask );
+		UnityEngine.Collider[] colliders = Physics.OverlapSphere( allSpawnPoints[index].position, 10f, mask );
 		for ( int i = 0; i < colliders.Length; i++ )
 			if ( colliders[i].tag == "Enemy" )
 				return false;

@@ -91,9 +91,9 @@ public class TDM_GameManager : Photon.MonoBehaviour
 	{
 		if (y.customProperties["sc"] != null && x.customProperties["sc"] != null)
 		{
-			int int0 = UnityScript.Lang.UnityBuiltins.parseInt(x.customProperties["sc"].ToString());
-			int int1 = UnityScript.Lang.UnityBuiltins.parseInt(y.customProperties["sc"].ToString());
-			return int1 - int0;
+			int firstScore = UnityScript.Lang.UnityBuiltins.parseInt(x.customProperties["sc"].ToString());
+			int secondScore = UnityScript.Lang.UnityBuiltins.parseInt(y.customProperties["sc"].ToString());
+			return secondScore - firstScore;
 		}
 		else
 		{
@@ -304,10 +304,10 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		if (showScoreboard)
 		{
 			allPlayers.Clear();
-			PhotonPlayer[] playerList0 = PhotonNetwork.playerList;
-			for (int i = 0; i < playerList0.Length; i++)
+			PhotonPlayer[] players = PhotonNetwork.playerList;
+			for (int i = 0; i < players.Length; i++)
 			{
-				allPlayers.Add(playerList0[i]);
+				allPlayers.Add(players[i]);
 			}
 			if (allPlayers != null)
 			{
@@ -316,10 +316,10 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		}
 		if (readyToFight && !isStart && PhotonNetwork.room.customProperties.ContainsKey("rt"))
 		{
-			float float0 = (float)(15f - (PhotonNetwork.time - timeSinceStart));
-			if (!(float0 <= 0))
+			float remaining = (float)(15f - (PhotonNetwork.time - timeSinceStart));
+			if (!(remaining <= 0))
 			{
-				timerForReady = float0;
+				timerForReady = remaining;
 			}
 			else
 			{
@@ -339,40 +339,40 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		{
 			if (hasPingLimit)
 			{
-				GUI.Label(new Rect((float)(Screen.width / 2 - 362), (float)(Screen.height - 61), 724f, 62f), "WARNING: This game has ping limitation and your ping is higher than allowed.\n You can try to find other game (without limitation), or pick another region.", guiTSkin.customStyles[12]);
+				GUI.Label(new Rect(Screen.width / 2 - 362, Screen.height - 61, 724f, 62f), "WARNING: This game has ping limitation and your ping is higher than allowed.\n You can try to find other game (without limitation), or pick another region.", guiTSkin.customStyles[12]);
 			}
 			else
 			{
-				GUI.Label(new Rect((float)(Screen.width / 2 - 212), (float)(Screen.height - 61), 424f, 62f), "WARNING: Your ping is too high. \n Max allowed ping is set to 500.", guiTSkin.customStyles[12]);
+				GUI.Label(new Rect(Screen.width / 2 - 212, Screen.height - 61, 424f, 62f), "WARNING: Your ping is too high. \n Max allowed ping is set to 500.", guiTSkin.customStyles[12]);
 			}
 		}
 		else if (!readyToFight && !isGameOver)
 		{
-			GUI.Label(new Rect((float)(Screen.width / 2 - 212), (float)(Screen.height - 61), 424f, 62f), "<size=16>Waiting for one more player</size>", guiTSkin.customStyles[12]);
+			GUI.Label(new Rect(Screen.width / 2 - 212, Screen.height - 61, 424f, 62f), "<size=16>Waiting for one more player</size>", guiTSkin.customStyles[12]);
 		}
 		else if (!(timerForReady <= 0))
 		{
-			GUI.Label(new Rect((float)(Screen.width / 2 - 212), (float)(Screen.height - 61), 424f, 62f), "<size=18>Match starts in:    </size><size=20>" + timerForReady.ToString("F0") + "</size>", guiTSkin.customStyles[12]);
+			GUI.Label(new Rect(Screen.width / 2 - 212, Screen.height - 61, 424f, 62f), "<size=18>Match starts in:    </size><size=20>" + timerForReady.ToString("F0") + "</size>", guiTSkin.customStyles[12]);
 		}
 		if (showScoreboard)
 		{
 			if (isGameOver)
 			{
-				GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 440), (float)(Screen.height / 2 - 220), 880f, 60f), string.Empty);
+				GUILayout.BeginArea(new Rect(Screen.width / 2 - 440, Screen.height / 2 - 220, 880f, 60f), string.Empty);
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 				Outline.Shadow(new GUIContent(victoryStatus), winTeam, winTeam.normal.textColor, Color.black, new Vector2(2f, 2f), null);
 				GUILayout.EndHorizontal();
 				GUILayout.EndArea();
 			}
-			GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 440), (float)(Screen.height / 2 - 150), 440f, 300f), string.Empty, "Box");
+			GUILayout.BeginArea(new Rect(Screen.width / 2 - 440, Screen.height / 2 - 150, 440f, 300f), string.Empty, "Box");
 			GUI.skin.box.alignment = TextAnchor.MiddleLeft;
 			GUI.Box(new Rect(0f, 0f, 440f, 30f), "<size=14>BLUE TEAM</size>                         Rank    Kills    Deaths    Score      Ping", guiTSkin.customStyles[0]);
 			GUI.Label(new Rect(0f, 0f, 440f, 300f), string.Empty, guiTSkin.customStyles[2]);
 			GUILayout.BeginVertical(new GUILayoutOption[0]);
 			GUILayout.Space(26f);
-			foreach (object o0 in allPlayers)
+			foreach (object entry in allPlayers)
 			{
-				PhotonPlayer photonPlayer = o0 as PhotonPlayer;
+				PhotonPlayer photonPlayer = entry as PhotonPlayer;
 				if (Equals(photonPlayer.customProperties["Team"], 1))
 				{
 					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
@@ -407,14 +407,14 @@ public class TDM_GameManager : Photon.MonoBehaviour
 			}
 			GUILayout.EndVertical();
 			GUILayout.EndArea();
-			GUILayout.BeginArea(new Rect((float)(Screen.width / 2), (float)(Screen.height / 2 - 150), 440f, 300f), string.Empty, "Box");
+			GUILayout.BeginArea(new Rect(Screen.width / 2, Screen.height / 2 - 150, 440f, 300f), string.Empty, "Box");
 			GUI.Box(new Rect(0f, 0f, 440f, 30f), "<size=14>RED TEAM</size>                          Rank    Kills    Deaths    Score      Ping", guiTSkin.customStyles[1]);
 			GUI.Label(new Rect(0f, 0f, 440f, 300f), string.Empty, guiTSkin.customStyles[2]);
 			GUILayout.BeginVertical(new GUILayoutOption[0]);
 			GUILayout.Space(26f);
-			foreach (object o1 in allPlayers)
+			foreach (object entry in allPlayers)
 			{
-				PhotonPlayer photonPlayer = o1 as PhotonPlayer;
+				PhotonPlayer photonPlayer = entry as PhotonPlayer;
 				if (Equals(photonPlayer.customProperties["Team"], 2))
 				{
 					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
@@ -453,7 +453,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		if (!(fadeAlpha <= 0))
 		{
 			GUI.color = new Color(1f, 1f, 1f, fadeAlpha);
-			GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), fadeTexture);
+			GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), fadeTexture);
 		}
 	}
 
@@ -783,12 +783,12 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		CleanAndLeave();
 	}
 
-	public virtual IEnumerator AdminBanPlayer(string adminName, int AbuseType)
+	public virtual IEnumerator AdminBanPlayer(string adminName, int reason)
 	{
 		if (PhotonNetwork.connected)
 		{
 			chat.BanFromPlayer();
-			string url = lace + "&hack=" + WWW.EscapeURL(_playerNickname) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&reason=" + AbuseType + "&adm=" + WWW.EscapeURL(adminName ?? string.Empty);
+			string url = lace + "&hack=" + WWW.EscapeURL(_playerNickname) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&reason=" + reason + "&adm=" + WWW.EscapeURL(adminName ?? string.Empty);
 			WWW www = new WWW(url);
 			yield return www;
 			AU_ConnectionManager.isBANNED = true;
@@ -796,12 +796,12 @@ public class TDM_GameManager : Photon.MonoBehaviour
 		}
 	}
 
-	public virtual IEnumerator BanPlayer(int baninttype)
+	public virtual IEnumerator BanPlayer(int reason)
 	{
 		if (PhotonNetwork.connected)
 		{
 			chat.BanFromServer();
-			string url = lace + "&hack=" + WWW.EscapeURL(_playerNickname) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&reason=" + baninttype + "&adm=" + "AntiCheat";
+			string url = lace + "&hack=" + WWW.EscapeURL(_playerNickname) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&reason=" + reason + "&adm=" + "AntiCheat";
 			WWW www = new WWW(url);
 			yield return www;
 			AU_ConnectionManager.isBANNED = true;
