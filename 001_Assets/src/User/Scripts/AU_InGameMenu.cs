@@ -11,9 +11,9 @@ public class AU_InGameMenu : Photon.MonoBehaviour
     public AU_GameManager GM;
     public bool Menu;
     public bool canUse;
-    private float Stickpower = 2f;
+    private float sensitivity = 2f;
     public GameObject localRagdoll;
-    public bool BufferTime;
+    public bool waiting;
     private float deadWait;
     private float viewFOV = 80f;
     private int resSelected;
@@ -21,8 +21,8 @@ public class AU_InGameMenu : Photon.MonoBehaviour
     public ScoreManager scoreManager;
     private bool canAdmin;
     private int showlegs;
-    private string[] _onoff = new string[] { "OFF", "ON" };
-    private int InvertedS;
+    private string[] _showLegs = new string[] { "OFF", "ON" };
+    private int inverted;
     private string[] _isInverted = new string[] { "OFF", "ON" };
     private int vsyncSelected;
     private string[] _vsync = new string[] { "OFF", "ON" };
@@ -32,7 +32,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
     private string[] _fullscreen = new string[] { "OFF", "ON" };
     public GUISkin TDMSkin;
     private int menuIndex;
-    private string[] _bool = new string[] { "OFF", "ON" };
+    private string[] _fps = new string[] { "OFF", "ON" };
     private int fpsSelected;
     private bool showfps;
     private float updateRate = 1f;
@@ -68,23 +68,23 @@ public class AU_InGameMenu : Photon.MonoBehaviour
     private string baso;
     [SerializeField]
     private string basi;
-    private int totalKills;
+    private int totalScore;
     private int currentRank;
     private int rankSum;
-    private int[] Raw = new int[101];
+    private int[] rankScores = new int[101];
     public Customization customization;
-    private bool hatena;
+    private bool skipStats;
     private bool admin;
-    private string[] nameArray = new string[9];
-    private string prasibaSID;
-    private string lietvarcauname;
-    private int prasibaKills;
-    private int prasibaKDeaths;
-    private int prasibaDeaths;
-    private int prasibaHS;
-    private int prasibaRounds;
-    private int killSt;
-    private int nationalK;
+    private string[] currentInfo = new string[9];
+    private string userId;
+    private string userName;
+    private int scoreNow;
+    private int killsNow;
+    private int deathsNow;
+    private int headshotsNow;
+    private int matchesNow;
+    private int bestKillStreak;
+    private int matchesWon;
     private string ErrorMessage = string.Empty;
 
     public IEnumerator Start()
@@ -121,21 +121,21 @@ public class AU_InGameMenu : Photon.MonoBehaviour
         // Get player preferences
         if (PlayerPrefs.HasKey("fps")) fpsSelected = PlayerPrefs.GetInt("fps");
         if (fpsSelected == 1) showfps = true;
-        if (PlayerPrefs.HasKey("Sensitivity")) Stickpower = PlayerPrefs.GetFloat("Sensitivity");
+        if (PlayerPrefs.HasKey("Sensitivity")) sensitivity = PlayerPrefs.GetFloat("Sensitivity");
         if (PlayerPrefs.HasKey("AudioVolume")) { volume = PlayerPrefs.GetFloat("AudioVolume"); AudioListener.volume = volume; }
         if (PlayerPrefs.HasKey("ToggleAim")) toggleADS = PlayerPrefs.GetInt("ToggleAim");
         if (PlayerPrefs.HasKey("QualityLevel")) qualityLevel = PlayerPrefs.GetInt("QualityLevel");
         if (PlayerPrefs.HasKey("FOV")) viewFOV = PlayerPrefs.GetFloat("FOV");
         if (PlayerPrefs.HasKey("LocalLegs")) showlegs = PlayerPrefs.GetInt("LocalLegs");
-        if (PlayerPrefs.HasKey("Inverted")) InvertedS = PlayerPrefs.GetInt("Inverted");
+        if (PlayerPrefs.HasKey("Inverted")) inverted = PlayerPrefs.GetInt("Inverted");
 
         QualitySettings.SetQualityLevel(qualityLevel, false);
         admin = AU_ConnectionManager.isROOM;
-        hatena = AU_ConnectionManager.isCW;
+        skipStats = AU_ConnectionManager.isCW;
         ErrorMessage = string.Empty;
 
 
-        if (!hatena)
+        if (!skipStats)
         {
             StartCoroutine(GetStatistics());
         }
@@ -247,8 +247,8 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     	if(viewFOV > 85) GM.netPlayer.BroadcastMessage("OverFovLimit", SendMessageOptions.DontRequireReceiver);
                 	}
 					
-					PlayerPrefs.SetFloat("Sensitivity", Stickpower);
-                    if (GM.netPlayer) MouseLook.Sensitivity = Stickpower;
+					PlayerPrefs.SetFloat("Sensitivity", sensitivity);
+                    if (GM.netPlayer) MouseLook.Sensitivity = sensitivity;
 
                     PlayerPrefs.SetFloat("AudioVolume", volume);
 
@@ -261,19 +261,19 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                 {
                     //reset settings
                     viewFOV = 80f;
-                    Stickpower = 2f;
+                    sensitivity = 2f;
                     volume = 1f;
                     qualityLevel = 3;
                     resSelected = 0;
 
                     QualitySettings.SetQualityLevel(qualityLevel, false);
                     PlayerPrefs.SetFloat("FOV", viewFOV);
-                    PlayerPrefs.SetFloat("Sensitivity", Stickpower);
+                    PlayerPrefs.SetFloat("Sensitivity", sensitivity);
                     PlayerPrefs.SetFloat("AudioVolume", volume);
                     PlayerPrefs.SetInt("QualityLevel", qualityLevel);
 
                     if (GM.netPlayer) GM.netPlayer.BroadcastMessage("SetFOV");
-                    if (GM.netPlayer) MouseLook.Sensitivity = Stickpower;
+                    if (GM.netPlayer) MouseLook.Sensitivity = sensitivity;
 
                 }
                 else if (settingsIndex == 1)
@@ -283,7 +283,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     antiAliasingSelected = 0;
                     fpsSelected = 0;
                     showfps = false;
-                    InvertedS = 0;
+                    inverted = 0;
                     showlegs = 0;
                     toggleADS = 0;
                     PlayerPrefs.SetInt("fps", 0);
@@ -326,7 +326,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
 
             if (GM.playerInGame)
             {
-                if (BufferTime) GUILayout.Button("  WAIT...", TDMSkin.customStyles[9], GUILayout.Width(150), GUILayout.Height(35));
+                if (waiting) GUILayout.Button("  WAIT...", TDMSkin.customStyles[9], GUILayout.Width(150), GUILayout.Height(35));
                 else if (GUILayout.Button("RESUME", TDMSkin.customStyles[17], GUILayout.Width(150), GUILayout.Height(35)))    //if button pressed, exit
                 {
                     menuIndex = 1;
@@ -334,7 +334,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     Menu = false;
                 }
             }
-            else if (BufferTime) GUILayout.Button("WAIT " + deadWait.ToString("F2"), TDMSkin.customStyles[9], GUILayout.Width(150), GUILayout.Height(35));
+            else if (waiting) GUILayout.Button("WAIT " + deadWait.ToString("F2"), TDMSkin.customStyles[9], GUILayout.Width(150), GUILayout.Height(35));
             else if (GUILayout.Button("JOIN GAME", TDMSkin.customStyles[17], GUILayout.Width(150), GUILayout.Height(35)))    //if button pressed, exit
             {
                 if(localRagdoll) Destroy(localRagdoll);
@@ -346,7 +346,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
             }
             if (GUILayout.Button("CLASS", TDMSkin.customStyles[18], GUILayout.Width(150), GUILayout.Height(35))) menuIndex = 2;
             if (GUILayout.Button("SETTINGS", TDMSkin.customStyles[18], GUILayout.Width(150), GUILayout.Height(35))) menuIndex = 3;
-            if (!hatena && admin && GUILayout.Button("ADMIN MENU", TDMSkin.customStyles[18], GUILayout.Width(150), GUILayout.Height(35)) && !canAdmin)
+            if (!skipStats && admin && GUILayout.Button("ADMIN MENU", TDMSkin.customStyles[18], GUILayout.Width(150), GUILayout.Height(35)) && !canAdmin)
                 StartCoroutine(Paarbaudam());
 
             GUILayout.FlexibleSpace();
@@ -510,8 +510,8 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                 viewFOV = GUI.HorizontalSlider(new Rect(120, 25, 320, 30), viewFOV, 70f, 110f);
                 GUI.Box(new Rect(450, 20, 80, 20), viewFOV.ToString("F1"), TDMSkin.customStyles[3]);
                 GUI.Label(new Rect(10, 100, 100, 20), "SENSITIVITY ", TDMSkin.customStyles[15]);
-                Stickpower = GUI.HorizontalSlider(new Rect(120, 105, 320, 30), Stickpower, 0F, 10F);
-                GUI.Box(new Rect(450, 100, 80, 20), Stickpower.ToString("F2"), TDMSkin.customStyles[3]);
+                sensitivity = GUI.HorizontalSlider(new Rect(120, 105, 320, 30), sensitivity, 0F, 10F);
+                GUI.Box(new Rect(450, 100, 80, 20), sensitivity.ToString("F2"), TDMSkin.customStyles[3]);
                 GUI.Label(new Rect(10, 60, 100, 20), "AUDIO VOLUME ", TDMSkin.customStyles[15]);
                 volume = GUI.HorizontalSlider(new Rect(120, 65, 320, 30), volume, 0F, 1F);
                 GUI.Box(new Rect(450, 60, 80, 20), volume.ToString("F1"), TDMSkin.customStyles[3]);
@@ -585,7 +585,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
 
                 GUILayout.BeginHorizontal("Box", GUILayout.Width(520));
                 GUILayout.Box("SHOW FPS", TDMSkin.customStyles[14], GUILayout.Width(290), GUILayout.Height(30));
-                if (GUILayout.Button(_bool[fpsSelected], GUILayout.Width(217), GUILayout.Height(30)))
+                if (GUILayout.Button(_fps[fpsSelected], GUILayout.Width(217), GUILayout.Height(30)))
                 {
                     fpsSelected = (fpsSelected == 0) ? fpsSelected = 1 : fpsSelected = 0;
                     PlayerPrefs.SetInt("fps", fpsSelected);
@@ -596,10 +596,10 @@ public class AU_InGameMenu : Photon.MonoBehaviour
 
                 GUILayout.BeginHorizontal("Box", GUILayout.Width(520));
                 GUILayout.Box("INVERT MOUSE", TDMSkin.customStyles[14], GUILayout.Width(290), GUILayout.Height(30));
-                if (GUILayout.Button(_isInverted[InvertedS], GUILayout.Width(217), GUILayout.Height(30)))
+                if (GUILayout.Button(_isInverted[inverted], GUILayout.Width(217), GUILayout.Height(30)))
                 {
-                    InvertedS = (InvertedS == 0) ? InvertedS = 1 : InvertedS = 0;
-                    PlayerPrefs.SetInt("Inverted", InvertedS);
+                    inverted = (inverted == 0) ? inverted = 1 : inverted = 0;
+                    PlayerPrefs.SetInt("Inverted", inverted);
                 }
                 GUILayout.EndHorizontal();
 
@@ -615,7 +615,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
 
                 GUILayout.BeginHorizontal("Box", GUILayout.Width(520));
                 GUILayout.Box("SHOW BODY", TDMSkin.customStyles[14], GUILayout.Width(290), GUILayout.Height(30));
-                if (GUILayout.Button(_onoff[showlegs], GUILayout.Width(217), GUILayout.Height(30)))
+                if (GUILayout.Button(_showLegs[showlegs], GUILayout.Width(217), GUILayout.Height(30)))
                 {
                     showlegs = (showlegs == 0) ? showlegs = 1 : showlegs = 0;
                     PlayerPrefs.SetInt("LocalLegs", showlegs);
@@ -859,7 +859,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
 
         if (GM.roundEnded) Destroy(localRagdoll);
 
-        BufferTime = true;
+        waiting = true;
         yield return new WaitForSeconds(3);
         StartCoroutine(Timer(3f));
         GM.playerInGame = false;
@@ -878,11 +878,11 @@ public class AU_InGameMenu : Photon.MonoBehaviour
         var display_name = PhotonNetwork.player.name;
         var hash_check = Md5.Sum(display_name + ssb);
         var post_url = ssa + "&names=" + WWW.EscapeURL(display_name) + "&hashs=" + hash_check;
-        var hs = new WWW (post_url);
-		yield return hs;
-        if (hs.error == null)
+        var request = new WWW (post_url);
+		yield return request;
+        if (request.error == null)
         {
-            string response = hs.text.Trim();
+            string response = request.text.Trim();
             if (response == "Nope" || response.Length > 300 || response == string.Empty)
             {
                 if (PhotonNetwork.connected)
@@ -890,14 +890,14 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     AU_ConnectionManager.bugIS = 1;
                     PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
                     PhotonNetwork.Disconnect();
-                    hs.Dispose();
+                    request.Dispose();
                     yield break;
                 }
             }
             else
             {
                 string[] words = response.Split(new char[] {','});
-                for(int i=0; i<words.Length;++i) nameArray[i] = words[i];
+                for(int i=0; i<words.Length;++i) currentInfo[i] = words[i];
             }
 		}
 		else
@@ -909,20 +909,20 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                 PhotonNetwork.Disconnect();
             }
 		}
-        hs.Dispose();
+        request.Dispose();
 
-        if (string.IsNullOrEmpty(nameArray[0]) && PhotonNetwork.connected)
+        if (string.IsNullOrEmpty(currentInfo[0]) && PhotonNetwork.connected)
         {
             PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
             PhotonNetwork.Disconnect();
         }
 		
-        if (!string.IsNullOrEmpty(nameArray[0])) GetCurrentRank();
+        if (!string.IsNullOrEmpty(currentInfo[0])) GetCurrentRank();
     }
 
     public void GetCurrentRank()
     {
-        totalKills = Int32.Parse(nameArray[2]);
+        totalScore = Int32.Parse(currentInfo[2]);
 
         rankSum = 0;
         currentRank = -1;
@@ -930,71 +930,71 @@ public class AU_InGameMenu : Photon.MonoBehaviour
         for (int i = 0; i < 101; ++i) {
             int sum = i * 1000 + rankSum;
             rankSum = sum;
-            Raw[i] = sum;
-            if (sum <= totalKills)
+            rankScores[i] = sum;
+            if (sum <= totalScore)
                 ++currentRank;
         }
         ExitGames.Client.Photon.Hashtable rank = new ExitGames.Client.Photon.Hashtable();
         rank.Add("ra", currentRank);
         PhotonNetwork.player.SetCustomProperties(rank);
-        Raw = new int[0];
+        rankScores = new int[0];
     }
 
     public IEnumerator BaseStats()
     {
-        if (!hatena && ErrorMessage == string.Empty)
+        if (!skipStats && ErrorMessage == string.Empty)
         {
-            prasibaSID = nameArray[0];
-            lietvarcauname = nameArray[1];
-            prasibaKills = Int32.Parse(nameArray[2]) + Int32.Parse(PhotonNetwork.player.customProperties["sc"].ToString());
-            prasibaKDeaths = Int32.Parse(nameArray[3]) + Int32.Parse(PhotonNetwork.player.customProperties["ki"].ToString());
-            prasibaDeaths = Int32.Parse(nameArray[4]) + Int32.Parse(PhotonNetwork.player.customProperties["de"].ToString());
+            userId = currentInfo[0];
+            userName = currentInfo[1];
+            scoreNow = Int32.Parse(currentInfo[2]) + Int32.Parse(PhotonNetwork.player.customProperties["sc"].ToString());
+            killsNow = Int32.Parse(currentInfo[3]) + Int32.Parse(PhotonNetwork.player.customProperties["ki"].ToString());
+            deathsNow = Int32.Parse(currentInfo[4]) + Int32.Parse(PhotonNetwork.player.customProperties["de"].ToString());
 
-            var hash = Md5.Sum(lietvarcauname + prasibaSID + basi);
-            var post_url = baso + "&aa=" + WWW.EscapeURL(lietvarcauname) + "&bb=" + prasibaKills + "&cc=" + prasibaKDeaths + "&dd=" + prasibaDeaths + "&ee=" + prasibaSID + "&ff=" + hash;
-            var hs = new WWW(post_url);
-            yield return hs;
-            hs.Dispose();
+            var hash = Md5.Sum(userName + userId + basi);
+            var post_url = baso + "&aa=" + WWW.EscapeURL(userName) + "&bb=" + scoreNow + "&cc=" + killsNow + "&dd=" + deathsNow + "&ee=" + userId + "&ff=" + hash;
+            var request = new WWW(post_url);
+            yield return request;
+            request.Dispose();
         }
     }
 
-    public void Michelle()
+    public void ResetStats()
     {
-        prasibaKills = 0;
-        prasibaKDeaths = 0;
-        prasibaDeaths = 0;
-        prasibaHS = 0;
-        prasibaRounds = 0;
-        killSt = 0;
-        nationalK = 0;
+        scoreNow = 0;
+        killsNow = 0;
+        deathsNow = 0;
+        headshotsNow = 0;
+        matchesNow = 0;
+        bestKillStreak = 0;
+        matchesWon = 0;
     }
 
     public IEnumerator FinalStats()
     {
         if (localRagdoll) Destroy(localRagdoll);
 
-        if (!hatena && ErrorMessage == string.Empty)
+        if (!skipStats && ErrorMessage == string.Empty)
         {
-            prasibaSID = nameArray[0];
-            lietvarcauname = nameArray[1];
-            prasibaKills = Int32.Parse(nameArray[2]) + Int32.Parse(PhotonNetwork.player.customProperties["sc"].ToString());
-            prasibaKDeaths = Int32.Parse(nameArray[3]) + Int32.Parse(PhotonNetwork.player.customProperties["ki"].ToString());
-            prasibaDeaths = Int32.Parse(nameArray[4]) + Int32.Parse(PhotonNetwork.player.customProperties["de"].ToString());
-            prasibaHS = Int32.Parse(nameArray[5]) + scoreManager.headshots;
-            prasibaRounds = Int32.Parse(nameArray[6]) + 1;
+            userId = currentInfo[0];
+            userName = currentInfo[1];
+            scoreNow = Int32.Parse(currentInfo[2]) + Int32.Parse(PhotonNetwork.player.customProperties["sc"].ToString());
+            killsNow = Int32.Parse(currentInfo[3]) + Int32.Parse(PhotonNetwork.player.customProperties["ki"].ToString());
+            deathsNow = Int32.Parse(currentInfo[4]) + Int32.Parse(PhotonNetwork.player.customProperties["de"].ToString());
+            headshotsNow = Int32.Parse(currentInfo[5]) + scoreManager.headshots;
+            matchesNow = Int32.Parse(currentInfo[6]) + 1;
 
-            if (scoreManager.bestKillStreak > Int32.Parse(nameArray[7])) killSt = scoreManager.bestKillStreak;
-            else killSt = Int32.Parse(nameArray[7]);
+            if (scoreManager.bestKillStreak > Int32.Parse(currentInfo[7])) bestKillStreak = scoreManager.bestKillStreak;
+            else bestKillStreak = Int32.Parse(currentInfo[7]);
 
-            if (nameArray[1] == GM.winnerName) nationalK = Int32.Parse(nameArray[8]) + 1;
-            else nationalK = Int32.Parse(nameArray[8]);
+            if (currentInfo[1] == GM.winnerName) matchesWon = Int32.Parse(currentInfo[8]) + 1;
+            else matchesWon = Int32.Parse(currentInfo[8]);
 
-            var hash = Md5.Sum(prasibaSID + lietvarcauname + prasibaDeaths + prasibaHS + sati);
-            var post_url = sato + "&aa=" + WWW.EscapeURL(lietvarcauname) + "&bb=" + prasibaKills + "&cc=" + prasibaKDeaths + "&dd=" + prasibaDeaths + "&ee=" + prasibaSID + "&hh=" + prasibaHS + "&kk=" + prasibaRounds + "&ll=" + killSt + "&tt=" + nationalK + "&gg=" + hash;
-            var hs = new WWW(post_url);
-            yield return hs;
-            hs.Dispose();
-            Michelle();
+            var hash = Md5.Sum(userId + userName + deathsNow + headshotsNow + sati);
+            var post_url = sato + "&aa=" + WWW.EscapeURL(userName) + "&bb=" + scoreNow + "&cc=" + killsNow + "&dd=" + deathsNow + "&ee=" + userId + "&hh=" + headshotsNow + "&kk=" + matchesNow + "&ll=" + bestKillStreak + "&tt=" + matchesWon + "&gg=" + hash;
+            var request = new WWW(post_url);
+            yield return request;
+            request.Dispose();
+            ResetStats();
         }
     }
 
@@ -1007,7 +1007,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
             yield return null;
         }
 
-        BufferTime = false;
+        waiting = false;
     }
 
     public IEnumerator Paarbaudam()
@@ -1018,12 +1018,12 @@ public class AU_InGameMenu : Photon.MonoBehaviour
             var display_name = PhotonNetwork.player.name;
             var hash_check = Md5.Sum(display_name + parc);
             var post_url = parb + "user=" + WWW.EscapeURL(display_name) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + hash_check;
-            var hs = new WWW (post_url);
-            yield return hs;
+            var request = new WWW (post_url);
+            yield return request;
 
-            if (hs.error == null)
+            if (request.error == null)
             {
-                if(hs.text == "atrasts")
+                if(request.text == "atrasts")
                     menuIndex = 4;
                 else if (PhotonNetwork.connected)
                 {
@@ -1032,7 +1032,7 @@ public class AU_InGameMenu : Photon.MonoBehaviour
                     PhotonNetwork.Disconnect();
                 }
             }
-            hs.Dispose();
+            request.Dispose();
             canAdmin = false;
         }
     }
@@ -1042,9 +1042,9 @@ public class AU_InGameMenu : Photon.MonoBehaviour
         var display_name = PhotonNetwork.player.name;
         var hash = Md5.Sum(display_name + adml);
         var post_url = adl + "adm=" + WWW.EscapeURL(display_name) + "&action=" + action + "&hashs=" + hash;
-        var hs = new WWW(post_url);
-        yield return hs;
-        hs.Dispose();
+        var request = new WWW(post_url);
+        yield return request;
+        request.Dispose();
 		canAdmin = false;
     }
 
@@ -1052,9 +1052,9 @@ public class AU_InGameMenu : Photon.MonoBehaviour
     IEnumerator FromAdmin(PhotonPlayer sender, Action action)
     {
         var hash_check = Md5.Sum(sender.name + parc);
-        var hs = new WWW(parb + "user=" + WWW.EscapeURL(sender.name) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + hash_check);
-        yield return hs;
-        if (hs.error == null && hs.text == "atrasts") action();
-        hs.Dispose();
+        var request = new WWW(parb + "user=" + WWW.EscapeURL(sender.name) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + hash_check);
+        yield return request;
+        if (request.error == null && request.text == "atrasts") action();
+        request.Dispose();
     }
 }

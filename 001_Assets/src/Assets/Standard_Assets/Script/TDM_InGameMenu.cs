@@ -27,8 +27,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	private int localLegs;
 	private string[] noYes = new string[]{"OFF", "ON"};
 	private int inverted;
-	private string[] scaloAalfavitu = new string[]{"OFF", "ON"};
-	private int lietotLodi;
+	private string[] invertOptions = new string[]{"OFF", "ON"};
+	private int vsync;
 	private string[] adminOptions = new string[]{"OFF", "ON"};
 	private string[] arOffOn = new string[]{" OFF ", "AA x2", "AA x4", "AA x8"};
 	private int antiAliasing;
@@ -44,8 +44,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	private int blueScore;
 	private int redScore;
 	private int killsLimit;
-	private int ManasKomandas;
-	private bool TeamDefeat;
+	private int menuIndex;
+	private bool inTeam;
 	public GUISkin TDMSkin;
 	private int blueTeam;
 	private int redTeam;
@@ -53,17 +53,17 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	public GUISkin teamSkin;
 	public SectatorCamera specCam;
 	private bool restartMap;
-	private int gameOverNumber;
-	private bool eggh;
+	private int winningTeam;
+	private bool reconOnly;
 	private Vector2 optionScroll;
 	private int optionPage;
 	private Resolution[] screenRes;
-	private string[] loose = new string[]{"OFF", "ON"};
-	private int test;
-	private int inCaseError;
-	private int howIsMath;
-	private int verticalCount;
-	private int[] diam = new int[101];
+	private string[] toggleAdsOptions = new string[]{"OFF", "ON"};
+	private int toggleADS;
+	private int totalScore;
+	private int currentRank;
+	private int rankSum;
+	private int[] rankScores = new int[101];
 	public Customization customization;
 	private bool skipStats;
 	private bool isAdmin;
@@ -88,16 +88,16 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	[SerializeField]
 	private string basi;
 	private string[] currentInfo = new string[9];
-	private string sveiksPasaules;
-	private string sveiksVards;
+	private string userId;
+	private string userName;
 	private int scoreNow;
 	private int killsNow;
 	private int deathsNow;
 	private int headshotsNow;
 	private int matchesNow;
-	private int bestKillS;
+	private int bestKillStreak;
 	private int matchesWon;
-	private string secretString;
+	private string errorMessage;
 	public TDM_InGameMenu()
 	{
 		this.volume = 1f;
@@ -106,21 +106,21 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		this.fieldOfView = 80f;
 		this.windows = new string[]{"OFF", "ON"};
 		this.noYes = new string[]{"OFF", "ON"};
-		this.scaloAalfavitu = new string[]{"OFF", "ON"};
+		this.invertOptions = new string[]{"OFF", "ON"};
 		this.adminOptions = new string[]{"OFF", "ON"};
 		this.arOffOn = new string[]{" OFF ", "AA x2", "AA x4", "AA x8"};
 		this.shadowsCast = new string[]{"OFF", "ON"};
 		this.updateInterval = 1f;
-		this.loose = new string[]{"OFF", "ON"};
-		this.diam = new int[101];
+		this.toggleAdsOptions = new string[]{"OFF", "ON"};
+		this.rankScores = new int[101];
 		this.currentInfo = new string[9];
-		this.secretString = string.Empty;
+		this.errorMessage = string.Empty;
 	}
 	public virtual System.Collections.IEnumerator Start()
 	{
 		this.restartMap = false;
-		this.TeamDefeat = false;
-		this.ManasKomandas = 0;
+		this.inTeam = false;
+		this.menuIndex = 0;
 		this.alreadySent = false;
 		this.showMenu = false;
 		this.canShowMenu = false;
@@ -130,7 +130,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		this.killsLimit = System.Int32.Parse(PhotonNetwork.room.customProperties["k"].ToString());
 		if (object.Equals(PhotonNetwork.room.customProperties["ro"], "ON"))
 		{
-			this.eggh = true;
+			this.reconOnly = true;
 			this.classNumber = 1;
 		}
 		else
@@ -164,7 +164,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		}
 		if (PlayerPrefs.HasKey("ToggleAim"))
 		{
-			this.test = PlayerPrefs.GetInt("ToggleAim");
+			this.toggleADS = PlayerPrefs.GetInt("ToggleAim");
 		}
 		if (PlayerPrefs.HasKey("QualityLevel"))
 		{
@@ -185,7 +185,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		QualitySettings.SetQualityLevel(this.qualityLvl, false);
 		this.isAdmin = AU_ConnectionManager.isROOM;
 		this.skipStats = AU_ConnectionManager.isCW;
-		this.secretString = string.Empty;
+		this.errorMessage = string.Empty;
 		if (!this.skipStats)
 		{
 			this.StartCoroutine(this.GetStatistics());
@@ -232,7 +232,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		{
 			this.InGameMenu();
 		}
-		if (this.TeamDefeat && !this.GM.isGameOver)
+		if (this.inTeam && !this.GM.isGameOver)
 		{
 			GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 108), (float)(-12), (float)217, (float)58), string.Empty, this.teamSkin.customStyles[0]);
 			GUI.Label(new Rect((float)35, (float)7, (float)60, (float)40), this.blueScore.ToString(), this.teamSkin.customStyles[1]);
@@ -252,7 +252,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			return;
 		}
 		this.TDMSkin.label.normal.textColor = new Color(0.5f, 0.7f, 1f, 0.4f + Mathf.PingPong(Time.time, 0.8f));
-		if (this.secretString != string.Empty)
+		if (this.errorMessage != string.Empty)
 		{
 			GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 200), (float)15, (float)400, (float)30), string.Empty, "Box");
 			GUILayout.Label("<size=16>ERROR: Can't connect to database... </size>", new GUILayoutOption[]
@@ -267,43 +267,43 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		{
 			if (this.playerTeam == 0)
 			{
-				this.ManasKomandas = 0;
+				this.menuIndex = 0;
 			}
 			else
 			{
-				this.ManasKomandas = 1;
+				this.menuIndex = 1;
 			}
 			Screen.lockCursor = true;
 			this.showMenu = false;
 		}
-		if (this.ManasKomandas == 0)
+		if (this.menuIndex == 0)
 		{
 			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> TEAM SELECTION</size></b>");
 		}
-		else if (this.ManasKomandas == 1)
+		else if (this.menuIndex == 1)
 		{
 			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> INGAME MENU</size></b>");
 		}
-		else if (this.ManasKomandas == 2)
+		else if (this.menuIndex == 2)
 		{
 			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> CLASS SELECTION</size></b>");
 		}
-		else if (this.ManasKomandas == 3)
+		else if (this.menuIndex == 3)
 		{
 			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> GAME SETTINGS</size></b>");
 		}
-		else if (this.ManasKomandas == 4)
+		else if (this.menuIndex == 4)
 		{
 			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> ADMINISTRATION</size></b>");
 		}
-		else if (this.ManasKomandas == 5)
+		else if (this.menuIndex == 5)
 		{
 			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> CUSTOMIZATION</size></b>");
 		}
 		GUILayout.EndArea();
 		GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 350), (float)(Screen.height / 2 - 125), (float)158, (float)300), string.Empty, this.TDMSkin.customStyles[8]);
 		GUILayout.BeginVertical(new GUILayoutOption[0]);
-		if (this.ManasKomandas == 0)
+		if (this.menuIndex == 0)
 		{
 			if (GUILayout.Button("BLUE TEAM", new GUILayoutOption[]
 			{
@@ -326,8 +326,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				}
 				base.gameObject.tag = "GameManager";
 				this.playerTeam = 1;
-				this.TeamDefeat = true;
-				this.ManasKomandas = 1;
+				this.inTeam = true;
+				this.menuIndex = 1;
 				this.specCam.CamFollowsMy();
 			}
 			if (GUILayout.Button("RED TEAM", new GUILayoutOption[]
@@ -350,8 +350,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					PhotonNetwork.player.SetCustomProperties(hashtable2);
 				}
 				this.playerTeam = 2;
-				this.TeamDefeat = true;
-				this.ManasKomandas = 1;
+				this.inTeam = true;
+				this.menuIndex = 1;
 				this.specCam.CamFollowsMy();
 				base.gameObject.tag = "GameManager";
 			}
@@ -369,7 +369,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					Object.Destroy(this.localRagdoll);
 				}
 				this.GM.LevelCamera(true);
-				this.TeamDefeat = false;
+				this.inTeam = false;
 				this.playerTeam = 0;
 				this.showMenu = false;
 				this.GM.isSpawn = false;
@@ -378,7 +378,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				base.gameObject.tag = "MainCamera";
 			}
 		}
-		else if (this.ManasKomandas == 3)
+		else if (this.menuIndex == 3)
 		{
 			if (GUILayout.Button("GENERAL", new GUILayoutOption[]
 			{
@@ -466,7 +466,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				}
 				else if (this.optionPage == 1)
 				{
-					this.lietotLodi = 0;
+					this.vsync = 0;
 					this.antiAliasing = 0;
 					this.fpsMode = 0;
 					PlayerPrefs.SetInt("fps", 0);
@@ -474,8 +474,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					this.inverted = 0;
 					PlayerPrefs.SetInt("Inverted", 0);
 					this.localLegs = 0;
-					this.test = 0;
-					PlayerPrefs.SetInt("ToggleAim", this.test);
+					this.toggleADS = 0;
+					PlayerPrefs.SetInt("ToggleAim", this.toggleADS);
 					if (this.GM.netPlayer)
 					{
 						this.GM.netPlayer.BroadcastMessage("SetAIM");
@@ -493,10 +493,10 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				GUILayout.Height((float)35)
 			}))
 			{
-				this.ManasKomandas = 1;
+				this.menuIndex = 1;
 			}
 		}
-		else if (this.ManasKomandas == 5)
+		else if (this.menuIndex == 5)
 		{
 			if (GUILayout.Button("PRIMARY", new GUILayoutOption[]
 			{
@@ -530,7 +530,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			}))
 			{
 				this.customization.SaveCurrentWeapons();
-				this.ManasKomandas = 2;
+				this.menuIndex = 2;
 			}
 			if (GUILayout.Button("BACK", new GUILayoutOption[]
 			{
@@ -539,12 +539,12 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			}))
 			{
 				this.customization.show = false;
-				this.ManasKomandas = 2;
+				this.menuIndex = 2;
 			}
 		}
-		if (this.ManasKomandas != 5 && this.ManasKomandas != 3)
+		if (this.menuIndex != 5 && this.menuIndex != 3)
 		{
-			if (this.TeamDefeat)
+			if (this.inTeam)
 			{
 				if (this.GM.isSpawn)
 				{
@@ -562,7 +562,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 						GUILayout.Height((float)35)
 					}))
 					{
-						this.ManasKomandas = 1;
+						this.menuIndex = 1;
 						Screen.lockCursor = true;
 						this.showMenu = false;
 					}
@@ -585,7 +585,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					{
 						Object.Destroy(this.localRagdoll);
 					}
-					this.ManasKomandas = 1;
+					this.menuIndex = 1;
 					Screen.lockCursor = true;
 					this.showMenu = false;
 					this.GM.SpawnPlayer(this.classNumber, this.playerTeam);
@@ -619,8 +619,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 							hashtable4.Add("Team", 0);
 							PhotonNetwork.player.SetCustomProperties(hashtable4);
 						}
-						this.ManasKomandas = 0;
-						this.TeamDefeat = false;
+						this.menuIndex = 0;
+						this.inTeam = false;
 						this.playerTeam = 0;
 					}
 				}
@@ -630,7 +630,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Height((float)35)
 				}))
 				{
-					this.ManasKomandas = 2;
+					this.menuIndex = 2;
 				}
 				if (GUILayout.Button("SETTINGS", new GUILayoutOption[]
 				{
@@ -646,7 +646,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 						}
 					}
 					this.windowModes = Screen.fullScreen ? 1 : 0;
-					this.ManasKomandas = 3;
+					this.menuIndex = 3;
 				}
 				if (!this.skipStats && this.isAdmin && GUILayout.Button("ADMIN MENU", new GUILayoutOption[]
 				{
@@ -671,7 +671,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		GUILayout.EndVertical();
 		GUILayout.EndArea();
 		GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 192), (float)(Screen.height / 2 - 125), (float)540, (float)300), string.Empty, this.TDMSkin.customStyles[8]);
-		if (this.ManasKomandas == 0)
+		if (this.menuIndex == 0)
 		{
 			GUILayout.BeginArea(new Rect((float)0, (float)0, (float)269, (float)300), string.Empty);
 			GUI.Label(new Rect((float)0, (float)0, (float)269, (float)30), "<b> BLUE TEAM</b>", this.TDMSkin.customStyles[0]);
@@ -718,7 +718,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			GUILayout.EndVertical();
 			GUILayout.EndArea();
 		}
-		else if (this.ManasKomandas == 1)
+		else if (this.menuIndex == 1)
 		{
 			if (PhotonNetwork.connected)
 			{
@@ -850,7 +850,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Height((float)25)
 				});
 				GUILayout.Space((float)5);
-				if (this.eggh)
+				if (this.reconOnly)
 				{
 					GUILayout.Box("Enabled", this.TDMSkin.customStyles[13], new GUILayoutOption[]
 					{
@@ -869,9 +869,9 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				GUILayout.EndHorizontal();
 			}
 		}
-		else if (this.ManasKomandas == 2)
+		else if (this.menuIndex == 2)
 		{
-			if (!this.eggh)
+			if (!this.reconOnly)
 			{
 				GUILayout.BeginHorizontal("Box", new GUILayoutOption[0]);
 				if (this.classNumber == 0)
@@ -900,7 +900,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Height((float)35)
 				}))
 				{
-					this.ManasKomandas = 5;
+					this.menuIndex = 5;
 					this.customization.LoadCurrentWeapons(0);
 					this.customization.show = true;
 				}
@@ -933,12 +933,12 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				GUILayout.Height((float)35)
 			}))
 			{
-				this.ManasKomandas = 5;
+				this.menuIndex = 5;
 				this.customization.LoadCurrentWeapons(1);
 				this.customization.show = true;
 			}
 			GUILayout.EndHorizontal();
-			if (!this.eggh)
+			if (!this.reconOnly)
 			{
 				GUILayout.BeginHorizontal("Box", new GUILayoutOption[0]);
 				if (this.classNumber == 2)
@@ -967,14 +967,14 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Height((float)35)
 				}))
 				{
-					this.ManasKomandas = 5;
+					this.menuIndex = 5;
 					this.customization.LoadCurrentWeapons(2);
 					this.customization.show = true;
 				}
 				GUILayout.EndHorizontal();
 			}
 		}
-		else if (this.ManasKomandas == 3)
+		else if (this.menuIndex == 3)
 		{
 			if (this.optionPage == 0)
 			{
@@ -1149,7 +1149,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Width((float)290),
 					GUILayout.Height((float)30)
 				});
-				if (GUILayout.Button(this.scaloAalfavitu[this.inverted], new GUILayoutOption[]
+				if (GUILayout.Button(this.invertOptions[this.inverted], new GUILayoutOption[]
 				{
 					GUILayout.Width((float)217),
 					GUILayout.Height((float)30)
@@ -1168,14 +1168,14 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Width((float)290),
 					GUILayout.Height((float)30)
 				});
-				if (GUILayout.Button(this.loose[this.test], new GUILayoutOption[]
+				if (GUILayout.Button(this.toggleAdsOptions[this.toggleADS], new GUILayoutOption[]
 				{
 					GUILayout.Width((float)217),
 					GUILayout.Height((float)30)
 				}))
 				{
-					this.test = ((this.test != 0) ? 0 : 1);
-					PlayerPrefs.SetInt("ToggleAim", this.test);
+					this.toggleADS = ((this.toggleADS != 0) ? 0 : 1);
+					PlayerPrefs.SetInt("ToggleAim", this.toggleADS);
 					if (this.GM.netPlayer)
 					{
 						this.GM.netPlayer.BroadcastMessage("SetAIM");
@@ -1857,7 +1857,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				GUI.EndScrollView();
 			}
 		}
-		else if (this.ManasKomandas == 4)
+		else if (this.menuIndex == 4)
 		{
 			if (this.isAdmin && PhotonNetwork.countOfPlayers > 0)
 			{
@@ -1921,7 +1921,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				GUILayout.EndVertical();
 			}
 		}
-		else if (this.ManasKomandas == 5)
+		else if (this.menuIndex == 5)
 		{
 			this.customization.CustomMenuSelection();
 		}
@@ -1958,13 +1958,13 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				}
 				if (this.blueScore >= this.killsLimit)
 				{
-					this.gameOverNumber = 1;
+					this.winningTeam = 1;
 				}
 				if (this.redScore >= this.killsLimit)
 				{
-					this.gameOverNumber = 2;
+					this.winningTeam = 2;
 				}
-				this.StartCoroutine(this.GM.RoundEnds(this.gameOverNumber));
+				this.StartCoroutine(this.GM.RoundEnds(this.winningTeam));
 				this.restartMap = true;
 			}
 		}
@@ -1982,7 +1982,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		this.StartCoroutine(this.Timer(3f));
 		Screen.lockCursor = false;
 		this.showMenu = true;
-		if (!this.skipStats && this.secretString == string.Empty)
+		if (!this.skipStats && this.errorMessage == string.Empty)
 		{
 			this.StartCoroutine(this.BaseStats());
 		}
@@ -1997,26 +1997,26 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	{
 		string myName = PhotonNetwork.player.name;
 		string crypt = Md5.Sum(myName + this.ssb);
-		string stringOne = this.ssa + "&names=" + WWW.EscapeURL(myName) + "&hashs=" + crypt;
-		WWW wwwOne = new WWW(stringOne);
-		yield return wwwOne;
-		if (wwwOne.error == null)
+		string url = this.ssa + "&names=" + WWW.EscapeURL(myName) + "&hashs=" + crypt;
+		WWW request = new WWW(url);
+		yield return request;
+		if (request.error == null)
 		{
-			string nextOne = wwwOne.text.Trim();
-			if (nextOne == "Nope" || nextOne.Length > 300 || nextOne == string.Empty)
+			string response = request.text.Trim();
+			if (response == "Nope" || response.Length > 300 || response == string.Empty)
 			{
 				if (PhotonNetwork.connected)
 				{
 					AU_ConnectionManager.bugIS = 1;
 					PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
 					PhotonNetwork.Disconnect();
-					wwwOne.Dispose();
+					request.Dispose();
 					yield break;
 				}
 			}
 			else
 			{
-				string[] currentStats = nextOne.Split(new char[]
+				string[] currentStats = response.Split(new char[]
 				{
 					","[0]
 				});
@@ -2028,7 +2028,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		}
 		else
 		{
-			this.secretString = "Error:  ";
+			this.errorMessage = "Error:  ";
 			AU_ConnectionManager.bugIS = 4;
 			if (PhotonNetwork.connected)
 			{
@@ -2036,7 +2036,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				PhotonNetwork.Disconnect();
 			}
 		}
-		wwwOne.Dispose();
+		request.Dispose();
 		if (string.IsNullOrEmpty(this.currentInfo[0]) && PhotonNetwork.connected)
 		{
 			PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
@@ -2050,38 +2050,38 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	}
 	public virtual void GetCurrentRank()
 	{
-		this.inCaseError = System.Int32.Parse(this.currentInfo[2]);
-		this.verticalCount = 0;
-		this.howIsMath = -1;
+		this.totalScore = System.Int32.Parse(this.currentInfo[2]);
+		this.rankSum = 0;
+		this.currentRank = -1;
 		for (int i = 0; i < 101; i++)
 		{
-			int x = i * 1000 + this.verticalCount;
-			this.verticalCount = x;
-			this.diam[i] = x;
-			if (x <= this.inCaseError)
+			int x = i * 1000 + this.rankSum;
+			this.rankSum = x;
+			this.rankScores[i] = x;
+			if (x <= this.totalScore)
 			{
-				this.howIsMath++;
+				this.currentRank++;
 			}
 		}
 		Hashtable hashtable = new Hashtable();
-		hashtable.Add("ra", this.howIsMath);
+		hashtable.Add("ra", this.currentRank);
 		PhotonNetwork.player.SetCustomProperties(hashtable);
-		this.diam = new int[0];
+		this.rankScores = new int[0];
 	}
 	public virtual System.Collections.IEnumerator BaseStats()
 	{
-		if (!this.skipStats && this.secretString == string.Empty)
+		if (!this.skipStats && this.errorMessage == string.Empty)
 		{
-			this.sveiksPasaules = this.currentInfo[0];
-			this.sveiksVards = this.currentInfo[1];
+			this.userId = this.currentInfo[0];
+			this.userName = this.currentInfo[1];
 			this.scoreNow = System.Int32.Parse(this.currentInfo[2]) + System.Int32.Parse(PhotonNetwork.player.customProperties["sc"].ToString());
 			this.killsNow = System.Int32.Parse(this.currentInfo[3]) + System.Int32.Parse(PhotonNetwork.player.customProperties["ki"].ToString());
 			this.deathsNow = System.Int32.Parse(this.currentInfo[4]) + System.Int32.Parse(PhotonNetwork.player.customProperties["de"].ToString());
-			string crypt = Md5.Sum(this.sveiksVards + this.sveiksPasaules + this.basi);
-			string fullLink = this.baso + "&aa=" + WWW.EscapeURL(this.sveiksVards) + "&bb=" + this.scoreNow + "&cc=" + this.killsNow + "&dd=" + this.deathsNow + "&ee=" + this.sveiksPasaules + "&ff=" + crypt;
-			WWW wworldOld = new WWW(fullLink);
-			yield return wworldOld;
-			wworldOld.Dispose();
+			string crypt = Md5.Sum(this.userName + this.userId + this.basi);
+			string fullLink = this.baso + "&aa=" + WWW.EscapeURL(this.userName) + "&bb=" + this.scoreNow + "&cc=" + this.killsNow + "&dd=" + this.deathsNow + "&ee=" + this.userId + "&ff=" + crypt;
+			WWW request = new WWW(fullLink);
+			yield return request;
+			request.Dispose();
 		}
 		yield break;
 	}
@@ -2091,10 +2091,10 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		{
 			Object.Destroy(this.localRagdoll);
 		}
-		if (!this.skipStats && this.secretString == string.Empty)
+		if (!this.skipStats && this.errorMessage == string.Empty)
 		{
-			this.sveiksPasaules = this.currentInfo[0];
-			this.sveiksVards = this.currentInfo[1];
+			this.userId = this.currentInfo[0];
+			this.userName = this.currentInfo[1];
 			this.scoreNow = System.Int32.Parse(this.currentInfo[2]) + System.Int32.Parse(PhotonNetwork.player.customProperties["sc"].ToString());
 			this.killsNow = System.Int32.Parse(this.currentInfo[3]) + System.Int32.Parse(PhotonNetwork.player.customProperties["ki"].ToString());
 			this.deathsNow = System.Int32.Parse(this.currentInfo[4]) + System.Int32.Parse(PhotonNetwork.player.customProperties["de"].ToString());
@@ -2102,13 +2102,13 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			this.matchesNow = System.Int32.Parse(this.currentInfo[6]) + 1;
 			if (this.scoreManager.bestKillStreak > System.Int32.Parse(this.currentInfo[7]))
 			{
-				this.bestKillS = this.scoreManager.bestKillStreak;
+				this.bestKillStreak = this.scoreManager.bestKillStreak;
 			}
 			else
 			{
-				this.bestKillS = System.Int32.Parse(this.currentInfo[7]);
+				this.bestKillStreak = System.Int32.Parse(this.currentInfo[7]);
 			}
-			if (this.playerTeam == this.gameOverNumber)
+			if (this.playerTeam == this.winningTeam)
 			{
 				this.matchesWon = System.Int32.Parse(this.currentInfo[8]) + 1;
 			}
@@ -2116,28 +2116,28 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			{
 				this.matchesWon = System.Int32.Parse(this.currentInfo[8]);
 			}
-			string crypt = Md5.Sum(this.sveiksPasaules + this.sveiksVards + this.deathsNow + this.headshotsNow + this.sati);
-			string fullLink = this.sato + "&aa=" + WWW.EscapeURL(this.sveiksVards) + "&bb=" + this.scoreNow + "&cc=" + this.killsNow + "&dd=" + this.deathsNow + "&ee=" + this.sveiksPasaules + "&hh=" + this.headshotsNow + "&kk=" + this.matchesNow + "&ll=" + this.bestKillS + "&tt=" + this.matchesWon + "&gg=" + crypt;
-			WWW wworldOld = new WWW(fullLink);
-			yield return wworldOld;
-			wworldOld.Dispose();
-			this.Michelle();
+			string crypt = Md5.Sum(this.userId + this.userName + this.deathsNow + this.headshotsNow + this.sati);
+			string fullLink = this.sato + "&aa=" + WWW.EscapeURL(this.userName) + "&bb=" + this.scoreNow + "&cc=" + this.killsNow + "&dd=" + this.deathsNow + "&ee=" + this.userId + "&hh=" + this.headshotsNow + "&kk=" + this.matchesNow + "&ll=" + this.bestKillStreak + "&tt=" + this.matchesWon + "&gg=" + crypt;
+			WWW request = new WWW(fullLink);
+			yield return request;
+			request.Dispose();
+			this.ResetStats();
 		}
 		yield break;
 	}
-	public virtual void Michelle()
+	public virtual void ResetStats()
 	{
 		this.scoreNow = 0;
 		this.killsNow = 0;
 		this.deathsNow = 0;
 		this.headshotsNow = 0;
 		this.matchesNow = 0;
-		this.bestKillS = 0;
+		this.bestKillStreak = 0;
 		this.matchesWon = 0;
 	}
-	public virtual System.Collections.IEnumerator Timer(float yourNewNumber)
+	public virtual System.Collections.IEnumerator Timer(float value)
 	{
-		this.spawnWait = yourNewNumber;
+		this.spawnWait = value;
 		while (this.spawnWait > 0)
 		{
 			this.spawnWait -= Time.deltaTime;
@@ -2160,7 +2160,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			{
 				if (wp.text == "atrasts")
 				{
-					this.ManasKomandas = 4;
+					this.menuIndex = 4;
 				}
 				else if (PhotonNetwork.connected)
 				{
@@ -2178,10 +2178,10 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 	{
 		string myName = PhotonNetwork.player.name;
 		string crypt = Md5.Sum(myName + this.adml);
-		string stringOne = this.adl + "&adm=" + WWW.EscapeURL(myName) + "&action=" + lastAction + "&hashs=" + crypt;
-		WWW wwwOne = new WWW(stringOne);
-		yield return wwwOne;
-		wwwOne.Dispose();
+		string url = this.adl + "&adm=" + WWW.EscapeURL(myName) + "&action=" + lastAction + "&hashs=" + crypt;
+		WWW request = new WWW(url);
+		yield return request;
+		request.Dispose();
 		this.alreadySent = false;
 		yield break;
 	}
