@@ -17,7 +17,7 @@ public sealed class Game : IDisposable
 		Web = new Backend(version, Scenes.Secrets);
 		Engine.Reset();
 		PhotonCloud.Reset();
-		AU_ConnectionManager.isCW = AU_ConnectionManager.isROOM = AU_ConnectionManager.isBANNED = AU_ConnectionManager.isOUT = false;
+		AU_ConnectionManager.isGuest = AU_ConnectionManager.isAdmin = AU_ConnectionManager.isBANNED = AU_ConnectionManager.isOUT = false;
 		AU_ConnectionManager.bugIS = AU_ConnectionManager.codeID = 0;
 		MouseLook.Sensitivity = 2;
 		UnityEngine.Random.source = new System.Random(7);

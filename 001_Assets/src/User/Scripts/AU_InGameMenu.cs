@@ -130,8 +130,8 @@ public class AU_InGameMenu : Photon.MonoBehaviour
         if (PlayerPrefs.HasKey("Inverted")) inverted = PlayerPrefs.GetInt("Inverted");
 
         QualitySettings.SetQualityLevel(qualityLevel, false);
-        admin = AU_ConnectionManager.isROOM;
-        skipStats = AU_ConnectionManager.isCW;
+        admin = AU_ConnectionManager.isAdmin;
+        skipStats = AU_ConnectionManager.isGuest;
         ErrorMessage = string.Empty;
 
 

@@ -46,9 +46,9 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 	string[] userInfo = new string[9];
 
 	[NonSerialized]
-    public static bool isCW = false;
+    public static bool isGuest = false;
     [NonSerialized]
-    public static bool isROOM = false;
+    public static bool isAdmin = false;
     [NonSerialized]
     public static bool isBANNED = false;
     [NonSerialized]
@@ -149,32 +149,32 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 
 	IEnumerator ErrorLog(int inputId)
 	{
-		string hashstglitchy = Md5.Sum(playerNME + eek);
-		string urlpfapps = eeu + "&user=" + WWW.EscapeURL(playerNME) + "&error=" + inputId + "&fir=" + SplashScreen.firstParam + "&hashs=" + hashstglitchy;
-		WWW gugugda = new WWW(urlpfapps);
-		yield return gugugda;
+		string hash = Md5.Sum(playerNME + eek);
+		string URL = eeu + "&user=" + WWW.EscapeURL(playerNME) + "&error=" + inputId + "&fir=" + SplashScreen.firstParam + "&hashs=" + hash;
+		WWW sendlog = new WWW(URL);
+		yield return sendlog;
 	}
 
 	IEnumerator Vaards()
 	{
-		string errorvalue = Md5.Sum(aab);
+		string hash = Md5.Sum(aab);
 
-		string h = aaa + "&hashs=" + errorvalue;
+		string URL = aaa + "&hashs=" + hash;
 
-		WWW startupread = new WWW(h);
+		WWW startupread = new WWW(URL);
 		yield return startupread;
 
 		if (startupread.error == null)
 		{
-			string error = (startupread.text).Trim();
-			if (error.Length > 30 || error.Length < 5)
+			string response = (startupread.text).Trim();
+			if (response.Length > 30 || response.Length < 5)
 			{
 				StartCoroutine(FadeGUI(0));
 				descriptionStr = "Something went wrong...";
 			}
 			else
 			{
-				string[] parts = error.Split(new char[] { ',' });
+				string[] parts = response.Split(new char[] { ',' });
 				for (int i = 0; i < parts.Length; i++)
 					userGetInfo[i] = parts[i];
 
@@ -183,7 +183,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 					if (userGetInfo[0] == "Anonymous")
 					{
 						playerNME = "Guest(" + UnityEngine.Random.Range(10,999) + ")";
-						isCW=true;
+						isGuest=true;
 					} else playerNME = userGetInfo[0];
 				} else 
 				{
@@ -193,7 +193,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 				}
 
 				if (userGetInfo[1] == "1" || userGetInfo[1] == "10" || userGetInfo[1] == "12") 
-					isROOM = true;
+					isAdmin = true;
 			    if (userGetInfo[2] != versionNumber)
 			    {
 					descriptionStr = "New version available on ellalin.example/game/";
@@ -201,7 +201,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 					yield break;
 				}
 
-				if (isCW) StartCoroutine(FadeGUI(4));
+				if (isGuest) StartCoroutine(FadeGUI(4));
 				else 
 				{
 					SetNameForFriends();
@@ -219,13 +219,13 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 
 	IEnumerator Pievienojam()
 	{
-		if (!isCW)
+		if (!isGuest)
 		{
-			string errorvalue;
+			string hash;
 
-			errorvalue = Md5.Sum(playerNME + uus);
-			string h = uss + "&names=" + WWW.EscapeURL(playerNME) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + errorvalue;
-			WWW startupread = new WWW(h);
+			hash = Md5.Sum(playerNME + uus);
+			string URL = uss + "&names=" + WWW.EscapeURL(playerNME) + "&fir=" + SplashScreen.firstParam + "&sec=" + SplashScreen.secondParam + "&hashs=" + hash;
+			WWW startupread = new WWW(URL);
 			yield return startupread;
 		
 			if (startupread.error == null)
@@ -240,8 +240,8 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 
 	IEnumerator GetStatistics()
 	{
-		string hashstglitchy = Md5.Sum(playerNME + ccb);
-		string URL = cci + "&names=" + WWW.EscapeURL(playerNME) + "&hashs=" + hashstglitchy;
+		string hash = Md5.Sum(playerNME + ccb);
+		string URL = cci + "&names=" + WWW.EscapeURL(playerNME) + "&hashs=" + hash;
 
 		WWW getstats = new WWW(URL);
 		yield return getstats;
@@ -308,7 +308,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 		GUI.skin = conGUI;
 		Graphics.DrawTexture(new Rect (0, 0, Screen.width, Screen.height), bg, mat);
 		if (menu != 12 && !inGroup && menu != 11 && menu != 4) GUI.Label(new Rect(8, 6, 240, 30), "Players online: " + PhotonNetwork.countOfPlayers, conGUI.customStyles[9]);
-		if (isCW) if (GUI.Button(new Rect(Screen.width / 2 - 100, Screen.height - 30, 150, 30), "<color=green><size=18>www.ellalin.example</size></color>", conGUI.customStyles[9])) 
+		if (isGuest) if (GUI.Button(new Rect(Screen.width / 2 - 100, Screen.height - 30, 150, 30), "<color=green><size=18>www.ellalin.example</size></color>", conGUI.customStyles[9])) 
 				Application.OpenURL("http://ellalin.example/game/index.php");
 		if (refreshWindow) GUI.enabled = false;
 		else GUI.enabled = true;
@@ -338,7 +338,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 		else if (menu == 10) 
 		{
 			if (descriptionStr != string.Empty) GUI.Label(new Rect(8, 25, 500, 30), descriptionStr, conGUI.customStyles[9]);
-			if (!inGroup) FrienListWindow();
+			if (!inGroup) FriendListWindow();
 		}
 		else if (menu == 11)  GUI.Label(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 15, 200, 30), " <b><size=22> You are banned! </size></b>");
 		else if (menu == 12)  GUI.Label(new Rect(Screen.width / 2 - 200, Screen.height / 2 - 30, 400, 60), " <b><size=16>Maximum number of players has been reached! \n     You can try again later (after 5-10 minutes). </size></b>");
@@ -397,7 +397,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 
 		PhotonNetwork.playerName = playerNME;
 		PhotonNetwork.player.name = playerNME;
-		isCW = false;
+		isGuest = false;
 		PhotonNetwork.ConnectUsingSettings(abols + versionNumber);
 	}
 
@@ -439,7 +439,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 			descriptionStr = string.Empty;
 			if (PhotonNetwork.connected) PhotonNetwork.Disconnect();
 		}
-		if (!isCW)
+		if (!isGuest)
 		{
 			GUILayout.Space(5);
 			if (GUILayout.Button("<b>Statistics</b>", conGUI.customStyles[1], GUILayout.Width(200), GUILayout.Height(40)))
@@ -973,13 +973,13 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 	IEnumerator SaveFriends() // save my friends
 	{
 		string FLString = string.Join(",", FLArray.ToArray());
-		string hashstglitchy = Md5.Sum(playerNME + ffk);
-		string URL = ffa + "&names=" + WWW.EscapeURL(playerNME) +"&hashs=" + hashstglitchy + "&draugi=" + FLString;
+		string hash = Md5.Sum(playerNME + ffk);
+		string URL = ffa + "&names=" + WWW.EscapeURL(playerNME) +"&hashs=" + hash + "&draugi=" + FLString;
 
-		WWW miko = new WWW(URL);
-		yield return miko;
+		WWW savefriends = new WWW(URL);
+		yield return savefriends;
 
-		if (miko.error == null)
+		if (savefriends.error == null)
 			descriptionStr = "Note: Friend list was successfully saved.";
 		else descriptionStr = "Note: Something went wrong...";
 
@@ -990,8 +990,8 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 	IEnumerator GetFriends() // retrieve my friends
 	{
 		descriptionStr = "Note: Connecting...";
-		string hashstglitchy = Md5.Sum(playerNME + ffc);
-		string URL = (ffb + "&names=" + WWW.EscapeURL(playerNME) +"&hashs=" + hashstglitchy);
+		string hash = Md5.Sum(playerNME + ffc);
+		string URL = (ffb + "&names=" + WWW.EscapeURL(playerNME) +"&hashs=" + hash);
 		
 		WWW getfriends = new WWW(URL);
 		yield return getfriends;
@@ -1061,7 +1061,7 @@ public class AU_ConnectionManager : Photon.MonoBehaviour
 					Event.current.character = '\0';
 	}
 
-	void FrienListWindow()
+	void FriendListWindow()
 	{
 		
 		bool isOL = true;

@@ -183,8 +183,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			this.inverted = PlayerPrefs.GetInt("Inverted");
 		}
 		QualitySettings.SetQualityLevel(this.qualityLvl, false);
-		this.isAdmin = AU_ConnectionManager.isROOM;
-		this.skipStats = AU_ConnectionManager.isCW;
+		this.isAdmin = AU_ConnectionManager.isAdmin;
+		this.skipStats = AU_ConnectionManager.isGuest;
 		this.errorMessage = string.Empty;
 		if (!this.skipStats)
 		{
