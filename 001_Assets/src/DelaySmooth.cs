@@ -8,7 +8,7 @@ public class DelaySmooth : MonoBehaviour
 	private float damping = 3.0f;
 	private float returnSpeed = 7.0f;
 	private float MAX_2 = 3;
-	private float MAX_3 = 2;
+	private float tiltAmount = 2;
 	public bool on = true;
 	private Transform myTransform;
 		
@@ -39,11 +39,11 @@ public class DelaySmooth : MonoBehaviour
 		
 		if(on)
 		{
-			float hTilt = cInput.GetAxisRaw("MouseX") * MAX_3;
+			float hTilt = cInput.GetAxisRaw("MouseX") * tiltAmount;
 			
-			Quaternion targett = Quaternion.Euler (0, hTilt, 0);
+			Quaternion target = Quaternion.Euler (0, hTilt, 0);
 
-			myTransform.localRotation = Quaternion.Slerp(myTransform.localRotation, targett, Time.deltaTime * damping);
+			myTransform.localRotation = Quaternion.Slerp(myTransform.localRotation, target, Time.deltaTime * damping);
 		}
 		
 	}

@@ -7,14 +7,14 @@ public class KillNotifications : Photon.MonoBehaviour {
 	[System.Serializable]
 	public class CombatLog {
 		public string killer;
-		public string meat;
+		public string victim;
 		public string how;
 		public float timer;
 		public Color mycolor;
 		public Color killerColor;
 		public CombatLog(string k, string m, string h, float t, Color mc, Color kc) {
 			killer = k;
-			meat = m;
+			victim = m;
 			how = h;
 			timer = t;
 			mycolor = mc;
@@ -35,29 +35,29 @@ public class KillNotifications : Photon.MonoBehaviour {
 			CombatLog clog = combatLog[c];
 			clog.timer -= Time.deltaTime;
 			if(clog.timer > 0) {
-				combatLog[c] = new CombatLog(clog.killer, clog.meat, clog.how, clog.timer, clog.mycolor, clog.killerColor);	
+				combatLog[c] = new CombatLog(clog.killer, clog.victim, clog.how, clog.timer, clog.mycolor, clog.killerColor);	
 			} else {
 				combatLog.RemoveAt(c--);
 			}
 		}
 	}
 	[RPC]
-	void KillNotTDM(string killer, string meat, string how, int killedTmTm, int killerTmTm) {
+	void KillNotTDM(string killer, string victim, string how, int killedTm, int killerTm) {
 		Color killerColor = new Color();
 		Color killedColor = new Color();
-		if(killedTmTm == 1) {
+		if(killedTm == 1) {
 			killedColor = blueTeamColor;
 		} else {
 			killedColor = redTeamColor;
 		}
-		if(killerTmTm == 0) {
+		if(killerTm == 0) {
 			killerColor = killedColor;
-		} else if(killerTmTm == 1) {
+		} else if(killerTm == 1) {
 			killerColor = blueTeamColor;
 		} else {
 			killerColor = redTeamColor;
 		}
-		combatLog.Add(new CombatLog(killer, meat, how, 5f, killedColor, killerColor));
+		combatLog.Add(new CombatLog(killer, victim, how, 5f, killedColor, killerColor));
 		if(combatLog.Count > 5) {
 			combatLog.RemoveAt(0);
 		}
@@ -77,27 +77,27 @@ public class KillNotifications : Photon.MonoBehaviour {
 			GUILayout.Space(5);
 			Outline.Shadow(new GUIContent(killmsg.how), killStyle, Color.white, Color.black, new Vector2(0.5f, 0.5f));
 			GUILayout.Space(5);
-			Outline.Shadow(new GUIContent(" " + killmsg.meat), killStyle, killmsg.mycolor, Color.black, new Vector2(0.5f, 0.5f));
+			Outline.Shadow(new GUIContent(" " + killmsg.victim), killStyle, killmsg.mycolor, Color.black, new Vector2(0.5f, 0.5f));
 			GUILayout.EndHorizontal();
 		}
 		GUILayout.EndArea();
 	}
-	public void AddKillNotification(string killer, string meat, int killerTm, int killedTm, bool hs) {
+	public void AddKillNotification(string killer, string weapon, int killedTm, int killerTm, bool hs) {
 		if(killer == "SUICIDE") {
 			photonView.RPC("KillNot", PhotonTargets.All, string.Empty, "died in action!", PhotonNetwork.player.name);	
 		} else {
 			string hss = string.Empty;
 			if(hs) hss = "[HS] ";
 			if(gametype == "TDM") {
-				photonView.RPC("KillNotTDM", PhotonTargets.All, killer, PhotonNetwork.player.name, " [" + meat + "] " + hss, killerTm, killedTm);
+				photonView.RPC("KillNotTDM", PhotonTargets.All, killer, PhotonNetwork.player.name, " [" + weapon + "] " + hss, killedTm, killerTm);
 			} else {
-				photonView.RPC("KillNot", PhotonTargets.All, killer, PhotonNetwork.player.name, " [" + meat + "] " + hss);
+				photonView.RPC("KillNot", PhotonTargets.All, killer, PhotonNetwork.player.name, " [" + weapon + "] " + hss);
 			}
 		}
 	}
 	[RPC]
-	void KillNot(string killer, string meat, string how) {
-		combatLog.Add(new CombatLog(killer, meat, how, 5f, new Color(1f, 0.92f, 0.016f, 1f), new Color(1f, 0.72f, 0.016f, 1f)));
+	void KillNot(string killer, string victim, string how) {
+		combatLog.Add(new CombatLog(killer, victim, how, 5f, new Color(1f, 0.92f, 0.016f, 1f), new Color(1f, 0.72f, 0.016f, 1f)));
 		if(combatLog.Count > 5) {
 			combatLog.RemoveAt(0);
 		}

@@ -114,9 +114,9 @@ public class ScoreManager : MonoBehaviour
 	  
 	int kills = int.Parse(PhotonNetwork.player.customProperties["ki"].ToString()); 
     kills +=1;
-    Hashtable thiss = new Hashtable();
-    thiss.Add("ki", kills);
-    PhotonNetwork.player.SetCustomProperties(thiss); 
+    Hashtable killProperties = new Hashtable();
+    killProperties.Add("ki", kills);
+    PhotonNetwork.player.SetCustomProperties(killProperties); 
     
 	// Score messages
 	if(amount == 100)
@@ -189,9 +189,9 @@ public class ScoreManager : MonoBehaviour
 		int score = int.Parse(PhotonNetwork.player.customProperties["sc"].ToString());
 		int scoreUpd = score + finalScore;
 		
-		Hashtable ts = new Hashtable();
-        ts.Add("sc", scoreUpd);
-        PhotonNetwork.player.SetCustomProperties(ts);
+		Hashtable scoreProperties = new Hashtable();
+        scoreProperties.Add("sc", scoreUpd);
+        PhotonNetwork.player.SetCustomProperties(scoreProperties);
 		
 		killedEnemies=0;
 		}

@@ -1,4 +1,4 @@
-public partial class AU_PhotonChat : Photon.MonoBehaviour
+public class AU_PhotonChat : Photon.MonoBehaviour
 {
 	public UnityScript.Lang.Array messages = new UnityScript.Lang.Array();
 	private string chatMessage = string.Empty;
@@ -20,7 +20,7 @@ public partial class AU_PhotonChat : Photon.MonoBehaviour
 		{
 			return;
 		}
-		if (PhotonNetwork.connected && !(roundEnded))
+		if (PhotonNetwork.connected && !roundEnded)
 		{
 			// Show the others that I have connected
 			photonView.RPC("Chat", PhotonTargets.Others, PhotonNetwork.player.name + " joined game ", string.Empty);
@@ -29,14 +29,14 @@ public partial class AU_PhotonChat : Photon.MonoBehaviour
 	}
 	public virtual void OnPhotonPlayerDisconnected(PhotonPlayer player)
 	{
-		if (PhotonNetwork.isMasterClient && !(roundEnded))
+		if (PhotonNetwork.isMasterClient && !roundEnded)
 		{
 			photonView.RPC("Chat", PhotonTargets.All, player.name + " left game", string.Empty);
 		}
 	}
 	public virtual void OnMasterClientSwitched(PhotonPlayer newMasterClient)
 	{
-		if (PhotonNetwork.connected && !(roundEnded))
+		if (PhotonNetwork.connected && !roundEnded)
 		{
 			if (PhotonNetwork.isMasterClient)
 			{
@@ -47,14 +47,14 @@ public partial class AU_PhotonChat : Photon.MonoBehaviour
 	public virtual void Update()
 	{
 		// This makes messages disappear after a few seconds
-		if (!(visibleTime <= 0f))
+		if (visibleTime > 0f)
 		{
 			visibleTime -= UnityEngine.Time.deltaTime;
 		}
 	}
 	public virtual void MutePlayer()
 	{
-		if (!(mutedPlayer))
+		if (!mutedPlayer)
 		{
 			photonView.RPC("Chat", PhotonTargets.All, "Admin muted " + PhotonNetwork.player.name, string.Empty);
 			mutedPlayer = true;
