@@ -234,14 +234,14 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		}
 		if (this.inTeam && !this.GM.isGameOver)
 		{
-			GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 108), (float)(-12), (float)217, (float)58), string.Empty, this.teamSkin.customStyles[0]);
-			GUI.Label(new Rect((float)35, (float)7, (float)60, (float)40), this.blueScore.ToString(), this.teamSkin.customStyles[1]);
-			GUI.Label(new Rect((float)120, (float)7, (float)60, (float)40), this.redScore.ToString(), this.teamSkin.customStyles[1]);
+			GUILayout.BeginArea(new Rect(Screen.width / 2 - 108, -12, 217, 58), string.Empty, this.teamSkin.customStyles[0]);
+			GUI.Label(new Rect(35, 7, 60, 40), this.blueScore.ToString(), this.teamSkin.customStyles[1]);
+			GUI.Label(new Rect(120, 7, 60, 40), this.redScore.ToString(), this.teamSkin.customStyles[1]);
 			GUILayout.EndArea();
 		}
 		if (this.showFPS)
 		{
-			Outline.DrawShadow(new Rect((float)0, (float)0, (float)100, (float)80), new GUIContent(this.fPs), this.fpsSkin, Color.green, Color.black, new Vector2(0.5f, 0.5f));
+			Outline.DrawShadow(new Rect(0, 0, 100, 80), new GUIContent(this.fPs), this.fpsSkin, Color.green, Color.black, new Vector2(0.5f, 0.5f));
 		}
 	}
 	public virtual void InGameMenu()
@@ -254,7 +254,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		this.TDMSkin.label.normal.textColor = new Color(0.5f, 0.7f, 1f, 0.4f + Mathf.PingPong(Time.time, 0.8f));
 		if (this.errorMessage != string.Empty)
 		{
-			GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 200), (float)15, (float)400, (float)30), string.Empty, "Box");
+			GUILayout.BeginArea(new Rect(Screen.width / 2 - 200, 15, 400, 30), string.Empty, "Box");
 			GUILayout.Label("<size=16>ERROR: Can't connect to database... </size>", new GUILayoutOption[]
 			{
 				GUILayout.Width((float)400),
@@ -262,8 +262,8 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			});
 			GUILayout.EndArea();
 		}
-		GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 350), (float)(Screen.height / 2 - 170), (float)698, (float)45), string.Empty, "Box");
-		if (GUI.Button(new Rect((float)660, (float)10, (float)27, (float)25), "<size=14>X</size>"))
+		GUILayout.BeginArea(new Rect(Screen.width / 2 - 350, Screen.height / 2 - 170, 698, 45), string.Empty, "Box");
+		if (GUI.Button(new Rect(660, 10, 27, 25), "<size=14>X</size>"))
 		{
 			if (this.playerTeam == 0)
 			{
@@ -278,30 +278,30 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		}
 		if (this.menuIndex == 0)
 		{
-			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> TEAM SELECTION</size></b>");
+			GUI.Label(new Rect(10, 12, 269, 50), "<b><size=18> TEAM SELECTION</size></b>");
 		}
 		else if (this.menuIndex == 1)
 		{
-			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> INGAME MENU</size></b>");
+			GUI.Label(new Rect(10, 12, 269, 50), "<b><size=18> INGAME MENU</size></b>");
 		}
 		else if (this.menuIndex == 2)
 		{
-			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> CLASS SELECTION</size></b>");
+			GUI.Label(new Rect(10, 12, 269, 50), "<b><size=18> CLASS SELECTION</size></b>");
 		}
 		else if (this.menuIndex == 3)
 		{
-			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> GAME SETTINGS</size></b>");
+			GUI.Label(new Rect(10, 12, 269, 50), "<b><size=18> GAME SETTINGS</size></b>");
 		}
 		else if (this.menuIndex == 4)
 		{
-			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> ADMINISTRATION</size></b>");
+			GUI.Label(new Rect(10, 12, 269, 50), "<b><size=18> ADMINISTRATION</size></b>");
 		}
 		else if (this.menuIndex == 5)
 		{
-			GUI.Label(new Rect((float)10, (float)12, (float)269, (float)50), "<b><size=18> CUSTOMIZATION</size></b>");
+			GUI.Label(new Rect(10, 12, 269, 50), "<b><size=18> CUSTOMIZATION</size></b>");
 		}
 		GUILayout.EndArea();
-		GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 350), (float)(Screen.height / 2 - 125), (float)158, (float)300), string.Empty, this.TDMSkin.customStyles[8]);
+		GUILayout.BeginArea(new Rect(Screen.width / 2 - 350, Screen.height / 2 - 125, 158, 300), string.Empty, this.TDMSkin.customStyles[8]);
 		GUILayout.BeginVertical(new GUILayoutOption[0]);
 		if (this.menuIndex == 0)
 		{
@@ -670,14 +670,14 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		}
 		GUILayout.EndVertical();
 		GUILayout.EndArea();
-		GUILayout.BeginArea(new Rect((float)(Screen.width / 2 - 192), (float)(Screen.height / 2 - 125), (float)540, (float)300), string.Empty, this.TDMSkin.customStyles[8]);
+		GUILayout.BeginArea(new Rect(Screen.width / 2 - 192, Screen.height / 2 - 125, 540, 300), string.Empty, this.TDMSkin.customStyles[8]);
 		if (this.menuIndex == 0)
 		{
-			GUILayout.BeginArea(new Rect((float)0, (float)0, (float)269, (float)300), string.Empty);
-			GUI.Label(new Rect((float)0, (float)0, (float)269, (float)30), "<b> BLUE TEAM</b>", this.TDMSkin.customStyles[0]);
-			GUI.Label(new Rect((float)0, (float)0, (float)269, (float)300), string.Empty, this.TDMSkin.customStyles[2]);
+			GUILayout.BeginArea(new Rect(0, 0, 269, 300), string.Empty);
+			GUI.Label(new Rect(0, 0, 269, 30), "<b> BLUE TEAM</b>", this.TDMSkin.customStyles[0]);
+			GUI.Label(new Rect(0, 0, 269, 300), string.Empty, this.TDMSkin.customStyles[2]);
 			GUILayout.BeginVertical(new GUILayoutOption[0]);
-			GUILayout.Space((float)30);
+			GUILayout.Space(30);
 			PhotonPlayer[] pl = PhotonNetwork.playerList;
 			for (int i = 0; i < pl.Length; i++)
 			{
@@ -695,11 +695,11 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			}
 			GUILayout.EndVertical();
 			GUILayout.EndArea();
-			GUILayout.BeginArea(new Rect((float)270, (float)0, (float)270, (float)300), string.Empty);
-			GUI.Label(new Rect((float)0, (float)0, (float)270, (float)30), "<b> RED TEAM</b>", this.TDMSkin.customStyles[1]);
-			GUI.Label(new Rect((float)0, (float)0, (float)270, (float)300), string.Empty, this.TDMSkin.customStyles[2]);
+			GUILayout.BeginArea(new Rect(270, 0, 270, 300), string.Empty);
+			GUI.Label(new Rect(0, 0, 270, 30), "<b> RED TEAM</b>", this.TDMSkin.customStyles[1]);
+			GUI.Label(new Rect(0, 0, 270, 300), string.Empty, this.TDMSkin.customStyles[2]);
 			GUILayout.BeginVertical(new GUILayoutOption[0]);
-			GUILayout.Space((float)30);
+			GUILayout.Space(30);
 			PhotonPlayer[] pl2 = PhotonNetwork.playerList;
 			for (int i = 0; i < pl2.Length; i++)
 			{
@@ -731,7 +731,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Width((float)150),
 					GUILayout.Height((float)25)
 				});
-				GUILayout.Space((float)5);
+				GUILayout.Space(5);
 				GUILayout.Box(PhotonNetwork.room.name, this.TDMSkin.customStyles[13], new GUILayoutOption[]
 				{
 					GUILayout.Width((float)365),
@@ -747,7 +747,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Width((float)150),
 					GUILayout.Height((float)25)
 				});
-				GUILayout.Space((float)5);
+				GUILayout.Space(5);
 				GUILayout.Box(PhotonNetwork.room.customProperties["g"].ToString(), this.TDMSkin.customStyles[13], new GUILayoutOption[]
 				{
 					GUILayout.Width((float)365),
@@ -763,7 +763,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Width((float)150),
 					GUILayout.Height((float)25)
 				});
-				GUILayout.Space((float)5);
+				GUILayout.Space(5);
 				GUILayout.Box(PhotonNetwork.room.customProperties["k"].ToString(), this.TDMSkin.customStyles[13], new GUILayoutOption[]
 				{
 					GUILayout.Width((float)365),
@@ -781,7 +781,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 						GUILayout.Width((float)150),
 						GUILayout.Height((float)25)
 					});
-					GUILayout.Space((float)5);
+					GUILayout.Space(5);
 					GUILayout.Box("Enabled", this.TDMSkin.customStyles[13], new GUILayoutOption[]
 					{
 						GUILayout.Width((float)365),
@@ -800,7 +800,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 						GUILayout.Width((float)150),
 						GUILayout.Height((float)25)
 					});
-					GUILayout.Space((float)5);
+					GUILayout.Space(5);
 					GUILayout.Box("Disabled", this.TDMSkin.customStyles[13], new GUILayoutOption[]
 					{
 						GUILayout.Width((float)365),
@@ -817,7 +817,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Width((float)150),
 					GUILayout.Height((float)25)
 				});
-				GUILayout.Space((float)5);
+				GUILayout.Space(5);
 				GUILayout.Box("Disabled", this.TDMSkin.customStyles[13], new GUILayoutOption[]
 				{
 					GUILayout.Width((float)365),
@@ -833,7 +833,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Width((float)150),
 					GUILayout.Height((float)25)
 				});
-				GUILayout.Space((float)5);
+				GUILayout.Space(5);
 				GUILayout.Box("Disabled", this.TDMSkin.customStyles[13], new GUILayoutOption[]
 				{
 					GUILayout.Width((float)365),
@@ -849,7 +849,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					GUILayout.Width((float)150),
 					GUILayout.Height((float)25)
 				});
-				GUILayout.Space((float)5);
+				GUILayout.Space(5);
 				if (this.reconOnly)
 				{
 					GUILayout.Box("Enabled", this.TDMSkin.customStyles[13], new GUILayoutOption[]
@@ -978,18 +978,18 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		{
 			if (this.optionPage == 0)
 			{
-				GUI.Label(new Rect((float)10, (float)20, (float)100, (float)20), "FIELD OF VIEW ", this.TDMSkin.customStyles[15]);
-				this.fieldOfView = GUI.HorizontalSlider(new Rect((float)120, (float)25, (float)320, (float)30), this.fieldOfView, 70f, 110f);
-				GUI.Box(new Rect((float)450, (float)20, (float)80, (float)20), this.fieldOfView.ToString("F1"), this.TDMSkin.customStyles[3]);
-				GUI.Label(new Rect((float)10, (float)100, (float)100, (float)20), "SENSITIVITY ", this.TDMSkin.customStyles[15]);
-				this.sensitivity = GUI.HorizontalSlider(new Rect((float)120, (float)105, (float)320, (float)30), this.sensitivity, 0f, 10f);
-				GUI.Box(new Rect((float)450, (float)100, (float)80, (float)20), this.sensitivity.ToString("F2"), this.TDMSkin.customStyles[3]);
-				GUI.Label(new Rect((float)10, (float)60, (float)100, (float)20), "AUDIO VOLUME ", this.TDMSkin.customStyles[15]);
-				this.volume = GUI.HorizontalSlider(new Rect((float)120, (float)65, (float)320, (float)30), this.volume, 0f, 1f);
-				GUI.Box(new Rect((float)450, (float)60, (float)80, (float)20), this.volume.ToString("F1"), this.TDMSkin.customStyles[3]);
+				GUI.Label(new Rect(10, 20, 100, 20), "FIELD OF VIEW ", this.TDMSkin.customStyles[15]);
+				this.fieldOfView = GUI.HorizontalSlider(new Rect(120, 25, 320, 30), this.fieldOfView, 70f, 110f);
+				GUI.Box(new Rect(450, 20, 80, 20), this.fieldOfView.ToString("F1"), this.TDMSkin.customStyles[3]);
+				GUI.Label(new Rect(10, 100, 100, 20), "SENSITIVITY ", this.TDMSkin.customStyles[15]);
+				this.sensitivity = GUI.HorizontalSlider(new Rect(120, 105, 320, 30), this.sensitivity, 0f, 10f);
+				GUI.Box(new Rect(450, 100, 80, 20), this.sensitivity.ToString("F2"), this.TDMSkin.customStyles[3]);
+				GUI.Label(new Rect(10, 60, 100, 20), "AUDIO VOLUME ", this.TDMSkin.customStyles[15]);
+				this.volume = GUI.HorizontalSlider(new Rect(120, 65, 320, 30), this.volume, 0f, 1f);
+				GUI.Box(new Rect(450, 60, 80, 20), this.volume.ToString("F1"), this.TDMSkin.customStyles[3]);
 				AudioListener.volume = this.volume;
 				GUILayout.BeginVertical("Label", new GUILayoutOption[0]);
-				GUILayout.Space((float)160);
+				GUILayout.Space(160);
 				GUILayout.BeginHorizontal("Box", new GUILayoutOption[]
 				{
 					GUILayout.Width((float)520)
@@ -1205,7 +1205,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			}
 			else if (this.optionPage == 2)
 			{
-				this.optionScroll = GUI.BeginScrollView(new Rect((float)0, (float)5, (float)535, (float)290), this.optionScroll, new Rect((float)0, (float)5, (float)290, (float)1170), false, true);
+				this.optionScroll = GUI.BeginScrollView(new Rect(0, 5, 535, 290), this.optionScroll, new Rect(0, 5, 290, 1170), false, true);
 				GUILayout.BeginHorizontal("Box", new GUILayoutOption[]
 				{
 					GUILayout.Width((float)515)
