@@ -254,13 +254,13 @@ public class AU_GameManager : Photon.MonoBehaviour
 			GUI.skin.box.alignment = TextAnchor.MiddleLeft;
 			GUI.Box( new Rect( 0f, 0f, 640f, 30f ), "#  PLAYER                                 RANK            SCORE                  KILLS               DEATHS            PING ", "Button" );
 			GUI.Label( new Rect( 0f, 0f, 640f, 300f ), string.Empty, guiTSkin.customStyles[2] );
-			GUILayout.BeginVertical( new GUILayoutOption[]{} );
+			GUILayout.BeginVertical();
 			GUILayout.Space( 26f );
 			for ( int i = 0; i < allPlayers.length; i++ )
 			{
 				PhotonPlayer player = allPlayers[i] as PhotonPlayer;
 				int rank = i + 1;
-				GUILayout.BeginHorizontal( new GUILayoutOption[]{} );
+				GUILayout.BeginHorizontal();
 				GUILayout.Label( "  " + rank.ToString() + " ", guiTSkin.customStyles[7], new GUILayoutOption[]{GUILayout.Width( 7f )} );
 				if ( PhotonNetwork.player.name == player.name )
 					GUILayout.Label( "    " + player.name, guiTSkin.customStyles[10], new GUILayoutOption[]{GUILayout.Width( 188f )} );

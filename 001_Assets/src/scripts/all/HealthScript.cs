@@ -215,7 +215,7 @@ public class HealthScript : MonoBehaviour {
 		}
 		int newHealth = startHealth - damage;
 		pw.RPC("Health", PhotonTargets.AllBuffered, new object[]{newHealth, Vector3.zero, string.Empty, string.Empty, myTeam, false, 1});
-		pw.RPC("FallSound", PhotonTargets.All, new object[0]);
+		pw.RPC("FallSound", PhotonTargets.All);
 	}
 
 	public void Grounded(float impact) {
@@ -306,7 +306,7 @@ public class HealthScript : MonoBehaviour {
 	}
 
 	public void DamageFromAdmin() {
-		pw.RPC("AdDam", PhotonTargets.AllBuffered, new object[0]);
+		pw.RPC("AdDam", PhotonTargets.AllBuffered);
 	}
 
 	[RPC]
@@ -408,7 +408,7 @@ public class HealthScript : MonoBehaviour {
 	}
 
 	public void SlapByAdmin() {
-		pw.RPC("Slap", PhotonTargets.All, new object[0]);
+		pw.RPC("Slap", PhotonTargets.All);
 	}
 
 	public void Update() {

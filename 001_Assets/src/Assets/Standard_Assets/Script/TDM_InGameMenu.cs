@@ -302,7 +302,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		}
 		GUILayout.EndArea();
 		GUILayout.BeginArea(new Rect(Screen.width / 2 - 350, Screen.height / 2 - 125, 158, 300), string.Empty, this.TDMSkin.customStyles[8]);
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
+		GUILayout.BeginVertical();
 		if (this.menuIndex == 0)
 		{
 			if (GUILayout.Button("BLUE TEAM", new GUILayoutOption[]
@@ -676,7 +676,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			GUILayout.BeginArea(new Rect(0, 0, 269, 300), string.Empty);
 			GUI.Label(new Rect(0, 0, 269, 30), "<b> BLUE TEAM</b>", this.TDMSkin.customStyles[0]);
 			GUI.Label(new Rect(0, 0, 269, 300), string.Empty, this.TDMSkin.customStyles[2]);
-			GUILayout.BeginVertical(new GUILayoutOption[0]);
+			GUILayout.BeginVertical();
 			GUILayout.Space(30);
 			PhotonPlayer[] pl = PhotonNetwork.playerList;
 			for (int i = 0; i < pl.Length; i++)
@@ -685,11 +685,11 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				{
 					if (PhotonNetwork.player.name == pl[i].name)
 					{
-						GUILayout.Label(string.Empty + pl[i].name, this.TDMSkin.customStyles[11], new GUILayoutOption[0]);
+						GUILayout.Label(string.Empty + pl[i].name, this.TDMSkin.customStyles[11]);
 					}
 					else
 					{
-						GUILayout.Label(string.Empty + pl[i].name, this.TDMSkin.customStyles[6], new GUILayoutOption[0]);
+						GUILayout.Label(string.Empty + pl[i].name, this.TDMSkin.customStyles[6]);
 					}
 				}
 			}
@@ -698,7 +698,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			GUILayout.BeginArea(new Rect(270, 0, 270, 300), string.Empty);
 			GUI.Label(new Rect(0, 0, 270, 30), "<b> RED TEAM</b>", this.TDMSkin.customStyles[1]);
 			GUI.Label(new Rect(0, 0, 270, 300), string.Empty, this.TDMSkin.customStyles[2]);
-			GUILayout.BeginVertical(new GUILayoutOption[0]);
+			GUILayout.BeginVertical();
 			GUILayout.Space(30);
 			PhotonPlayer[] pl2 = PhotonNetwork.playerList;
 			for (int i = 0; i < pl2.Length; i++)
@@ -707,11 +707,11 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				{
 					if (PhotonNetwork.player.name == pl2[i].name)
 					{
-						GUILayout.Label(string.Empty + pl2[i].name, this.TDMSkin.customStyles[11], new GUILayoutOption[0]);
+						GUILayout.Label(string.Empty + pl2[i].name, this.TDMSkin.customStyles[11]);
 					}
 					else
 					{
-						GUILayout.Label(string.Empty + pl2[i].name, this.TDMSkin.customStyles[6], new GUILayoutOption[0]);
+						GUILayout.Label(string.Empty + pl2[i].name, this.TDMSkin.customStyles[6]);
 					}
 				}
 			}
@@ -873,7 +873,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		{
 			if (!this.reconOnly)
 			{
-				GUILayout.BeginHorizontal("Box", new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal("Box");
 				if (this.classNumber == 0)
 				{
 					if (GUILayout.Button("ASSAULT", this.TDMSkin.customStyles[5], new GUILayoutOption[]
@@ -906,7 +906,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				}
 				GUILayout.EndHorizontal();
 			}
-			GUILayout.BeginHorizontal("Box", new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal("Box");
 			if (this.classNumber == 1)
 			{
 				if (GUILayout.Button("RECON", this.TDMSkin.customStyles[5], new GUILayoutOption[]
@@ -940,7 +940,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			GUILayout.EndHorizontal();
 			if (!this.reconOnly)
 			{
-				GUILayout.BeginHorizontal("Box", new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal("Box");
 				if (this.classNumber == 2)
 				{
 					if (GUILayout.Button("SUPPORT", this.TDMSkin.customStyles[5], new GUILayoutOption[]
@@ -988,7 +988,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 				this.volume = GUI.HorizontalSlider(new Rect(120, 65, 320, 30), this.volume, 0f, 1f);
 				GUI.Box(new Rect(450, 60, 80, 20), this.volume.ToString("F1"), this.TDMSkin.customStyles[3]);
 				AudioListener.volume = this.volume;
-				GUILayout.BeginVertical("Label", new GUILayoutOption[0]);
+				GUILayout.BeginVertical("Label");
 				GUILayout.Space(160);
 				GUILayout.BeginHorizontal("Box", new GUILayoutOption[]
 				{
@@ -1112,7 +1112,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 			}
 			else if (this.optionPage == 1)
 			{
-				GUILayout.BeginVertical("Label", new GUILayoutOption[0]);
+				GUILayout.BeginVertical("Label");
 				GUILayout.BeginHorizontal("Box", new GUILayoutOption[]
 				{
 					GUILayout.Width((float)520)
@@ -1861,12 +1861,12 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 		{
 			if (this.isAdmin && PhotonNetwork.countOfPlayers > 0)
 			{
-				GUILayout.BeginVertical("box", new GUILayoutOption[0]);
+				GUILayout.BeginVertical("box");
 				PhotonPlayer[] plist = PhotonNetwork.playerList;
 				for (int i = 0; i < (plist).Length; i++)
 				{
-					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-					GUILayout.Label("<size=12>" + plist[i].name + "</size>", this.TDMSkin.customStyles[3], new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal();
+					GUILayout.Label("<size=12>" + plist[i].name + "</size>", this.TDMSkin.customStyles[3]);
 					if (GUILayout.Button("Mute", new GUILayoutOption[]
 					{
 						GUILayout.Width((float)50)
@@ -1874,14 +1874,14 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					{
 						this.alreadySent = true;
 						this.StartCoroutine(this.AdminLog("mute"));
-						this.photonView.RPC("MutePlayer", plist[i], new object[0]);
+						this.photonView.RPC("MutePlayer", plist[i]);
 					}
 					if (GUILayout.Button("Slap", new GUILayoutOption[]
 					{
 						GUILayout.Width((float)50)
 					}))
 					{
-						this.photonView.RPC("SlapPlayer", plist[i], new object[0]);
+						this.photonView.RPC("SlapPlayer", plist[i]);
 					}
 					if (GUILayout.Button("Kill", new GUILayoutOption[]
 					{
@@ -1890,7 +1890,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					{
 						this.alreadySent = true;
 						this.StartCoroutine(this.AdminLog("kill"));
-						this.photonView.RPC("KillPlayer", plist[i], new object[0]);
+						this.photonView.RPC("KillPlayer", plist[i]);
 					}
 					if (GUILayout.Button("Kick", new GUILayoutOption[]
 					{
@@ -1899,7 +1899,7 @@ public class TDM_InGameMenu : Photon.MonoBehaviour
 					{
 						this.alreadySent = true;
 						this.StartCoroutine(this.AdminLog("kick"));
-						this.photonView.RPC("KickPlayer", plist[i], new object[0]);
+						this.photonView.RPC("KickPlayer", plist[i]);
 					}
 					if (GUILayout.Button("Ban", new GUILayoutOption[]
 					{

@@ -359,7 +359,7 @@ public class TDM_GameManager : Photon.MonoBehaviour
 			if (isGameOver)
 			{
 				GUILayout.BeginArea(new Rect(Screen.width / 2 - 440, Screen.height / 2 - 220, 880f, 60f), string.Empty);
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				Outline.Shadow(new GUIContent(victoryStatus), winTeam, winTeam.normal.textColor, Color.black, new Vector2(2f, 2f), null);
 				GUILayout.EndHorizontal();
 				GUILayout.EndArea();
@@ -368,14 +368,14 @@ public class TDM_GameManager : Photon.MonoBehaviour
 			GUI.skin.box.alignment = TextAnchor.MiddleLeft;
 			GUI.Box(new Rect(0f, 0f, 440f, 30f), "<size=14>BLUE TEAM</size>                         Rank    Kills    Deaths    Score      Ping", guiTSkin.customStyles[0]);
 			GUI.Label(new Rect(0f, 0f, 440f, 300f), string.Empty, guiTSkin.customStyles[2]);
-			GUILayout.BeginVertical(new GUILayoutOption[0]);
+			GUILayout.BeginVertical();
 			GUILayout.Space(26f);
 			foreach (object entry in allPlayers)
 			{
 				PhotonPlayer photonPlayer = entry as PhotonPlayer;
 				if (Equals(photonPlayer.customProperties["Team"], 1))
 				{
-					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal();
 					if (PhotonNetwork.player.name == photonPlayer.name)
 					{
 						GUILayout.Label(" " + photonPlayer.name, guiTSkin.customStyles[10], new GUILayoutOption[]{GUILayout.Width(181f)});
@@ -410,14 +410,14 @@ public class TDM_GameManager : Photon.MonoBehaviour
 			GUILayout.BeginArea(new Rect(Screen.width / 2, Screen.height / 2 - 150, 440f, 300f), string.Empty, "Box");
 			GUI.Box(new Rect(0f, 0f, 440f, 30f), "<size=14>RED TEAM</size>                          Rank    Kills    Deaths    Score      Ping", guiTSkin.customStyles[1]);
 			GUI.Label(new Rect(0f, 0f, 440f, 300f), string.Empty, guiTSkin.customStyles[2]);
-			GUILayout.BeginVertical(new GUILayoutOption[0]);
+			GUILayout.BeginVertical();
 			GUILayout.Space(26f);
 			foreach (object entry in allPlayers)
 			{
 				PhotonPlayer photonPlayer = entry as PhotonPlayer;
 				if (Equals(photonPlayer.customProperties["Team"], 2))
 				{
-					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal();
 					if (PhotonNetwork.player.name == photonPlayer.name)
 					{
 						GUILayout.Label(string.Empty + photonPlayer.name, guiTSkin.customStyles[10], new GUILayoutOption[]{GUILayout.Width(181f)});
